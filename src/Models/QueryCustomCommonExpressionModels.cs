@@ -1,0 +1,8 @@
+namespace GALREVAN.ProductTraceability.Business.Models;
+
+/// <summary>
+/// Empty placeholder type with no members.
+/// </summary>
+public class QueryCustomCommonExpressionModels
+{
+}
