@@ -188,7 +188,7 @@ namespace GALREVAN.ProductTraceability.Business
                 }
                 else
                 {
-                    throw new ArgumentException("BlockChainTransactionUpdateFail");
+                    throw new ArgumentException(IBlockchainService.MESSAGE_BLOCKCHAIN_TRANSACTION_DELETE_FAIL);
                 }
             }
         }

@@ -16,6 +16,24 @@ using GALREVAN.BasePartner.ImportExportExcelBusiness;
 using GALREVAN.ProductTraceability.Client;
 using GALREVAN.ProductTraceability.DB;
 using GALREVAN.ProductTraceability.DB.Configs;
+using GALREVAN.ApplicationMng.Business.Interceptors;
+using GALREVAN.BaseContact.Business.ResPartners.Interceptors;
+using GALREVAN.FileManagementService.Business.Nodes.Interceptors;
+using GALREVAN.Identity.Authentication.Interceptors;
+using GALREVAN.Metadata.Business;
+using GALREVAN.NodeMng.Business;
+using GALREVAN.PIM.Business.ProductTemplates.Interceptors;
+using GALREVAN.ProductTraceability.Business.BlockchainAPI;
+using GALREVAN.ProductTraceability.Business.Interceptors;
+using GALREVAN.ProductTraceability.Business.Interceptors.Nodes;
+using GALREVAN.ProductTraceability.Business.Interceptors.PIM;
+using GALREVAN.ProductTraceability.Business.Interceptors.Respartner;
+using GALREVAN.ProductTraceability.Business.Production;
+using GALREVAN.ProductTraceability.Business.Register;
+using GALREVAN.ProductTraceability.Business.Repositories;
+using GALREVAN.QRService.Business;
+using GALREVAN.SProduction.Business.Interfaces;
+using GALREVAN.Weltefen.Business.Nodes;
 
 namespace GALREVAN.ProductTraceability.Business
 {
@@ -69,6 +87,29 @@ namespace GALREVAN.ProductTraceability.Business
       services.AddScoped<IExecutionWorkAfterSavedInterceptor, ExecutionWorkAfterSavedInterceptor>();
       services.AddScoped<IPackagingLotBeforeSavedInterceptor, PackagingLotBeforeSavedInterceptor>();
       services.AddScoped<IPackagingLotAfterSavedInterceptor, PackagingLotAfterSavedInterceptor>();
+      services.AddScoped<IApplicationAfterSavedInterceptor, CreateDefaultRightsForNewApplicationInterceptor>();
+      services.AddScoped<IApplicationAfterSavedInterceptor, CreateDefaultRolesForNewApplicationInterceptor>();
+      services.AddScoped<IApplicationAfterSavedInterceptor, ImportMetadataClassesForNewApplicationInterceptor>();
+      services.AddScoped<IUserAfterSignInInterceptor, TraceabilitySignInInterceptor>();
+      services.AddScoped<INodeBeforeSavedInterceptor, WeltefenAddACLBeforeSavedNodes>();
+      services.AddScoped<INodeAfterSavedInterceptor, LoggingAfterNodeSavedInterceptor>();
+      services.AddScoped<INodeAfterDeletedInterceptor, LoggingAfterNodeDeletedInterceptor>();
+      services.AddScoped<IProductTemplateAfterSavedInterceptor, LoggingAfterProductTemplateSavedInterceptor>();
+      services.AddScoped<IProductTemplateAfterSavedInterceptor, ProductTemplateAfterSavedInterceptor>();
+      services.AddScoped<IProductTemplateAfterDeletedInterceptor, LoggingAfterProductTemplateDeletedInterceptor>();
+      services.AddScoped<IRespartnerBeforeSaveInterceptor, LoggingResPartnerBeforeSavedInterceptor>();
+      services.AddScoped<IRespartnerAfterDeletedInterceptor, LoggingResPartnerAfterDeletedInterceptor>();
+
+      // platform overrides
+      services.AddScoped<IProductionService, ProductionTraceabilityService>();
+      services.AddScoped<QrLotService, TraceabilityQRLotService>();
+      services.AddScoped<INodeBaseService, ProductTraceabilityNodeBaseService>();
+      services.AddScoped<IFlatNodeRepository, ProductTraceabilityFlatNodeV2Repository>();
+      services.AddScoped<IFileRepository, ProductTraceabilitySqlFileRepository>();
+      services.AddScoped<IMetaClassRepository, CustomSqlMetaClassRepository>();
+      services.AddScoped<IBlockchainRepository, BlockchainRepository>();
+      services.AddScoped<BlockchainDbService>();
+      services.AddScoped<IRegisterPortalService, RegisterPortalService>();
 
       // Client components are registered last and the same collection is returned.
       services.RegisterProductTraceabilityClientComponents(configuration);

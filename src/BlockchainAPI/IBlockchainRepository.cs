@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using GALREVAN.QRService.Entities;
 using Microsoft.EntityFrameworkCore;
 using GALREVAN.Framework.Business;
 using GALREVAN.Framework.Common;
@@ -9,6 +13,23 @@ using GALREVAN.ProductTraceability.Entities;
 
 namespace GALREVAN.ProductTraceability.Business.BlockchainAPI
 {
+    /// <summary>
+    /// Persistence for blockchain records, scoped to an applicationId.
+    /// </summary>
+    public interface IBlockchainRepository
+    {
+        /// <summary>
+        /// Saves records under the acting user's id and returns the stored entities.
+        /// </summary>
+        Task<IEnumerable<BlockchainEntity>> SaveAsync(Guid applicationId, IEnumerable<BlockchainEntity> blockchainEntities, Guid actorId);
+        Task<IEnumerable<BlockchainEntity>> DeleteAsync(Guid applicationId, IEnumerable<Guid> ids);
+        Task<BlockchainEntity> FindAsync(Guid applicationId, Guid id);
+        /// <summary>
+        /// Returns one page of records matching the query.
+        /// </summary>
+        Task<Pagination<BlockchainEntity>> GetAllAsync(Guid applicationId, BlockchainQueryModel queryModel);
+    }
+
     public class BlockchainQueryModel : PaginationRequest
     {
     }

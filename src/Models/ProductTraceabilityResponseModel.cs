@@ -24,7 +24,7 @@ namespace GALREVAN.ProductTraceability.Business.Models
         /// <summary>
         /// Thông tin Nhật ký sản xuất
         /// </summary>
-        public Production ProductionInformation { get; set; }
+        public GALREVAN.SProduction.Entities.Production ProductionInformation { get; set; }
 
         /// <summary>
         /// Thông tin nhật ký truy xuất định danh sản phẩm

@@ -29,7 +29,7 @@ public class RegisterPortalService : IRegisterPortalService
 
     public async Task<RegisterModelResponse> Register(Guid applicationId, RegisterRequestModel model)
     {
-        RequestUser actor = RequestUserUtils.CreateRequestUser(applicationId, Constants.UserConstants.AdministratorId);
+        RequestUser actor = RequestUserUtils.CreateRequestUser(applicationId, GALREVAN.Framework.Constants.Constants.UserConstants.AdministratorId);
         UserCreateModel userModel = new UserCreateModel()
         {
             Id = Guid.NewGuid(),

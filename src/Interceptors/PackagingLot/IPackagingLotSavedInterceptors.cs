@@ -1,0 +1,25 @@
+using GALREVAN.Framework.Business;
+using GALREVAN.ProductTraceability.Business.Models;
+
+namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
+{
+    /// <summary>
+    /// Runs before a PackagingLot record is saved, in ascending Order.
+    /// </summary>
+    public interface IPackagingLotBeforeSavedInterceptor
+    {
+        int Order { get; }
+
+        Task Intercept(Guid applicationId, PackagingLotModel oldNodeEntity, PackagingLotModel updatedNodeEntity, RequestUser actor);
+    }
+
+    /// <summary>
+    /// Runs after a PackagingLot record is saved, in ascending Order.
+    /// </summary>
+    public interface IPackagingLotAfterSavedInterceptor
+    {
+        int Order { get; }
+
+        Task Intercept(Guid applicationId, PackagingLotModel oldNodeEntity, PackagingLotModel updatedNodeEntity, RequestUser actor);
+    }
+}

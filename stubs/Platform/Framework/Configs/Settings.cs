@@ -1,0 +1,17 @@
+// Stand-in for the maker's GALREVAN.Framework.Common.Configs / .ServiceClient.Configs namespaces (not available here).
+namespace GALREVAN.Framework.Common.Configs
+{
+    /// <summary>Database settings bound from configuration.</summary>
+    public class DBSettings
+    {
+        public string? ConnectionString { get; set; }
+    }
+}
+
+namespace GALREVAN.Framework.ServiceClient.Configs
+{
+    /// <summary>Base of settings classes for HTTP service clients.</summary>
+    public class BaseServiceSettings
+    {
+    }
+}

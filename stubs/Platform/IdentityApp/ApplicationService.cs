@@ -1,0 +1,61 @@
+// Stand-in for the maker's GALREVAN.Identity application service (not available here).
+using GALREVAN.ApplicationMng.Business.Interceptors;
+using GALREVAN.ApplicationMng.Business.Models;
+using GALREVAN.ApplicationMng.Entities;
+using GALREVAN.Framework.Business;
+using GALREVAN.Identity.DB;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace GALREVAN.Identity.Business
+{
+    public interface IApplicationService
+    {
+        Task<SystemApplication> CreateAsync(ApplicationCreateModel model, RequestUser actor);
+        Task<SystemApplication?> FindAsync(Guid id);
+    }
+
+    public class ApplicationService : IApplicationService
+    {
+        private readonly IdentityDataContext _db;
+        private readonly IServiceProvider _serviceProvider;
+
+        public ApplicationService(IdentityDataContext db, IServiceProvider serviceProvider)
+        {
+            _db = db;
+            _serviceProvider = serviceProvider;
+        }
+
+        public async Task<SystemApplication> CreateAsync(ApplicationCreateModel model, RequestUser actor)
+        {
+            ArgumentNullException.ThrowIfNull(model);
+            if (string.IsNullOrWhiteSpace(model.Code) || string.IsNullOrWhiteSpace(model.Name))
+                throw new ArgumentException("ApplicationCodeAndNameRequired");
+            var code = model.Code.Trim();
+            if (await _db.Applications.AnyAsync(x => x.Code == code))
+                throw new InvalidOperationException("ApplicationCodeExisted");
+
+            var application = new SystemApplication
+            {
+                Id = Guid.NewGuid(),
+                Code = code,
+                Name = model.Name.Trim(),
+                ParentId = model.ParentId == Guid.Empty ? null : model.ParentId,
+                MetadataObj = model.MetadataObj,
+                CreatedOnDate = DateTime.UtcNow,
+                CreatedByUserId = actor?.UserId
+            };
+            _db.Applications.Add(application);
+            await _db.SaveChangesAsync();
+
+            foreach (var interceptor in _serviceProvider.GetServices<IApplicationAfterSavedInterceptor>().OrderBy(x => x.Order))
+                await interceptor.Intercept(null!, application, actor!);
+            return application;
+        }
+
+        public async Task<SystemApplication?> FindAsync(Guid id)
+        {
+            return await _db.Applications.AsNoTracking().FirstOrDefaultAsync(x => x.Id == id);
+        }
+    }
+}

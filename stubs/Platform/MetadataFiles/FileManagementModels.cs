@@ -1,0 +1,56 @@
+// Stand-in for the maker's GALREVAN.FileManagementService models and settings (not available here).
+using GALREVAN.FileManagementService.Entities;
+using GALREVAN.Framework.Common;
+using GALREVAN.Framework.Entities.Metadata;
+
+namespace GALREVAN.FileManagementService.Models
+{
+    /// <summary>Filters of a node list; all set filters must match.</summary>
+    public class NodeQueryModel : PaginationRequest
+    {
+        public Guid? ParentId { get; set; }
+        public string? Type { get; set; }
+        /// <summary>"D" or "F".</summary>
+        public string? NodeType { get; set; }
+        /// <summary>Matches Name or Code (contains).</summary>
+        public string? FullTextSearch { get; set; }
+    }
+
+    public class FlatNodeQueryModel : NodeQueryModel
+    {
+    }
+
+    public class NodeFullResponseModel
+    {
+        public Guid Id { get; set; }
+        public Guid ApplicationId { get; set; }
+        public Guid? ParentId { get; set; }
+        public string? Name { get; set; }
+        public string? Code { get; set; }
+        public string? Type { get; set; }
+        public string? NodeType { get; set; }
+        public string? MetaContentType { get; set; }
+        public Guid? RelatedFileId { get; set; }
+        public List<MetaField>? MetadataObj { get; set; }
+        public List<MetaField>? MetadataContentObj { get; set; }
+        public ACLObject? ACLObject { get; set; }
+        public Guid? CreatedByUserId { get; set; }
+        public DateTime CreatedOnDate { get; set; }
+        public DateTime LastModifiedOnDate { get; set; }
+        /// <summary>Whether the requesting user may change or delete the node.</summary>
+        public bool CanWrite { get; set; }
+        public string? FileName { get; set; }
+        public string? ContentType { get; set; }
+        public long? FileSize { get; set; }
+    }
+}
+
+namespace GALREVAN.FileManagementService.Business
+{
+    /// <summary>Configuration section "FileSettings".</summary>
+    public class FileSettings
+    {
+        /// <summary>Folder where uploaded files are stored (one sub-folder per application).</summary>
+        public string RootFolder { get; set; } = Path.Combine(Path.GetTempPath(), "galrevan-files");
+    }
+}

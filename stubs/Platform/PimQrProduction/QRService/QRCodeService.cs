@@ -1,0 +1,161 @@
+// Stand-in for the maker's GALREVAN.QRService module (not available here): QR stamps with real PNG images.
+using GALREVAN.Framework.Common;
+using GALREVAN.Framework.Entities;
+using GALREVAN.QRService.DB;
+using GALREVAN.QRService.Entities;
+using GALREVAN.QRService.Models;
+using GALREVAN.StandIns;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using QRCoder;
+
+namespace GALREVAN.QRService.Business
+{
+    public interface IQRCodeService
+    {
+        /// <summary>Inserts or updates a QR record and (re)writes its PNG image. A code already used in the
+        /// application is rejected unless <paramref name="isOverwrite"/> is set.</summary>
+        Task<QREntity> SaveAsync(Guid applicationId, QREntity model, Guid actorId, bool isOverwrite = false);
+        Task<QREntity?> FindByCodeAsync(Guid applicationId, string code);
+        Task<Pagination<QREntity>> GetAllAsync(Guid applicationId, QRCodeQueryModel queryModel);
+        /// <summary>Stores the related objects on each stamp and activates it.</summary>
+        Task<List<QREntity>> RelateObjectToQrCode(Guid applicationId, List<QREntity> qrEntities, List<RelatedObj> relatedObjs, Guid actorId);
+    }
+
+    public class QRCodeService : IQRCodeService
+    {
+        private readonly QRServiceDbContext _db;
+        private readonly IConfiguration _configuration;
+
+        public QRCodeService(QRServiceDbContext db, IConfiguration configuration)
+        {
+            _db = db;
+            _configuration = configuration;
+        }
+
+        public async Task<QREntity> SaveAsync(Guid applicationId, QREntity model, Guid actorId, bool isOverwrite = false)
+        {
+            ArgumentNullException.ThrowIfNull(model);
+            if (string.IsNullOrWhiteSpace(model.Code))
+            {
+                throw new ArgumentException("QRCodeRequired");
+            }
+
+            var now = DateTime.UtcNow;
+            var existing = model.Id != Guid.Empty
+                ? await _db.QREntities.FirstOrDefaultAsync(x => x.Id == model.Id && x.ApplicationId == applicationId)
+                : null;
+            var sameCode = await _db.QREntities.FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.Code == model.Code);
+            if (sameCode != null && sameCode.Id != existing?.Id)
+            {
+                if (!isOverwrite || existing != null)
+                {
+                    throw new ArgumentException("QRCodeExisted");
+                }
+                existing = sameCode;
+            }
+
+            QREntity saved;
+            if (existing != null)
+            {
+                existing.Name = model.Name;
+                existing.Code = model.Code;
+                existing.Content = model.Content;
+                existing.QrLotId = model.QrLotId;
+                existing.IsActive = model.IsActive;
+                existing.RelatedObjs = model.RelatedObjs;
+                existing.LastModifiedByUserId = actorId;
+                existing.LastModifiedOnDate = now;
+                saved = existing;
+            }
+            else
+            {
+                saved = new QREntity
+                {
+                    Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id,
+                    ApplicationId = applicationId,
+                    QrLotId = model.QrLotId,
+                    Name = model.Name,
+                    Code = model.Code,
+                    Content = model.Content,
+                    IsActive = model.IsActive,
+                    RelatedObjs = model.RelatedObjs,
+                    CreatedByUserId = actorId,
+                    CreatedOnDate = now,
+                    LastModifiedByUserId = actorId,
+                    LastModifiedOnDate = now
+                };
+                _db.QREntities.Add(saved);
+            }
+
+            saved.ImageUrl = await WriteImageAsync(saved);
+            await _db.SaveChangesAsync();
+            return saved;
+        }
+
+        public async Task<QREntity?> FindByCodeAsync(Guid applicationId, string code)
+        {
+            return await _db.QREntities.AsNoTracking().FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.Code == code);
+        }
+
+        public async Task<Pagination<QREntity>> GetAllAsync(Guid applicationId, QRCodeQueryModel queryModel)
+        {
+            queryModel ??= new QRCodeQueryModel();
+            var query = _db.QREntities.AsNoTracking().Where(x => x.ApplicationId == applicationId);
+            if (queryModel.ListCodes != null)
+            {
+                var codes = queryModel.ListCodes;
+                query = query.Where(x => codes.Contains(x.Code));
+            }
+            if (queryModel.IsActive.HasValue)
+            {
+                var isActive = queryModel.IsActive.Value;
+                query = query.Where(x => x.IsActive == isActive);
+            }
+            if (queryModel.QrLotId.HasValue)
+            {
+                var lotId = queryModel.QrLotId.Value;
+                query = query.Where(x => x.QrLotId == lotId);
+            }
+            return await query.ApplySort(queryModel.Sort, "+Code").ToPaginationAsync(queryModel.CurrentPage, queryModel.PageSize);
+        }
+
+        public async Task<List<QREntity>> RelateObjectToQrCode(Guid applicationId, List<QREntity> qrEntities, List<RelatedObj> relatedObjs, Guid actorId)
+        {
+            ArgumentNullException.ThrowIfNull(qrEntities);
+            ArgumentNullException.ThrowIfNull(relatedObjs);
+            var ids = qrEntities.Select(x => x.Id).ToList();
+            var stamps = await _db.QREntities.Where(x => x.ApplicationId == applicationId && ids.Contains(x.Id)).ToListAsync();
+            var newTypes = relatedObjs.Select(r => r.ObjectType).ToHashSet();
+            var now = DateTime.UtcNow;
+            foreach (var stamp in stamps)
+            {
+                var kept = stamp.RelatedObjs?.Where(r => !newTypes.Contains(r.ObjectType)) ?? Enumerable.Empty<RelatedObj>();
+                stamp.RelatedObjs = kept.Concat(relatedObjs).ToList();
+                stamp.IsActive = true;
+                stamp.LastModifiedByUserId = actorId;
+                stamp.LastModifiedOnDate = now;
+            }
+            await _db.SaveChangesAsync();
+            return stamps;
+        }
+
+        private async Task<string> WriteImageAsync(QREntity entity)
+        {
+            var folder = _configuration["QRServiceSettings:ImageFolder"];
+            var baseUrl = _configuration["QRServiceSettings:ImageBaseUrl"];
+            if (string.IsNullOrWhiteSpace(folder) || string.IsNullOrWhiteSpace(baseUrl))
+            {
+                throw new InvalidOperationException("QRServiceSettings:ImageFolder and QRServiceSettings:ImageBaseUrl must be set");
+            }
+
+            using var generator = new QRCodeGenerator();
+            using var data = generator.CreateQrCode(string.IsNullOrEmpty(entity.Content) ? entity.Code : entity.Content, QRCodeGenerator.ECCLevel.Q);
+            var png = new PngByteQRCode(data).GetGraphic(10);
+            Directory.CreateDirectory(folder);
+            var fileName = $"{entity.ApplicationId:N}_{entity.Id:N}.png";
+            await File.WriteAllBytesAsync(Path.Combine(folder, fileName), png);
+            return baseUrl.TrimEnd('/') + "/" + fileName;
+        }
+    }
+}

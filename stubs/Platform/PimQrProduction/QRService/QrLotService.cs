@@ -1,0 +1,145 @@
+// Stand-in for the maker's GALREVAN.QRService module (not available here): QR lots (stamp issuance).
+using GALREVAN.BaseService.Business.Sequence;
+using GALREVAN.Framework.Business;
+using GALREVAN.QRService.DB;
+using GALREVAN.QRService.Entities;
+using GALREVAN.QRService.Models;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.EntityFrameworkCore;
+
+namespace GALREVAN.QRService.Business
+{
+    public interface IQrLotRepository
+    {
+        Task<QrLotEntity> SaveAsync(Guid applicationId, QrLotEntity entity, Guid actorId);
+        Task<QrLotEntity?> FindAsync(Guid applicationId, Guid id);
+    }
+
+    public class QrLotRepository : IQrLotRepository
+    {
+        private readonly QRServiceDbContext _db;
+
+        public QrLotRepository(QRServiceDbContext db)
+        {
+            _db = db;
+        }
+
+        public async Task<QrLotEntity> SaveAsync(Guid applicationId, QrLotEntity entity, Guid actorId)
+        {
+            var now = DateTime.UtcNow;
+            var existing = entity.Id == Guid.Empty ? null
+                : await _db.QrLots.FirstOrDefaultAsync(x => x.Id == entity.Id && x.ApplicationId == applicationId);
+            if (existing == null)
+            {
+                entity.Id = entity.Id == Guid.Empty ? Guid.NewGuid() : entity.Id;
+                entity.ApplicationId = applicationId;
+                entity.CreatedByUserId = entity.LastModifiedByUserId = actorId;
+                entity.CreatedOnDate = entity.LastModifiedOnDate = now;
+                _db.QrLots.Add(entity);
+                existing = entity;
+            }
+            else
+            {
+                if (!ReferenceEquals(existing, entity))
+                {
+                    var created = (existing.CreatedByUserId, existing.CreatedOnDate);
+                    _db.Entry(existing).CurrentValues.SetValues(entity);
+                    (existing.CreatedByUserId, existing.CreatedOnDate) = created;
+                    existing.ApplicationId = applicationId;
+                }
+                existing.LastModifiedByUserId = actorId;
+                existing.LastModifiedOnDate = now;
+            }
+            await _db.SaveChangesAsync();
+            return existing;
+        }
+
+        public async Task<QrLotEntity?> FindAsync(Guid applicationId, Guid id)
+        {
+            return await _db.QrLots.AsNoTracking().FirstOrDefaultAsync(x => x.Id == id && x.ApplicationId == applicationId);
+        }
+    }
+
+    public class QrLotService
+    {
+        /// <summary>Sequence that numbers the stamps; created on first publish when missing.</summary>
+        public const string StampSequenceCode = "stamp-issuance";
+
+        protected IQrLotRepository QrLotRepository { get; }
+        protected ISequenceService SequenceService { get; }
+        protected IQRCodeService QRCodeService { get; }
+        protected IWebHostEnvironment Environment { get; }
+
+        public QrLotService(IQrLotRepository qrLotRepository, ISequenceService sequenceService, IQRCodeService qRCodeService, IWebHostEnvironment environment)
+        {
+            QrLotRepository = qrLotRepository;
+            SequenceService = sequenceService;
+            QRCodeService = qRCodeService;
+            Environment = environment;
+        }
+
+        /// <summary>Issues Quantity stamp codes from the "stamp-issuance" sequence, saves the lot row and one
+        /// inactive QR record (with its PNG) per code, whose content follows GenerateQRConfigs.</summary>
+        public virtual async Task<QrLotEntity> PublishQrLot(Guid applicationId, QrLotPublishModel qrLotPublishModel, RequestUser actor)
+        {
+            ArgumentNullException.ThrowIfNull(qrLotPublishModel);
+            ArgumentNullException.ThrowIfNull(actor);
+            if (qrLotPublishModel.Quantity <= 0)
+            {
+                throw new ArgumentException("QuantityInvalid");
+            }
+
+            var codes = new List<string>();
+            for (var i = 0; i < qrLotPublishModel.Quantity; i++)
+            {
+                codes.Add(await NextStampCodeAsync(applicationId));
+            }
+
+            var configs = qrLotPublishModel.GenerateQRConfigs;
+            var lot = await QrLotRepository.SaveAsync(applicationId, new QrLotEntity
+            {
+                Name = qrLotPublishModel.Name ?? $"{codes[0]} - {codes[^1]}",
+                Description = qrLotPublishModel.Description,
+                Quantity = codes.Count,
+                SerialStart = codes[0],
+                SerialEnd = codes[^1],
+                ContentType = (configs?.ContentType ?? BreaderQrData.QRContentType.Code).ToString(),
+                BaseUrl = configs?.BaseUrl
+            }, actor.UserId);
+
+            foreach (var code in codes)
+            {
+                await QRCodeService.SaveAsync(applicationId, new QREntity
+                {
+                    QrLotId = lot.Id,
+                    Name = code,
+                    Code = code,
+                    Content = BreaderQrData.BuildContent(configs, code),
+                    IsActive = false
+                }, actor.UserId);
+            }
+            return lot;
+        }
+
+        protected virtual async Task<string> NextStampCodeAsync(Guid applicationId)
+        {
+            var next = await SequenceService.GetNextSequenceByCode(applicationId, StampSequenceCode, true);
+            if (next == null)
+            {
+                var created = await SequenceService.SaveAsync(applicationId, new GALREVAN.BaseService.Entities.Sequence
+                {
+                    Code = StampSequenceCode,
+                    Name = "Stamp issuance",
+                    Implementation = "standard",
+                    IsActive = true,
+                    Prefix = "QR",
+                    NumberNext = 1,
+                    NumberIncrement = 1,
+                    Padding = 8
+                }, true);
+                return created?.Value ?? throw new InvalidOperationException("StampSequenceNotFound");
+            }
+            return next.Value ?? throw new InvalidOperationException("StampSequenceNotFound");
+        }
+    }
+}

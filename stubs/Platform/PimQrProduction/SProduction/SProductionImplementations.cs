@@ -1,0 +1,205 @@
+// Stand-in for the maker's GALREVAN.SProduction module (not available here): production, routing and work order logic.
+using GALREVAN.BaseService.Business.Sequence;
+using GALREVAN.Framework.Entities.Metadata;
+using GALREVAN.SProduction.Business.Interfaces;
+using GALREVAN.SProduction.Business.Models;
+using GALREVAN.SProduction.DB;
+using GALREVAN.SProduction.Entities;
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace GALREVAN.SProduction.Business.Implementations
+{
+    public class ProductionService : IProductionService
+    {
+        public const string ProductionSequenceCode = "mrp.production";
+
+        protected IProductionRepository ProductionRepository { get; }
+        protected ISequenceService SequenceService { get; }
+        protected IWorkOrderRepository WorkOrderRepository { get; }
+
+        public ProductionService(IProductionRepository productionRepository, ISequenceService sequenceService, IWorkOrderRepository workOrderRepository)
+        {
+            ProductionRepository = productionRepository;
+            SequenceService = sequenceService;
+            WorkOrderRepository = workOrderRepository;
+        }
+
+        public virtual Task<Production?> FindAsync(Guid applicationId, Guid id)
+            => ProductionRepository.FindAsync(applicationId, id);
+
+        /// <summary>Names the order from the "mrp.production" sequence when it has no name, saves it and
+        /// creates its work orders from the routing.</summary>
+        public virtual async Task<Production> CreateAsync(Guid applicationId, Production model, Guid actorId)
+        {
+            ArgumentNullException.ThrowIfNull(model);
+            if (string.IsNullOrWhiteSpace(model.Name))
+            {
+                var next = await SequenceService.GetNextSequenceByCode(applicationId, ProductionSequenceCode, true);
+                model.Name = next?.Value ?? model.Name;
+            }
+            if (model.Id != Guid.Empty && await ProductionRepository.FindAsync(applicationId, model.Id) != null)
+            {
+                throw new ArgumentException("ProductionExisted");
+            }
+            var saved = await ProductionRepository.SaveAsync(applicationId, model, actorId);
+            await WorkOrderRepository.CreateForProductionAsync(applicationId, saved, actorId);
+            return saved;
+        }
+
+        public virtual async Task<Production> EditAsync(Guid applicationId, Production model, Guid actorId)
+        {
+            ArgumentNullException.ThrowIfNull(model);
+            _ = await ProductionRepository.FindAsync(applicationId, model.Id) ?? throw new ArgumentException("ProductionNotFound");
+            return await ProductionRepository.SaveAsync(applicationId, model, actorId);
+        }
+    }
+
+    public class ProductionRepository : IProductionRepository
+    {
+        public const string InfoGraphiscField = "InfoGraphisc";
+        private readonly SProductionDbContext _db;
+
+        public ProductionRepository(SProductionDbContext db)
+        {
+            _db = db;
+        }
+
+        public async Task<Production?> FindAsync(Guid applicationId, Guid id)
+        {
+            return await _db.Productions.FirstOrDefaultAsync(x => x.Id == id && x.ApplicationId == applicationId);
+        }
+
+        /// <summary>A new production with a routing gets an "InfoGraphisc" field listing the routing's steps
+        /// (camel-case JSON, isActive false) unless it already has one.</summary>
+        public async Task<Production> SaveAsync(Guid applicationId, Production model, Guid actorId)
+        {
+            ArgumentNullException.ThrowIfNull(model);
+            var now = DateTime.UtcNow;
+            model.MetadataContentObjs ??= new List<MetaField>();
+            var existing = model.Id == Guid.Empty ? null
+                : await _db.Productions.FirstOrDefaultAsync(x => x.Id == model.Id && x.ApplicationId == applicationId);
+            if (existing != null)
+            {
+                if (!ReferenceEquals(existing, model))
+                {
+                    var created = (existing.CreatedByUserId, existing.CreatedOnDate);
+                    _db.Entry(existing).CurrentValues.SetValues(model);
+                    (existing.CreatedByUserId, existing.CreatedOnDate) = created;
+                    existing.ApplicationId = applicationId;
+                }
+                existing.LastModifiedByUserId = actorId;
+                existing.LastModifiedOnDate = now;
+                await _db.SaveChangesAsync();
+                return existing;
+            }
+
+            if (model.Id == Guid.Empty || await _db.Productions.AnyAsync(x => x.Id == model.Id))
+            {
+                model.Id = Guid.NewGuid();
+            }
+            model.ApplicationId = applicationId;
+            model.CreatedByUserId = model.LastModifiedByUserId = actorId;
+            model.CreatedOnDate = model.LastModifiedOnDate = now;
+            if (model.RoutingId.HasValue && !model.MetadataContentObjs.Any(m => m.FieldName == InfoGraphiscField))
+            {
+                model.MetadataContentObjs.Add(new MetaField(InfoGraphiscField, await BuildInfoGraphiscAsync(applicationId, model.RoutingId.Value)));
+            }
+            _db.Productions.Add(model);
+            await _db.SaveChangesAsync();
+            return model;
+        }
+
+        private async Task<string> BuildInfoGraphiscAsync(Guid applicationId, Guid routingId)
+        {
+            var steps = await _db.RoutingWorkcenters.AsNoTracking()
+                .Where(x => x.RoutingId == routingId && x.ApplicationId == applicationId)
+                .OrderBy(x => x.Sequence).ToListAsync();
+            var serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new CamelCasePropertyNamesContractResolver() });
+            var items = new JArray();
+            foreach (var step in steps)
+            {
+                var item = JObject.FromObject(step, serializer);
+                item["isActive"] = false;
+                items.Add(item);
+            }
+            return items.ToString(Formatting.Indented);
+        }
+    }
+
+    public class WorkOrderRepository : IWorkOrderRepository
+    {
+        private readonly SProductionDbContext _db;
+
+        public WorkOrderRepository(SProductionDbContext db)
+        {
+            _db = db;
+        }
+
+        public async Task<List<WorkOrder>> CreateForProductionAsync(Guid applicationId, Production production, Guid actorId)
+        {
+            if (!production.RoutingId.HasValue)
+            {
+                return new List<WorkOrder>();
+            }
+            var steps = await _db.RoutingWorkcenters.AsNoTracking()
+                .Where(x => x.RoutingId == production.RoutingId.Value && x.ApplicationId == applicationId)
+                .OrderBy(x => x.Sequence).ToListAsync();
+            var now = DateTime.UtcNow;
+            var orders = steps.Select(step => new WorkOrder
+            {
+                Id = Guid.NewGuid(),
+                ApplicationId = applicationId,
+                ProductionId = production.Id,
+                RoutingWorkcenterId = step.Id,
+                WorkCenterId = step.WorkCenterId,
+                Name = step.Name,
+                Sequence = step.Sequence,
+                CreatedByUserId = actorId,
+                CreatedOnDate = now
+            }).ToList();
+            _db.WorkOrders.AddRange(orders);
+            await _db.SaveChangesAsync();
+            return orders;
+        }
+
+        public async Task<List<WorkOrder>> ListByProductionIdAsync(Guid applicationId, Guid productionId)
+        {
+            return await _db.WorkOrders.AsNoTracking()
+                .Where(x => x.ProductionId == productionId && x.ApplicationId == applicationId)
+                .OrderBy(x => x.Sequence).ToListAsync();
+        }
+    }
+
+    public class RoutingService : IRoutingService
+    {
+        private readonly SProductionDbContext _db;
+
+        public RoutingService(SProductionDbContext db)
+        {
+            _db = db;
+        }
+
+        public async Task<RoutingModel?> FindAsync(Guid applicationId, Guid id)
+        {
+            var routing = await _db.Routings.AsNoTracking().FirstOrDefaultAsync(x => x.Id == id && x.ApplicationId == applicationId);
+            if (routing == null)
+            {
+                return null;
+            }
+            return new RoutingModel
+            {
+                Id = routing.Id,
+                ApplicationId = routing.ApplicationId,
+                Code = routing.Code,
+                Name = routing.Name,
+                Note = routing.Note,
+                RoutingWorkcenters = await _db.RoutingWorkcenters.AsNoTracking()
+                    .Where(x => x.RoutingId == id && x.ApplicationId == applicationId)
+                    .OrderBy(x => x.Sequence).ToListAsync()
+            };
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for Syncfusion (paid, not available here): hands on to PDFsharp/ClosedXML.
+using ClosedXML.Excel;
+
+namespace Syncfusion.XlsIO;
+
+/// <summary>An open workbook. The stand-in's workbooks are ClosedXML <see cref="XLWorkbook"/>s.</summary>
+public interface IWorkbook
+{
+    /// <summary>Writes the workbook as .xlsx into <paramref name="stream"/>, leaving the stream open.</summary>
+    void SaveAs(Stream stream);
+
+    /// <summary>Releases the workbook.</summary>
+    void Close();
+}
+
+/// <summary>The <see cref="IWorkbook"/> handed out by the stand-in: a thin shell over an <see cref="XLWorkbook"/>.</summary>
+internal sealed class WorkbookImpl : IWorkbook
+{
+    internal WorkbookImpl(XLWorkbook workbook)
+    {
+        Inner = workbook ?? throw new ArgumentNullException(nameof(workbook));
+    }
+
+    internal XLWorkbook Inner { get; }
+
+    public void SaveAs(Stream stream) => Inner.SaveAs(stream);
+
+    public void Close() => Inner.Dispose();
+}
