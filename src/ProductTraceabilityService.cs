@@ -362,9 +362,8 @@ namespace GALREVAN.ProductTraceability.Business
             var productionDateStart = packagingLotInfo.Info.ProductionDateStart;
             var productionDateFinish = packagingLotInfo.Info.ProductionDateFinish;
 
-            // Here the product id, not the production id, is passed to the execution work lookup.
             diaryTraceInfo.ExecutionWorkDiaryTraceInfos = await TraceExecutionWorkDiaryInfos(applicationId,
-                productId, productionDateStart, productionDateFinish);
+                packagingLotInfo.Info.ProductionId, productionDateStart, productionDateFinish);
 
             diaryTraceInfos.Add(diaryTraceInfo);
 
