@@ -30,8 +30,6 @@ namespace GALREVAN.Mussurana.Entities
         public Guid ApplicationId { get; set; }
         public Guid? OrganizationId { get; set; }
         public Guid? FarmerId { get; set; }
-        public string? Code { get; set; }
-        public string? Name { get; set; }
         public double Area { get; set; }
     }
 }

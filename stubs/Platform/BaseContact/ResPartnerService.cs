@@ -97,6 +97,7 @@ namespace GALREVAN.BaseContact.Business.ResPartners
         {
             ArgumentNullException.ThrowIfNull(entity);
             entity.ApplicationId = applicationId;
+            entity.MetadataObj ??= new();
             if (entity.Id == Guid.Empty) entity.Id = Guid.NewGuid();
             if (!string.IsNullOrEmpty(entity.Code) && await _db.ResPartners.AnyAsync(x => x.ApplicationId == applicationId && x.Code == entity.Code && x.Id != entity.Id))
                 throw new BusinessException("ResPartnerCodeExisted");
