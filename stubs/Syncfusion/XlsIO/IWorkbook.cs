@@ -6,6 +6,8 @@ namespace Syncfusion.XlsIO;
 /// <summary>An open workbook. The stand-in's workbooks are ClosedXML <see cref="XLWorkbook"/>s.</summary>
 public interface IWorkbook
 {
+    IWorksheets Worksheets { get; }
+
     /// <summary>Writes the workbook as .xlsx into <paramref name="stream"/>, leaving the stream open.</summary>
     void SaveAs(Stream stream);
 
@@ -14,7 +16,7 @@ public interface IWorkbook
 }
 
 /// <summary>The <see cref="IWorkbook"/> handed out by the stand-in: a thin shell over an <see cref="XLWorkbook"/>.</summary>
-internal sealed class WorkbookImpl : IWorkbook
+internal sealed class WorkbookImpl : IWorkbook, IWorksheets
 {
     internal WorkbookImpl(XLWorkbook workbook)
     {
@@ -22,6 +24,10 @@ internal sealed class WorkbookImpl : IWorkbook
     }
 
     internal XLWorkbook Inner { get; }
+
+    public IWorksheets Worksheets => this;
+
+    public IWorksheet this[int index] => new WorksheetImpl(Inner.Worksheet(index + 1));
 
     public void SaveAs(Stream stream) => Inner.SaveAs(stream);
 
