@@ -17,6 +17,8 @@ namespace GALREVAN.BasePartner.ImportExportExcelBusiness.Model
         public int TotalRecords { get; set; }
         public List<ResPartnerEntity> ListResPartnerValid { get; set; } = new();
         public bool ValidTemplate { get; set; }
+        /// <summary>One message per row that was not saved.</summary>
+        public List<string> ListError { get; set; } = new();
     }
 }
 
