@@ -28,14 +28,14 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
         {
             // The flag is recomputed from every template of the company, so the result does not
             // depend on which template was just saved.
-            var listProductTmpl = await ListAllProductTemplateByCompanyIdAsync((Guid)oldNodeEntity.CompanyId);
+            var listProductTmpl = await ListAllProductTemplateByCompanyIdAsync((Guid)updatedNodeEntity.CompanyId);
             // The query never returns null, so this check does not stop an empty list; an empty
             // list ends with "false" instead.
             if (listProductTmpl == null)
             {
                 return;
             }
-            var company = await _resPartnerService.FindAsync((Guid)oldNodeEntity.CompanyId);
+            var company = await _resPartnerService.FindAsync((Guid)updatedNodeEntity.CompanyId);
             if (company == null)
             {
                 return;
