@@ -3,7 +3,6 @@ using GALREVAN.Dictionary.DbSqlServer;
 using GALREVAN.Dictionary.SystemParameters.Business;
 using GALREVAN.EmailService.Business;
 using GALREVAN.Framework.DB;
-using GALREVAN.Identity.Authentication;
 using GALREVAN.Identity.Business;
 using GALREVAN.Identity.DB;
 using Microsoft.Extensions.Configuration;
@@ -21,7 +20,6 @@ namespace GALREVAN.StandIns
 
             services.TryAddScoped<IApplicationService, ApplicationService>();
             services.TryAddScoped<IUserService, UserService>();
-            services.TryAddScoped<IUserSignInService, UserSignInService>();
             services.TryAddScoped<IRoleRepository, RoleRepository>();
             services.TryAddScoped<IRightRepository, RightRepository>();
             services.TryAddScoped<IRoleService, RoleService>();

@@ -7,7 +7,6 @@ using GALREVAN.Identity.Models;
 using GALREVAN.Identity.Models.UserModels;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
-using Microsoft.Extensions.DependencyInjection;
 
 namespace GALREVAN.Identity.Business
 {
@@ -20,7 +19,7 @@ namespace GALREVAN.Identity.Business
 
     public class UserService : IUserService
     {
-        internal static readonly PasswordHasher<IdmUser> Hasher = new();
+        private static readonly PasswordHasher<IdmUser> Hasher = new();
         private readonly IdentityDataContext _db;
 
         public UserService(IdentityDataContext db) => _db = db;
@@ -86,39 +85,5 @@ namespace GALREVAN.Identity.Authentication.Interceptors
     {
         int Order { get; }
         Task Intercept(Guid applicationId, IdmUser user, string ipAddress, string userAgent, string device, bool isLoginFailed);
-    }
-}
-
-namespace GALREVAN.Identity.Authentication
-{
-    /// <summary>Checks a password against the stored hash and runs the after-sign-in interceptors (called by the host).</summary>
-    public interface IUserSignInService
-    {
-        Task<UserModel?> SignInAsync(Guid applicationId, string userName, string password, string ipAddress, string userAgent, string device);
-    }
-
-    public class UserSignInService : IUserSignInService
-    {
-        private readonly IdentityDataContext _db;
-        private readonly IServiceProvider _serviceProvider;
-
-        public UserSignInService(IdentityDataContext db, IServiceProvider serviceProvider)
-        {
-            _db = db;
-            _serviceProvider = serviceProvider;
-        }
-
-        public async Task<UserModel?> SignInAsync(Guid applicationId, string userName, string password, string ipAddress, string userAgent, string device)
-        {
-            var lowered = (userName ?? string.Empty).Trim().ToLower();
-            var user = await _db.Users.AsNoTracking().FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.UserName.ToLower() == lowered);
-            if (user == null)
-                return null;
-            var failed = !user.IsActive || string.IsNullOrEmpty(password)
-                || Business.UserService.Hasher.VerifyHashedPassword(user, user.PasswordHash, password) == PasswordVerificationResult.Failed;
-            foreach (var interceptor in _serviceProvider.GetServices<IUserAfterSignInInterceptor>().OrderBy(x => x.Order))
-                await interceptor.Intercept(applicationId, user, ipAddress, userAgent, device, failed);
-            return failed ? null : UserModel.From(user);
-        }
     }
 }

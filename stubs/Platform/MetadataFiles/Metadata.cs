@@ -56,26 +56,17 @@ namespace GALREVAN.Metadata.Business
 {
     public class MetaClassQueryModel : PaginationRequest
     {
-        public string? Type { get; set; }
-        public string? Code { get; set; }
-        public bool? IsActive { get; set; }
-        /// <summary>Matches Code, FriendlyName or Description (case-insensitive contains).</summary>
-        public string? FullTextSearch { get; set; }
     }
 
     public interface IMetaClassRepository
     {
         Task<Pagination<MetaClass>> GetAllAsync(Guid applicationId, MetaClassQueryModel queryModel);
-        Task<MetaClass?> FindAsync(Guid applicationId, Guid id);
-        Task<MetaClass> SaveAsync(Guid applicationId, MetaClass metaClass);
         Task<IEnumerable<MetaClass>> SaveAsync(Guid applicationId, IEnumerable<MetaClass> metaClasses);
     }
 
     public interface IMetaClassService
     {
         Task<Pagination<MetaClass>> GetAllAsync(Guid applicationId, MetaClassQueryModel queryModel);
-        Task<MetaClass?> FindAsync(Guid applicationId, Guid id);
-        Task<MetaClass> SaveAsync(Guid applicationId, MetaClass metaClass);
         Task<IEnumerable<MetaClass>> SaveAsync(Guid applicationId, IEnumerable<MetaClass> metaClasses);
     }
 
@@ -89,8 +80,6 @@ namespace GALREVAN.Metadata.Business
         }
 
         public Task<Pagination<MetaClass>> GetAllAsync(Guid applicationId, MetaClassQueryModel queryModel) => _repository.GetAllAsync(applicationId, queryModel);
-        public Task<MetaClass?> FindAsync(Guid applicationId, Guid id) => _repository.FindAsync(applicationId, id);
-        public Task<MetaClass> SaveAsync(Guid applicationId, MetaClass metaClass) => _repository.SaveAsync(applicationId, metaClass);
         public Task<IEnumerable<MetaClass>> SaveAsync(Guid applicationId, IEnumerable<MetaClass> metaClasses) => _repository.SaveAsync(applicationId, metaClasses);
     }
 }
@@ -115,24 +104,8 @@ namespace GALREVAN.Metadata.BusinessSqlServer.Implementations
         {
             var all = await _cacheService.GetOrCreate(CacheKey(applicationId), async () =>
                 await _dbContext.MetaClasses.AsNoTracking().Where(x => x.ApplicationId == applicationId && !x.IsDeleted).ToListAsync());
-            IEnumerable<MetaClass> query = all;
-            if (!string.IsNullOrEmpty(queryModel.Type)) query = query.Where(x => x.Type == queryModel.Type);
-            if (!string.IsNullOrEmpty(queryModel.Code)) query = query.Where(x => x.Code == queryModel.Code);
-            if (queryModel.IsActive.HasValue) query = query.Where(x => x.IsActive == queryModel.IsActive.Value);
-            if (!string.IsNullOrWhiteSpace(queryModel.FullTextSearch))
-            {
-                var text = queryModel.FullTextSearch.Trim();
-                query = query.Where(x => new[] { x.Code, x.FriendlyName, x.Description }
-                    .Any(v => v != null && v.Contains(text, StringComparison.OrdinalIgnoreCase)));
-            }
             var sort = string.IsNullOrWhiteSpace(queryModel.Sort) ? "Order ASC, Code ASC" : QueryUtils.FormatSortInput(queryModel.Sort);
-            return await query.AsQueryable().GetPagedAsync(queryModel.CurrentPage ?? 1, queryModel.PageSize ?? 20, sort);
-        }
-
-        public virtual async Task<MetaClass?> FindAsync(Guid applicationId, Guid id)
-        {
-            return await _dbContext.MetaClasses.AsNoTracking()
-                .FirstOrDefaultAsync(x => x.Id == id && x.ApplicationId == applicationId && !x.IsDeleted);
+            return await all.AsQueryable().GetPagedAsync(queryModel.CurrentPage ?? 1, queryModel.PageSize ?? 20, sort);
         }
 
         [Obsolete]
