@@ -41,7 +41,7 @@ var works = sp.GetRequiredService<IExecutionWorkService>();
 await works.SaveAsync(app, new ExecutionWorkModel
 {
     ExecutionWorkName = "Watering", ExecutionDate = DateTime.Today, WorkDescription = "Morning watering of field 3",
-    ProductId = productId, ProductName = "Jasmine rice", ProductionId = production.Id, ProductionName = production.Name,
+    ProductId = productId, ProductName = "Jasmine rice", ProductionId = production.Id, ProductionName = production.Name!,
     ExecutionTeams = new() { "Team A" },
 }, actor);
 
