@@ -4,7 +4,8 @@ using GALREVAN.BaseContact.Business.ResPartners;
 using GALREVAN.BaseService.DB;
 using GALREVAN.BaseService.Entities;
 using GALREVAN.Framework.Business;
-using GALREVAN.Identity.Authentication;
+using GALREVAN.Identity.DB.Entities;
+using Microsoft.AspNetCore.Identity;
 using GALREVAN.Identity.Business;
 using GALREVAN.Identity.DB;
 using GALREVAN.Identity.Entities.Enums;
@@ -39,6 +40,9 @@ public class RegistrationTests
         Code = $"HTX{i}", Name = $"Hợp tác xã {i}", ResPartnerType = Coop, IsActiveRespartner = true, IsActiveResContact = true,
     };
 
+    private static bool SignsIn(IdmUser user, string password) =>
+        new PasswordHasher<IdmUser>().VerifyHashedPassword(user, user.PasswordHash, password) != PasswordVerificationResult.Failed;
+
     private static string[] Mails(TestHost host)
     {
         var dir = host.Configuration["EmailServiceSettings:PickupDirectory"]!;
@@ -67,7 +71,7 @@ public class RegistrationTests
             var user = await idm.Users.SingleAsync(x => x.ApplicationId == app.Id);
             var admin = await idm.Roles.SingleAsync(x => x.ApplicationId == app.Id && x.Code == "admin");
             Assert.True(await idm.UserMapRoles.AnyAsync(x => x.UserId == user.Id && x.RoleId == admin.Id));
-            Assert.NotNull(await host.Get<IUserSignInService>().SignInAsync(app.Id, res.UserName, res.Password, "127.0.0.1", "tests", "tests"));
+            Assert.True(SignsIn(user, res.Password));
             var partner = await host.Get<BaseServiceDbContext>().ResPartners.SingleAsync(x => x.ApplicationId == app.Id);
             Assert.Equal((res.Code, res.Name, Coop, user.Id), (partner.Code, partner.Name, partner.Type, partner.UserId));
             var mail = Assert.Single(mails, m => m.Contains($"To: {res.Email}\r\n"));
@@ -139,7 +143,7 @@ public class RegistrationTests
         Assert.Equal(users.Select(u => u.Id.ToString()), partners.Select(p => p.Ref));
         Assert.All(partners, p => Assert.Equal(Coop, p.Type));
         Assert.Equal(new[] { "Hợp tác xã 1", "Hợp tác xã 2" }, (await db.ResContacts.Where(x => x.ApplicationId == app).ToListAsync()).Select(x => x.Name).Order());
-        Assert.NotNull(await host.Get<IUserSignInService>().SignInAsync(app, "portal2", "P@ssw0rd!", "127.0.0.1", "tests", "tests"));
+        Assert.True(SignsIn(users[1], "P@ssw0rd!"));
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using GALREVAN.ProductTraceability.Business.Models;
 namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
 {
     /// <summary>
-    /// Runs before a ExecutionWork record is saved, in ascending Order.
+    /// Runs before an execution work record is saved.
     /// </summary>
     public interface IExecutionWorkBeforeSavedInterceptor
     {
@@ -14,7 +14,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
     }
 
     /// <summary>
-    /// Runs after a ExecutionWork record is saved, in ascending Order.
+    /// Runs after an execution work record is saved.
     /// </summary>
     public interface IExecutionWorkAfterSavedInterceptor
     {

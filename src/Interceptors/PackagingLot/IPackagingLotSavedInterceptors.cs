@@ -4,7 +4,7 @@ using GALREVAN.ProductTraceability.Business.Models;
 namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
 {
     /// <summary>
-    /// Runs before a PackagingLot record is saved, in ascending Order.
+    /// Runs before a packaging lot record is saved.
     /// </summary>
     public interface IPackagingLotBeforeSavedInterceptor
     {
@@ -14,7 +14,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
     }
 
     /// <summary>
-    /// Runs after a PackagingLot record is saved, in ascending Order.
+    /// Runs after a packaging lot record is saved.
     /// </summary>
     public interface IPackagingLotAfterSavedInterceptor
     {
