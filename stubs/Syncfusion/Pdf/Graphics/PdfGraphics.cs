@@ -1,5 +1,6 @@
 // Stand-in for Syncfusion (paid, not available here): hands on to PDFsharp/ClosedXML.
 using PdfSharp.Drawing;
+using SkiaSharp;
 using Syncfusion.Drawing;
 
 namespace Syncfusion.Pdf.Graphics;
@@ -119,7 +120,8 @@ public class PdfBitmap
 {
     /// <summary>
     /// Reads the image from the stream's current position to its end. The bytes are copied, so
-    /// the stream may be closed as soon as this returns.
+    /// the stream may be closed as soon as this returns. PDFsharp refuses some PNG forms (such as
+    /// the 1-bit greyscale of QR images): those are decoded by SkiaSharp and handed on as 32-bit PNG.
     /// </summary>
     public PdfBitmap(Stream stream)
     {
@@ -127,7 +129,15 @@ public class PdfBitmap
         var copy = new MemoryStream();
         stream.CopyTo(copy);
         copy.Position = 0;
-        Inner = XImage.FromStream(copy);
+        try
+        {
+            Inner = XImage.FromStream(copy);
+        }
+        catch (InvalidOperationException)
+        {
+            using SKBitmap bitmap = SKBitmap.Decode(copy.ToArray()) ?? throw new InvalidOperationException("Unsupported image format.");
+            Inner = XImage.FromStream(new MemoryStream(bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray()));
+        }
     }
 
     internal XImage Inner { get; }
