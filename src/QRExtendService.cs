@@ -83,7 +83,7 @@ namespace GALREVAN.ProductTraceability.Business
             
             if (qrEntities != null)
             {
-                _ = qrEntities.Count;
+                toArray = await GeneratePDFWithQrData(applicationId, qrEntities);
             }
 
             return toArray;
@@ -355,7 +355,7 @@ namespace GALREVAN.ProductTraceability.Business
             // document is written.
             PdfFont font = new PdfTrueTypeFont(fontStream, 3f);
             int qrPerRow = 11;
-            int qrPerColumn = 25;
+            int qrPerColumn = 20;
             PdfDocument document = new PdfDocument();
             document.PageSettings.Size = PdfPageSize.A3;
             document.PageSettings.SetMargins(20f, 20f);
