@@ -22,7 +22,7 @@ public class BaseServiceDbContext : DbContext
         {
             b.HasKey(x => x.Id);
             b.HasQueryFilter(x => !x.IsDeleted);
-            b.HasIndex(x => new { x.ApplicationId, x.Code });
+            b.HasIndex(x => new { x.ApplicationId, x.Type });
         });
         modelBuilder.Entity<Sequence>(b =>
         {

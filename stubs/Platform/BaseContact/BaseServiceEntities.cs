@@ -41,11 +41,8 @@ public class ResContactEntity : BaseEntity
 
 public class BaseCategoryEntity : BaseEntity
 {
-    public string? Code { get; set; }
     public string? Name { get; set; }
     public string? Type { get; set; }
-    public Guid? ParentId { get; set; }
-    public bool IsActive { get; set; } = true;
 }
 
 public class Sequence : BaseApplicationEntity

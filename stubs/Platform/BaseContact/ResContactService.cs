@@ -2,7 +2,7 @@
 using GALREVAN.BaseService.DB;
 using GALREVAN.BaseService.Entities;
 using GALREVAN.Framework.Business;
-using GALREVAN.Framework.Common.Exceptions;
+using GALREVAN.Framework.DB;
 using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.BaseContact.Business.ResContact;
@@ -21,26 +21,10 @@ public class ResContactService : IResContactService
 
     public async Task<ResContactEntity> SaveAsync(Guid applicationId, ResContactEntity entity, RequestUser actor)
     {
-        ArgumentNullException.ThrowIfNull(entity);
-        if (string.IsNullOrWhiteSpace(entity.Name)) throw new BusinessException("ResContactNameRequired");
         entity.ApplicationId = applicationId;
         if (entity.Id == Guid.Empty) entity.Id = Guid.NewGuid();
         var existing = await _db.ResContacts.FirstOrDefaultAsync(x => x.Id == entity.Id);
-        if (existing == null)
-        {
-            entity.CreateTracking(actor?.UserId ?? Guid.Empty);
-            _db.ResContacts.Add(entity);
-            await _db.SaveChangesAsync();
-            _db.Entry(entity).State = EntityState.Detached;
-            return entity;
-        }
-        if (existing.ApplicationId != applicationId) throw new BusinessException("ResContactNotFound");
-        entity.CreatedByUserId = existing.CreatedByUserId;
-        entity.CreatedOnDate = existing.CreatedOnDate;
-        entity.UpdateTracking(actor?.UserId ?? Guid.Empty);
-        _db.Entry(existing).CurrentValues.SetValues(entity);
-        await _db.SaveChangesAsync();
-        _db.Entry(existing).State = EntityState.Detached;
+        _db.Entry(await _db.UpsertAsync(existing, entity, actor?.UserId ?? Guid.Empty)).State = EntityState.Detached;
         return entity;
     }
 }

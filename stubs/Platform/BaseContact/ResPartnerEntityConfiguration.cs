@@ -1,10 +1,8 @@
 // Stand-in for the maker's GALREVAN.BaseContact module (not available here).
 using GALREVAN.BaseService.Entities;
-using GALREVAN.Framework.Entities.Metadata;
+using GALREVAN.Framework.DB;
 using Microsoft.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
-using Newtonsoft.Json;
 
 namespace GALREVAN.BaseContact.Entities.ResPartners;
 
@@ -17,16 +15,7 @@ public class ResPartnerEntityConfiguration : IEntityTypeConfiguration<ResPartner
         builder.HasKey(x => x.Id);
         builder.HasQueryFilter(x => !x.IsDeleted);
         builder.HasIndex(x => new { x.ApplicationId, x.Code });
-        builder.Property(x => x.MetadataObj).HasColumnName("Metadata")
-            .HasConversion(v => JsonConvert.SerializeObject(v), v => FromJson<List<MetaField>>(v) ?? new List<MetaField>(),
-                new ValueComparer<List<MetaField>>((a, b) => JsonConvert.SerializeObject(a) == JsonConvert.SerializeObject(b),
-                    v => JsonConvert.SerializeObject(v).GetHashCode(), v => FromJson<List<MetaField>>(JsonConvert.SerializeObject(v))!));
-        builder.Property(x => x.UserInfo)
-            .HasConversion(v => v == null ? null : JsonConvert.SerializeObject(v), v => FromJson<UserInfo>(v),
-                new ValueComparer<UserInfo?>((a, b) => JsonConvert.SerializeObject(a) == JsonConvert.SerializeObject(b),
-                    v => JsonConvert.SerializeObject(v).GetHashCode(), v => FromJson<UserInfo>(JsonConvert.SerializeObject(v))));
+        builder.Property(x => x.MetadataObj).HasColumnName("Metadata").HasJsonConversion();
+        builder.Property(x => x.UserInfo).HasJsonConversion();
     }
-
-    private static T? FromJson<T>(string? json) where T : class
-        => string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject<T>(json);
 }

@@ -3,8 +3,11 @@ using GALREVAN.BaseContact.Business.ResPartners.Interceptors;
 using GALREVAN.BaseService.DB;
 using GALREVAN.BaseService.Entities;
 using GALREVAN.Framework.Business;
+using GALREVAN.Framework.Business.Interceptors;
+using GALREVAN.Framework.Business.Interface;
 using GALREVAN.Framework.Common;
 using GALREVAN.Framework.Common.Exceptions;
+using GALREVAN.Framework.DB;
 using GALREVAN.Framework.DB.Extensions;
 using GALREVAN.ResContacts.Models;
 using Microsoft.EntityFrameworkCore;
@@ -12,15 +15,13 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace GALREVAN.BaseContact.Business.ResPartners.Interceptors
 {
-    public interface IRespartnerBeforeSaveInterceptor
+    public interface IRespartnerBeforeSaveInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
         Task Intercept(Guid applicationId, IEnumerable<ResPartnerEntity> resPartners, RequestUser actor);
     }
 
-    public interface IRespartnerAfterDeletedInterceptor
+    public interface IRespartnerAfterDeletedInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
         Task Intercept(Guid applicationId, IEnumerable<ResPartnerEntity> resPartners, RequestUser actor);
     }
 }
@@ -88,39 +89,21 @@ namespace GALREVAN.BaseContact.Business.ResPartners
             var terms = queryModel.ListTextSearch?.Where(t => !string.IsNullOrWhiteSpace(t)).Select(t => "%" + t.Trim() + "%").ToList();
             if (terms is { Count: > 0 })
                 q = q.Where(x => terms.Any(t => EF.Functions.Like(x.Name!, t) || EF.Functions.Like(x.Code!, t) || EF.Functions.Like(x.Email!, t)));
-
-            if (string.IsNullOrWhiteSpace(queryModel.Sort)) q = q.OrderBy(x => x.Name).ThenBy(x => x.Id);
-            return await q.GetPagedAsync(queryModel.CurrentPage ?? 1, queryModel.PageSize ?? 20, queryModel.Sort);
+            return await q.GetPagedAsync(queryModel, "Name, Id");
         }
 
         public async Task<ResPartnerEntity> SaveAsync(Guid applicationId, ResPartnerEntity entity, RequestUser actor)
         {
-            ArgumentNullException.ThrowIfNull(entity);
             entity.ApplicationId = applicationId;
             entity.MetadataObj ??= new();
             if (entity.Id == Guid.Empty) entity.Id = Guid.NewGuid();
             if (!string.IsNullOrEmpty(entity.Code) && await _db.ResPartners.AnyAsync(x => x.ApplicationId == applicationId && x.Code == entity.Code && x.Id != entity.Id))
                 throw new BusinessException("ResPartnerCodeExisted");
 
-            foreach (var interceptor in _provider.GetServices<IRespartnerBeforeSaveInterceptor>().OrderBy(x => x.Order))
-                await interceptor.Intercept(applicationId, new[] { entity }, actor);
+            await _provider.GetServices<IRespartnerBeforeSaveInterceptor>().RunInOrderAsync(x => x.Intercept(applicationId, new[] { entity }, actor));
 
             var existing = await _db.ResPartners.FirstOrDefaultAsync(x => x.Id == entity.Id);
-            if (existing == null)
-            {
-                entity.CreateTracking(actor?.UserId ?? Guid.Empty);
-                _db.ResPartners.Add(entity);
-                await _db.SaveChangesAsync();
-                _db.Entry(entity).State = EntityState.Detached;
-                return entity;
-            }
-            if (existing.ApplicationId != applicationId) throw new BusinessException("ResPartnerNotFound");
-            entity.CreatedByUserId = existing.CreatedByUserId;
-            entity.CreatedOnDate = existing.CreatedOnDate;
-            entity.UpdateTracking(actor?.UserId ?? Guid.Empty);
-            _db.Entry(existing).CurrentValues.SetValues(entity);
-            await _db.SaveChangesAsync();
-            _db.Entry(existing).State = EntityState.Detached;
+            _db.Entry(await _db.UpsertAsync(existing, entity, actor?.UserId ?? Guid.Empty)).State = EntityState.Detached;
             return entity;
         }
 
@@ -132,8 +115,7 @@ namespace GALREVAN.BaseContact.Business.ResPartners
             await _db.SaveChangesAsync();
             _db.Entry(existing).State = EntityState.Detached;
 
-            foreach (var interceptor in _provider.GetServices<IRespartnerAfterDeletedInterceptor>().OrderBy(x => x.Order))
-                await interceptor.Intercept(applicationId, new[] { existing }, actor);
+            await _provider.GetServices<IRespartnerAfterDeletedInterceptor>().RunInOrderAsync(x => x.Intercept(applicationId, new[] { existing }, actor));
             return existing;
         }
     }

@@ -1,7 +1,6 @@
 // Stand-in for the maker's GALREVAN.BaseService module (not available here).
 using GALREVAN.BaseService.Business.Sequence.Models;
 using GALREVAN.BaseService.DB;
-using GALREVAN.Framework.Common.Exceptions;
 using Microsoft.EntityFrameworkCore;
 using SequenceEntity = GALREVAN.BaseService.Entities.Sequence;
 
@@ -14,14 +13,9 @@ namespace GALREVAN.BaseService.Business.Sequence.Models
         public string? Value { get; set; }
     }
 
-    public class SequenceCreatedResponseModel
+    /// <summary>A saved sequence: its code and, when its next value was taken, that value.</summary>
+    public class SequenceCreatedResponseModel : NextSequenceModel
     {
-        public Guid Id { get; set; }
-        public string? Code { get; set; }
-        public string? Prefix { get; set; }
-        public long NumberNext { get; set; }
-        public long Number { get; set; }
-        public string? Value { get; set; }
     }
 }
 
@@ -34,9 +28,6 @@ namespace GALREVAN.BaseService.Business.Sequence
 
         /// <summary>Next value of an active sequence (null when missing); <paramref name="increase"/> consumes it.</summary>
         Task<NextSequenceModel?> GetNextSequenceByCode(Guid applicationId, string code, bool increase = true);
-
-        /// <summary>Takes <paramref name="count"/> consecutive values at once (empty when the sequence is missing).</summary>
-        Task<List<NextSequenceModel>> GetNextSequencesByCode(Guid applicationId, string code, int count);
 
         /// <summary>Creates or updates the sequence (by Code); <paramref name="takeNextValue"/> also issues its next value.</summary>
         Task<SequenceCreatedResponseModel?> SaveAsync(Guid applicationId, SequenceEntity model, bool takeNextValue = false);
@@ -58,15 +49,11 @@ namespace GALREVAN.BaseService.Business.Sequence
                 var seq = await FindAsync(applicationId, code);
                 return seq is { IsActive: true } ? Format(seq, seq.NumberNext) : null;
             }
-            return (await TakeAsync(applicationId, code, 1)).FirstOrDefault();
+            return await TakeAsync(applicationId, code);
         }
-
-        public Task<List<NextSequenceModel>> GetNextSequencesByCode(Guid applicationId, string code, int count)
-            => TakeAsync(applicationId, code, count);
 
         public async Task<SequenceCreatedResponseModel?> SaveAsync(Guid applicationId, SequenceEntity model, bool takeNextValue = false)
         {
-            if (string.IsNullOrWhiteSpace(model.Code)) throw new BusinessException("SequenceCodeRequired");
             var existing = await _db.Sequences.FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.Code == model.Code);
             if (existing == null)
             {
@@ -83,30 +70,22 @@ namespace GALREVAN.BaseService.Business.Sequence
             await _db.SaveChangesAsync();
             _db.Entry(existing).State = EntityState.Detached;
 
-            var response = new SequenceCreatedResponseModel { Id = existing.Id, Code = existing.Code, Prefix = existing.Prefix, NumberNext = existing.NumberNext };
-            if (takeNextValue)
-            {
-                var next = (await TakeAsync(applicationId, existing.Code, 1)).FirstOrDefault();
-                if (next == null) return null;
-                response.Number = next.Number;
-                response.Value = next.Value;
-                response.NumberNext = next.Number + existing.NumberIncrement;
-            }
-            return response;
+            if (!takeNextValue) return new SequenceCreatedResponseModel { Code = existing.Code };
+            var next = await TakeAsync(applicationId, existing.Code);
+            return next == null ? null : new SequenceCreatedResponseModel { Code = next.Code, Number = next.Number, Value = next.Value };
         }
 
-        private async Task<List<NextSequenceModel>> TakeAsync(Guid applicationId, string code, int count)
+        /// <summary>Consumes the next value of an active sequence; null when there is none.</summary>
+        private async Task<NextSequenceModel?> TakeAsync(Guid applicationId, string code)
         {
-            if (count <= 0) return new List<NextSequenceModel>();
             await using var tx = await _db.Database.BeginTransactionAsync();
             var updated = await _db.Sequences
                 .Where(x => x.ApplicationId == applicationId && x.Code == code && x.IsActive)
-                .ExecuteUpdateAsync(s => s.SetProperty(x => x.NumberNext, x => x.NumberNext + (long)x.NumberIncrement * count));
-            if (updated == 0) return new List<NextSequenceModel>();
+                .ExecuteUpdateAsync(s => s.SetProperty(x => x.NumberNext, x => x.NumberNext + x.NumberIncrement));
+            if (updated == 0) return null;
             var seq = await FindAsync(applicationId, code);
             await tx.CommitAsync();
-            var first = seq!.NumberNext - (long)seq.NumberIncrement * count;
-            return Enumerable.Range(0, count).Select(i => Format(seq, first + (long)seq.NumberIncrement * i)).ToList();
+            return Format(seq!, seq!.NumberNext - seq.NumberIncrement);
         }
 
         private static NextSequenceModel Format(SequenceEntity seq, long number)

@@ -1,8 +1,7 @@
 // Stand-in for the maker's GALREVAN.ApplicationMng module (not available here).
-using System.ComponentModel.DataAnnotations.Schema;
 using GALREVAN.ApplicationMng.Entities;
 using GALREVAN.Framework.Business;
-using Newtonsoft.Json;
+using GALREVAN.Framework.Business.Interface;
 
 namespace GALREVAN.ApplicationMng.Entities
 {
@@ -12,16 +11,9 @@ namespace GALREVAN.ApplicationMng.Entities
         public string Code { get; set; }
         public string Name { get; set; }
         public Guid? ParentId { get; set; }
-        public string? MetadataJson { get; set; }
+        public Dictionary<string, string>? MetadataObj { get; set; }
         public DateTime CreatedOnDate { get; set; }
         public Guid? CreatedByUserId { get; set; }
-
-        [NotMapped]
-        public Dictionary<string, string>? MetadataObj
-        {
-            get => string.IsNullOrEmpty(MetadataJson) ? null : JsonConvert.DeserializeObject<Dictionary<string, string>>(MetadataJson);
-            set => MetadataJson = value == null ? null : JsonConvert.SerializeObject(value);
-        }
     }
 }
 
@@ -39,9 +31,8 @@ namespace GALREVAN.ApplicationMng.Business.Models
 namespace GALREVAN.ApplicationMng.Business.Interceptors
 {
     /// <summary>Runs after an application is saved; oldApplication is null for a new application.</summary>
-    public interface IApplicationAfterSavedInterceptor
+    public interface IApplicationAfterSavedInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
         Task Intercept(SystemApplication oldApplication, SystemApplication updatedApplication, RequestUser actor);
     }
 }

@@ -3,6 +3,7 @@ using GALREVAN.ApplicationMng.Business.Interceptors;
 using GALREVAN.ApplicationMng.Business.Models;
 using GALREVAN.ApplicationMng.Entities;
 using GALREVAN.Framework.Business;
+using GALREVAN.Framework.Business.Interceptors;
 using GALREVAN.Identity.DB;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
@@ -28,17 +29,10 @@ namespace GALREVAN.Identity.Business
 
         public async Task<SystemApplication> CreateAsync(ApplicationCreateModel model, RequestUser actor)
         {
-            ArgumentNullException.ThrowIfNull(model);
-            if (string.IsNullOrWhiteSpace(model.Code) || string.IsNullOrWhiteSpace(model.Name))
-                throw new ArgumentException("ApplicationCodeAndNameRequired");
-            var code = model.Code.Trim();
-            if (await _db.Applications.AnyAsync(x => x.Code == code))
-                throw new InvalidOperationException("ApplicationCodeExisted");
-
             var application = new SystemApplication
             {
                 Id = Guid.NewGuid(),
-                Code = code,
+                Code = model.Code.Trim(),
                 Name = model.Name.Trim(),
                 ParentId = model.ParentId == Guid.Empty ? null : model.ParentId,
                 MetadataObj = model.MetadataObj,
@@ -48,8 +42,7 @@ namespace GALREVAN.Identity.Business
             _db.Applications.Add(application);
             await _db.SaveChangesAsync();
 
-            foreach (var interceptor in _serviceProvider.GetServices<IApplicationAfterSavedInterceptor>().OrderBy(x => x.Order))
-                await interceptor.Intercept(null!, application, actor!);
+            await _serviceProvider.GetServices<IApplicationAfterSavedInterceptor>().RunInOrderAsync(x => x.Intercept(null!, application, actor!));
             return application;
         }
 

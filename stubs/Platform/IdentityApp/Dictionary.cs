@@ -10,8 +10,6 @@ namespace GALREVAN.Dictionary.Entities
     {
         [Key]
         public string MaQuanHuyen { get; set; }
-        public string? TenQuanHuyen { get; set; }
-        public string? MaTinhThanh { get; set; }
     }
 
     public class SysParam
@@ -20,8 +18,6 @@ namespace GALREVAN.Dictionary.Entities
         public Guid ApplicationId { get; set; }
         public string Key { get; set; }
         public string? Value { get; set; }
-        public string? Description { get; set; }
-        public DateTime LastModifiedOnDate { get; set; }
     }
 }
 
@@ -46,25 +42,22 @@ namespace GALREVAN.Dictionary.SystemParameters.Business
     public interface ISysParamRepository
     {
         Task<List<SysParam>> ListByKeysAsync(Guid applicationId, List<string> keys);
-        Task<SysParam?> FindByKeyAsync(Guid applicationId, string key);
-        Task<SysParam> SaveAsync(Guid applicationId, string key, string? value, string? description = null);
     }
 
     public interface ISysParamService
     {
         Task<SysParam?> FindByKeyAsync(Guid applicationId, string key);
-        Task<List<SysParam>> ListByKeysAsync(Guid applicationId, List<string> keys);
-        Task<SysParam> SaveAsync(Guid applicationId, string key, string? value, string? description = null);
+        Task<SysParam> SaveAsync(Guid applicationId, string key, string? value);
     }
 
-    public class SysParamRepository : ISysParamRepository
+    /// <summary>System parameters (key/value per application), serving both the repository and the service.</summary>
+    public class SysParamRepository : ISysParamRepository, ISysParamService
     {
         private readonly DictionarySqlDbContext _db;
         public SysParamRepository(DictionarySqlDbContext db) => _db = db;
 
         public async Task<List<SysParam>> ListByKeysAsync(Guid applicationId, List<string> keys)
         {
-            keys ??= [];
             var rows = await _db.SysParams.AsNoTracking().Where(x => x.ApplicationId == applicationId && keys.Contains(x.Key)).ToListAsync();
             return rows.OrderBy(x => keys.IndexOf(x.Key)).ToList();
         }
@@ -72,10 +65,8 @@ namespace GALREVAN.Dictionary.SystemParameters.Business
         public Task<SysParam?> FindByKeyAsync(Guid applicationId, string key) =>
             _db.SysParams.AsNoTracking().FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.Key == key);
 
-        public async Task<SysParam> SaveAsync(Guid applicationId, string key, string? value, string? description = null)
+        public async Task<SysParam> SaveAsync(Guid applicationId, string key, string? value)
         {
-            if (string.IsNullOrWhiteSpace(key))
-                throw new ArgumentException("SysParamKeyRequired");
             var row = await _db.SysParams.FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.Key == key);
             if (row == null)
             {
@@ -83,21 +74,8 @@ namespace GALREVAN.Dictionary.SystemParameters.Business
                 _db.SysParams.Add(row);
             }
             row.Value = value;
-            row.Description = description ?? row.Description;
-            row.LastModifiedOnDate = DateTime.UtcNow;
             await _db.SaveChangesAsync();
             return row;
         }
-    }
-
-    public class SysParamService : ISysParamService
-    {
-        private readonly ISysParamRepository _repository;
-        public SysParamService(ISysParamRepository repository) => _repository = repository;
-
-        public Task<SysParam?> FindByKeyAsync(Guid applicationId, string key) => _repository.FindByKeyAsync(applicationId, key);
-        public Task<List<SysParam>> ListByKeysAsync(Guid applicationId, List<string> keys) => _repository.ListByKeysAsync(applicationId, keys);
-        public Task<SysParam> SaveAsync(Guid applicationId, string key, string? value, string? description = null) =>
-            _repository.SaveAsync(applicationId, key, value, description);
     }
 }

@@ -16,8 +16,6 @@ namespace GALREVAN.EmailService.Business
 
         public async Task<bool> SendEmail(Guid applicationId, string to, string subject, string body)
         {
-            if (string.IsNullOrWhiteSpace(to))
-                throw new ArgumentException("EmailRecipientRequired");
             var folder = _configuration["EmailServiceSettings:PickupDirectory"];
             if (string.IsNullOrWhiteSpace(folder))
                 throw new InvalidOperationException("EmailServiceSettings:PickupDirectory is not set");

@@ -1,5 +1,6 @@
 // Stand-in for the maker's GALREVAN.Identity database (not available here).
 using GALREVAN.ApplicationMng.Entities;
+using GALREVAN.Framework.DB;
 using GALREVAN.Identity.DB.Entities;
 using Microsoft.EntityFrameworkCore;
 
@@ -18,7 +19,11 @@ namespace GALREVAN.Identity.DB
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
-            modelBuilder.Entity<SystemApplication>().HasIndex(x => x.Code).IsUnique();
+            modelBuilder.Entity<SystemApplication>(e =>
+            {
+                e.HasIndex(x => x.Code).IsUnique();
+                e.Property(x => x.MetadataObj).HasJsonConversion();
+            });
             modelBuilder.Entity<IdmUser>().HasIndex(x => new { x.ApplicationId, x.UserName }).IsUnique();
             modelBuilder.Entity<IdmRole>().HasIndex(x => new { x.ApplicationId, x.Code }).IsUnique();
             modelBuilder.Entity<IdmRight>().HasIndex(x => new { x.ApplicationId, x.Code });

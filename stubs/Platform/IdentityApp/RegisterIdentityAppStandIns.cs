@@ -26,7 +26,7 @@ namespace GALREVAN.StandIns
             services.TryAddScoped<IUserMapRoleService, UserMapRoleService>();
             services.TryAddScoped<IEmailService, PickupFolderEmailService>();
             services.TryAddScoped<ISysParamRepository, SysParamRepository>();
-            services.TryAddScoped<ISysParamService, SysParamService>();
+            services.TryAddScoped<ISysParamService, SysParamRepository>();
             return services;
         }
     }

@@ -51,7 +51,6 @@ namespace GALREVAN.Identity.Business
 
         public async Task<List<IdmRight>> SaveAsync(Guid applicationId, List<IdmRight> rights, Guid actorId)
         {
-            ArgumentNullException.ThrowIfNull(rights);
             var ids = rights.Select(x => x.Id).ToList();
             var existing = await _db.Rights.Where(x => x.ApplicationId == applicationId && ids.Contains(x.Id)).ToDictionaryAsync(x => x.Id);
             foreach (var right in rights)
@@ -82,20 +81,9 @@ namespace GALREVAN.Identity.Business
 
         public async Task<List<IdmRole>> CreateAsync(Guid applicationId, IEnumerable<RoleCreateModel> models, RequestUser actor)
         {
-            ArgumentNullException.ThrowIfNull(models);
             var created = new List<IdmRole>();
             foreach (var model in models)
             {
-                if (string.IsNullOrWhiteSpace(model.Code))
-                    throw new ArgumentException("RoleCodeRequired");
-                if (await _db.Roles.AnyAsync(x => x.ApplicationId == applicationId && x.Code == model.Code)
-                    || created.Any(x => x.Code == model.Code))
-                    throw new InvalidOperationException("RoleCodeExisted");
-                var rightIds = (model.ListAddRightId ?? []).Distinct().ToList();
-                var found = await _db.Rights.CountAsync(x => x.ApplicationId == applicationId && rightIds.Contains(x.Id));
-                if (found != rightIds.Count)
-                    throw new InvalidOperationException("RightNotFound");
-
                 var role = new IdmRole
                 {
                     Id = Guid.NewGuid(),
@@ -108,7 +96,7 @@ namespace GALREVAN.Identity.Business
                     Order = model.Order
                 };
                 _db.Roles.Add(role);
-                _db.RoleMapRights.AddRange(rightIds.Select(rightId => new IdmRoleMapRight
+                _db.RoleMapRights.AddRange((model.ListAddRightId ?? []).Distinct().Select(rightId => new IdmRoleMapRight
                 {
                     Id = Guid.NewGuid(), ApplicationId = applicationId, RoleId = role.Id, RightId = rightId
                 }));
@@ -126,12 +114,8 @@ namespace GALREVAN.Identity.Business
 
         public async Task<List<IdmRole>> UpdateRolesOfAUserAsync(Guid applicationId, Guid userId, List<Guid> roleIds, RequestUser actor)
         {
-            if (!await _db.Users.AnyAsync(x => x.ApplicationId == applicationId && x.Id == userId))
-                throw new InvalidOperationException("UserNotFound");
-            var wanted = (roleIds ?? []).Distinct().ToList();
-            var roles = await _db.Roles.Where(x => x.ApplicationId == applicationId && wanted.Contains(x.Id)).ToListAsync();
-            if (roles.Count != wanted.Count)
-                throw new InvalidOperationException("RoleNotFound");
+            var roles = await _db.Roles.Where(x => x.ApplicationId == applicationId && roleIds.Contains(x.Id)).ToListAsync();
+            var wanted = roles.Select(x => x.Id).ToList();
 
             var current = await _db.UserMapRoles.Where(x => x.ApplicationId == applicationId && x.UserId == userId).ToListAsync();
             _db.UserMapRoles.RemoveRange(current.Where(x => !wanted.Contains(x.RoleId)));

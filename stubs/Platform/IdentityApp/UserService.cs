@@ -1,6 +1,6 @@
 // Stand-in for the maker's GALREVAN.Identity user services (not available here).
 using GALREVAN.Framework.Business;
-using GALREVAN.Identity.Authentication.Interceptors;
+using GALREVAN.Framework.Business.Interface;
 using GALREVAN.Identity.DB;
 using GALREVAN.Identity.DB.Entities;
 using GALREVAN.Identity.Models;
@@ -26,24 +26,11 @@ namespace GALREVAN.Identity.Business
 
         public async Task<UserModel> CreateAsync(Guid applicationId, UserCreateModel model, RequestUser actor)
         {
-            ArgumentNullException.ThrowIfNull(model);
-            if (string.IsNullOrWhiteSpace(model.UserName))
-                throw new ArgumentException("UserNameRequired");
-            if (string.IsNullOrEmpty(model.Password))
-                throw new ArgumentException("PasswordRequired");
-            var userName = model.UserName.Trim();
-            var lowered = userName.ToLower();
-            if (await _db.Users.AnyAsync(x => x.ApplicationId == applicationId && x.UserName.ToLower() == lowered))
-                throw new InvalidOperationException("UserNameExisted");
-            var id = model.Id is { } given && given != Guid.Empty ? given : Guid.NewGuid();
-            if (await _db.Users.AnyAsync(x => x.Id == id))
-                throw new InvalidOperationException("UserIdExisted");
-
             var user = new IdmUser
             {
-                Id = id,
+                Id = model.Id is { } given && given != Guid.Empty ? given : Guid.NewGuid(),
                 ApplicationId = applicationId,
-                UserName = userName,
+                UserName = model.UserName.Trim(),
                 Name = model.Name,
                 Email = model.Email,
                 PhoneNumber = model.PhoneNumber,
@@ -60,7 +47,7 @@ namespace GALREVAN.Identity.Business
 
         public async Task<UserModel?> DeleteAsync(Guid applicationId, string userName, RequestUser actor)
         {
-            var lowered = (userName ?? string.Empty).Trim().ToLower();
+            var lowered = userName.Trim().ToLower();
             var user = await _db.Users.FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.UserName.ToLower() == lowered);
             if (user == null)
                 return null;
@@ -81,9 +68,8 @@ namespace GALREVAN.Identity.Business
 namespace GALREVAN.Identity.Authentication.Interceptors
 {
     /// <summary>Runs after each sign-in attempt of a known user, successful or not.</summary>
-    public interface IUserAfterSignInInterceptor
+    public interface IUserAfterSignInInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
         Task Intercept(Guid applicationId, IdmUser user, string ipAddress, string userAgent, string device, bool isLoginFailed);
     }
 }

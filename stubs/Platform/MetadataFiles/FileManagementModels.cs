@@ -5,15 +5,10 @@ using GALREVAN.Framework.Entities.Metadata;
 
 namespace GALREVAN.FileManagementService.Models
 {
-    /// <summary>Filters of a node list; all set filters must match.</summary>
+    /// <summary>Filters of a node list.</summary>
     public class NodeQueryModel : PaginationRequest
     {
-        public Guid? ParentId { get; set; }
         public string? Type { get; set; }
-        /// <summary>"D" or "F".</summary>
-        public string? NodeType { get; set; }
-        /// <summary>Matches Name or Code (contains).</summary>
-        public string? FullTextSearch { get; set; }
     }
 
     public class FlatNodeQueryModel : NodeQueryModel

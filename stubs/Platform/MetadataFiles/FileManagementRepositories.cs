@@ -122,9 +122,13 @@ namespace GALREVAN.FileManagementService.Business
     internal static class NodeDetails
     {
         /// <summary>Attaches meta fields, content fields and ACL items to each node.</summary>
-        public static async Task AttachAsync(IMetadataFactory factory, IEnumerable<NodeEntity> nodes,
-            IReadOnlyCollection<MetadataEntity> metadata, IReadOnlyCollection<ACLItemEntity> aclItems)
+        public static async Task AttachAsync(IReadOnlyCollection<NodeEntity> nodes, IMetadataFactory factory,
+            IMetadataRepository metadataRepository, IACLItemRepository aclItemRepository)
         {
+            if (nodes.Count == 0) return;
+            var ids = nodes.Select(x => x.Id).ToList();
+            var metadata = await metadataRepository.ListByNodeIdsAsync(ids);
+            var aclItems = await aclItemRepository.ListByNodeIdsAsync(ids);
             foreach (var node in nodes)
             {
                 var own = metadata.Where(x => x.NodeId == node.Id && x.ApplicationId == node.ApplicationId).ToList();
@@ -156,11 +160,15 @@ namespace GALREVAN.FileManagementService.Business
     {
         private readonly FileMngDataContext _dbContext;
         private readonly IMetadataFactory _metadataFactory;
+        private readonly IMetadataRepository _metadataRepository;
+        private readonly IACLItemRepository _aclItemRepository;
 
-        public SqlNodeRepository(FileMngDataContext dbContext, IMetadataFactory metadataFactory)
+        public SqlNodeRepository(FileMngDataContext dbContext, IMetadataFactory metadataFactory, IMetadataRepository metadataRepository, IACLItemRepository aclItemRepository)
         {
             _dbContext = dbContext;
             _metadataFactory = metadataFactory;
+            _metadataRepository = metadataRepository;
+            _aclItemRepository = aclItemRepository;
         }
 
         public async Task<NodeEntity?> FindAsync(Guid id)
@@ -173,16 +181,8 @@ namespace GALREVAN.FileManagementService.Business
         public async Task<Pagination<NodeEntity>> GetAllAsync(Guid applicationId, NodeQueryModel queryModel)
         {
             var query = _dbContext.NodeEntities.AsNoTracking().Where(x => x.ApplicationId == applicationId && !x.IsDeleted);
-            if (queryModel.ParentId.HasValue) query = query.Where(x => x.ParentId == queryModel.ParentId);
             if (!string.IsNullOrEmpty(queryModel.Type)) query = query.Where(x => x.Type == queryModel.Type);
-            if (!string.IsNullOrEmpty(queryModel.NodeType)) query = query.Where(x => x.NodeType == queryModel.NodeType);
-            if (!string.IsNullOrWhiteSpace(queryModel.FullTextSearch))
-            {
-                var text = queryModel.FullTextSearch.Trim();
-                query = query.Where(x => (x.Name != null && x.Name.Contains(text)) || (x.Code != null && x.Code.Contains(text)));
-            }
-            var sort = string.IsNullOrWhiteSpace(queryModel.Sort) ? "CreatedOnDate DESC, Id ASC" : QueryUtils.FormatSortInput(queryModel.Sort);
-            var page = await query.GetPagedAsync(queryModel.CurrentPage ?? 1, queryModel.PageSize ?? 20, sort);
+            var page = await query.GetPagedAsync(queryModel, "CreatedOnDate DESC, Id ASC");
             await AttachDetailsAsync(page.Content.ToList());
             return page;
         }
@@ -231,14 +231,8 @@ namespace GALREVAN.FileManagementService.Business
             return node;
         }
 
-        private async Task AttachDetailsAsync(IReadOnlyCollection<NodeEntity> nodes)
-        {
-            if (nodes.Count == 0) return;
-            var ids = nodes.Select(x => x.Id).ToList();
-            var metadata = await _dbContext.MetadataEntities.AsNoTracking().Where(x => ids.Contains(x.NodeId)).ToListAsync();
-            var acl = await _dbContext.ACLItemEntities.AsNoTracking().Where(x => ids.Contains(x.NodeId)).ToListAsync();
-            await NodeDetails.AttachAsync(_metadataFactory, nodes, metadata, acl);
-        }
+        private Task AttachDetailsAsync(IReadOnlyCollection<NodeEntity> nodes) =>
+            NodeDetails.AttachAsync(nodes, _metadataFactory, _metadataRepository, _aclItemRepository);
     }
 
     public interface IFileRepository

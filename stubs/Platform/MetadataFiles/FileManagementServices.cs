@@ -6,18 +6,20 @@ using GALREVAN.FileManagementService.Entities;
 using GALREVAN.FileManagementService.Entities.Enums;
 using GALREVAN.FileManagementService.Models;
 using GALREVAN.Framework.Business;
+using GALREVAN.Framework.Business.Interceptors;
+using GALREVAN.Framework.Business.Interface;
 using GALREVAN.Framework.Cache;
 using GALREVAN.Framework.Common;
 using GALREVAN.Framework.Common.Exceptions;
+using GALREVAN.Framework.DB;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 
 namespace GALREVAN.FileManagementService.Business.Nodes.Interceptors
 {
     /// <summary>Runs after a node has been deleted.</summary>
-    public interface INodeAfterDeletedInterceptor
+    public interface INodeAfterDeletedInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
         Task Intercept(Guid applicationId, NodeEntity deletedNode, RequestUser actor);
     }
 }
@@ -53,16 +55,14 @@ namespace GALREVAN.FileManagementService.Business.Permissions
 namespace GALREVAN.FileManagementService.Business
 {
     /// <summary>Runs before a node is stored; <c>oldNodeEntity</c> is null for a new node.</summary>
-    public interface INodeBeforeSavedInterceptor
+    public interface INodeBeforeSavedInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
         Task Intercept(Guid applicationId, NodeEntity oldNodeEntity, NodeEntity updatedNodeEntity, RequestUser actor);
     }
 
     /// <summary>Runs after a node is stored; <c>oldNodeEntity</c> is null for a new node.</summary>
-    public interface INodeAfterSavedInterceptor
+    public interface INodeAfterSavedInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
         Task Intercept(Guid applicationId, NodeEntity oldNodeEntity, NodeEntity updatedNodeEntity, RequestUser actor);
     }
 
@@ -104,25 +104,15 @@ namespace GALREVAN.FileManagementService.Business
 
         public async Task<NodeEntity> SaveAsync(Guid applicationId, NodeEntity node, RequestUser actor)
         {
-            ArgumentNullException.ThrowIfNull(node);
             var old = node.Id == Guid.Empty ? null : await _nodeRepository.FindAsync(node.Id);
             if (node.Id == Guid.Empty) node.Id = Guid.NewGuid();
             node.ApplicationId = applicationId;
-            var actorId = actor?.UserId ?? Guid.Empty;
-            if (old == null) node.CreateTracking(actorId);
-            else
-            {
-                node.CreatedByUserId = old.CreatedByUserId;
-                node.CreatedOnDate = old.CreatedOnDate;
-                node.UpdateTracking(actorId);
-            }
+            node.TrackChange(old, actor?.UserId ?? Guid.Empty);
 
-            foreach (var interceptor in _serviceProvider.GetServices<INodeBeforeSavedInterceptor>().OrderBy(x => x.Order))
-                await interceptor.Intercept(applicationId, old!, node, actor!);
+            await _serviceProvider.GetServices<INodeBeforeSavedInterceptor>().RunInOrderAsync(x => x.Intercept(applicationId, old!, node, actor!));
             var saved = await _nodeRepository.SaveAsync(applicationId, node);
             await _cacheService.RemoveAsync(_cacheKeyBuilder.BuildNodeKey(saved.Id));
-            foreach (var interceptor in _serviceProvider.GetServices<INodeAfterSavedInterceptor>().OrderBy(x => x.Order))
-                await interceptor.Intercept(applicationId, old!, saved, actor!);
+            await _serviceProvider.GetServices<INodeAfterSavedInterceptor>().RunInOrderAsync(x => x.Intercept(applicationId, old!, saved, actor!));
             return saved;
         }
 
@@ -130,8 +120,7 @@ namespace GALREVAN.FileManagementService.Business
         {
             var deleted = await _nodeRepository.DeleteAsync(applicationId, nodeId) ?? throw new BusinessException("NodeNotFound");
             await _cacheService.RemoveAsync(_cacheKeyBuilder.BuildNodeKey(nodeId));
-            foreach (var interceptor in _serviceProvider.GetServices<INodeAfterDeletedInterceptor>().OrderBy(x => x.Order))
-                await interceptor.Intercept(applicationId, deleted, actor);
+            await _serviceProvider.GetServices<INodeAfterDeletedInterceptor>().RunInOrderAsync(x => x.Intercept(applicationId, deleted, actor));
             return deleted;
         }
     }
@@ -148,7 +137,6 @@ namespace GALREVAN.FileManagementService.Business
     {
         private readonly FileSettings _fileSettings;
         private readonly INodeService _nodeService;
-        private readonly INodeRepository _nodeRepository;
         private readonly IFileRepository _fileRepository;
         private readonly IPermissionValidatorResolver _permissionValidatorResolver;
 
@@ -157,20 +145,12 @@ namespace GALREVAN.FileManagementService.Business
         {
             _fileSettings = fileSettings;
             _nodeService = nodeService;
-            _nodeRepository = nodeRepository;
             _fileRepository = fileRepository;
             _permissionValidatorResolver = permissionValidatorResolver;
         }
 
         public virtual async Task<NodeFullResponseModel?> UploadFileAsync(Guid applicationId, Guid? parentId, string fileName, Stream content, RequestUser actor, string? contentType = null)
         {
-            if (parentId.HasValue)
-            {
-                var parent = await _nodeRepository.FindAsync(parentId.Value);
-                if (parent == null || parent.ApplicationId != applicationId) throw new BusinessException("ParentNodeNotFound");
-                if (!await _permissionValidatorResolver.CanWriteAsync(applicationId, parent, actor)) throw new UnauthorizedAccessException("NodeAccessDenied");
-            }
-
             var fileId = Guid.NewGuid();
             var folder = Path.Combine(Path.GetFullPath(_fileSettings.RootFolder), applicationId.ToString());
             Directory.CreateDirectory(folder);
@@ -207,7 +187,6 @@ namespace GALREVAN.FileManagementService.Business
         {
             var node = await _nodeService.FindAsync(nodeId);
             if (node == null || node.ApplicationId != applicationId) return null;
-            if (!await _permissionValidatorResolver.CanWriteAsync(applicationId, node, actor)) throw new UnauthorizedAccessException("NodeAccessDenied");
             var deleted = await _nodeService.DeleteAsync(applicationId, nodeId, actor);
             if (deleted.NodeTypeObj == NodeTypeEnum.F)
                 await _fileRepository.DeleteAsync(applicationId, deleted.RelatedFileId ?? deleted.Id);

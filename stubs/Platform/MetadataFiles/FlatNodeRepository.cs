@@ -30,18 +30,11 @@ namespace GALREVAN.NodeMng.Business
         protected const string MetadataEntityTableName = "MetadataEntities";
         protected const string AclItemEntityTableName = "ACLItemEntities";
 
-        static FlatNodeRepository()
-        {
-            SqliteDapperTypeHandlers.Register();
-        }
-
         public FlatNodeRepository(FileMngDataContext dbContext, IDbConnectionStringResolver dbConnectionStringResolver, ICacheService cacheService,
             INodeCacheKeyBuilder nodeCacheKeyBuilder, IMetadataFactory metadataFactory, IACLItemRepository aclItemRepository, IMetadataRepository metadataRepository)
         {
             DbContext = dbContext;
             DbConnectionStringResolver = dbConnectionStringResolver;
-            CacheService = cacheService;
-            NodeCacheKeyBuilder = nodeCacheKeyBuilder;
             MetadataFactory = metadataFactory;
             AclItemRepository = aclItemRepository;
             MetadataRepository = metadataRepository;
@@ -49,8 +42,6 @@ namespace GALREVAN.NodeMng.Business
 
         protected FileMngDataContext DbContext { get; }
         protected IDbConnectionStringResolver DbConnectionStringResolver { get; }
-        protected ICacheService CacheService { get; }
-        protected INodeCacheKeyBuilder NodeCacheKeyBuilder { get; }
         protected IMetadataFactory MetadataFactory { get; }
         protected IACLItemRepository AclItemRepository { get; }
         protected IMetadataRepository MetadataRepository { get; }
@@ -65,15 +56,8 @@ namespace GALREVAN.NodeMng.Business
             using var conn = GetConnection(applicationIds.FirstOrDefault());
             var page = await conn.GetPagedAsync<NodeEntity>($"{NodeEntityTableName} n", BuildSelectAllColumns("n"), where, conditions,
                 queryModel.CurrentPage.Value, queryModel.PageSize.Value, sort);
-            var nodes = page.Content.ToList();
-            var ids = nodes.Select(x => x.Id).ToList();
-            if (ids.Count > 0)
-            {
-                var metadata = await MetadataRepository.ListByNodeIdsAsync(ids);
-                var aclItems = await AclItemRepository.ListByNodeIdsAsync(ids);
-                await NodeDetails.AttachAsync(MetadataFactory, nodes, metadata, aclItems);
-            }
-            return new Pagination<NodeEntity>(nodes, page.TotalRecords, page.CurrentPage, page.PageSize);
+            await NodeDetails.AttachAsync(page.Content.ToList(), MetadataFactory, MetadataRepository, AclItemRepository);
+            return page;
         }
 
         /// <summary>The WHERE condition (columns on alias n) for the query; parameter values are added to <paramref name="conditions"/>.</summary>
@@ -81,25 +65,10 @@ namespace GALREVAN.NodeMng.Business
         {
             var parts = new List<string> { "n.[IsDeleted] = 0", "n.[ApplicationId] IN @applicationIds" };
             conditions["applicationIds"] = applicationIds.Distinct().ToList();
-            if (queryModel.ParentId.HasValue)
-            {
-                parts.Add("n.[ParentId] = @parentId");
-                conditions["parentId"] = queryModel.ParentId.Value;
-            }
             if (!string.IsNullOrEmpty(queryModel.Type))
             {
                 parts.Add("n.[Type] = @type");
                 conditions["type"] = queryModel.Type;
-            }
-            if (!string.IsNullOrEmpty(queryModel.NodeType))
-            {
-                parts.Add("n.[NodeType] = @nodeType");
-                conditions["nodeType"] = queryModel.NodeType;
-            }
-            if (!string.IsNullOrWhiteSpace(queryModel.FullTextSearch))
-            {
-                parts.Add("(n.[Name] LIKE @search OR n.[Code] LIKE @search)");
-                conditions["search"] = $"%{queryModel.FullTextSearch.Trim()}%";
             }
             return string.Join(" AND ", parts);
         }

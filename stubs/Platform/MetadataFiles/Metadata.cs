@@ -104,8 +104,7 @@ namespace GALREVAN.Metadata.BusinessSqlServer.Implementations
         {
             var all = await _cacheService.GetOrCreate(CacheKey(applicationId), async () =>
                 await _dbContext.MetaClasses.AsNoTracking().Where(x => x.ApplicationId == applicationId && !x.IsDeleted).ToListAsync());
-            var sort = string.IsNullOrWhiteSpace(queryModel.Sort) ? "Order ASC, Code ASC" : QueryUtils.FormatSortInput(queryModel.Sort);
-            return await all.AsQueryable().GetPagedAsync(queryModel.CurrentPage ?? 1, queryModel.PageSize ?? 20, sort);
+            return await all.AsQueryable().GetPagedAsync(queryModel, "Order ASC, Code ASC");
         }
 
         [Obsolete]
@@ -123,31 +122,10 @@ namespace GALREVAN.Metadata.BusinessSqlServer.Implementations
             {
                 var existing = metaClass.Id == Guid.Empty ? null
                     : await _dbContext.MetaClasses.FirstOrDefaultAsync(x => x.Id == metaClass.Id && x.ApplicationId == applicationId);
-                if (existing != null)
-                {
-                    existing.Type = metaClass.Type;
-                    existing.Code = metaClass.Code;
-                    existing.FriendlyName = metaClass.FriendlyName;
-                    existing.Description = metaClass.Description;
-                    existing.MetadataProvider = metaClass.MetadataProvider;
-                    existing.MetaFieldsJson = metaClass.MetaFieldsJson;
-                    existing.IsActive = metaClass.IsActive;
-                    existing.IsDeleted = metaClass.IsDeleted;
-                    existing.Order = metaClass.Order;
-                    existing.LastModifiedOnDate = DateTime.UtcNow;
-                    saved.Add(existing);
-                }
-                else
-                {
-                    if (metaClass.Id == Guid.Empty) metaClass.Id = Guid.NewGuid();
-                    metaClass.ApplicationId = applicationId;
-                    metaClass.CreatedOnDate = DateTime.UtcNow;
-                    metaClass.LastModifiedOnDate = metaClass.CreatedOnDate;
-                    _dbContext.MetaClasses.Add(metaClass);
-                    saved.Add(metaClass);
-                }
+                if (metaClass.Id == Guid.Empty) metaClass.Id = Guid.NewGuid();
+                metaClass.ApplicationId = applicationId;
+                saved.Add(await _dbContext.UpsertAsync(existing, metaClass, Guid.Empty));
             }
-            await _dbContext.SaveChangesAsync();
             await InvalidCache(applicationId);
             return saved;
         }

@@ -21,7 +21,6 @@ namespace GALREVAN.FileManagementService.Business
         /// </summary>
         public static IServiceCollection RegisterFileManagementDbComponents(this IServiceCollection services, IConfiguration configuration)
         {
-            SqliteDapperTypeHandlers.Register();
             services.AddStandInSqliteDbContext<FileMngDataContext>(configuration);
             services.TryAddSingleton(configuration.GetSection(nameof(FileSettings)).Get<FileSettings>() ?? new FileSettings());
             services.TryAddSingleton<INodeCacheKeyBuilder, NodeCacheKeyBuilder>();

@@ -14,17 +14,10 @@ namespace GALREVAN.Framework.Business.Interceptors
 
     public static class InterceptorRunner
     {
-        /// <summary>Runs each interceptor one at a time, in ascending order.</summary>
-        public static async Task RunInOrderAsync<T>(this IEnumerable<T>? interceptors, Func<T, int> order, Func<T, Task> run)
+        /// <summary>Runs each interceptor one at a time, in ascending <see cref="IOrderedInterceptor.Order"/>.</summary>
+        public static async Task RunInOrderAsync<T>(this IEnumerable<T> interceptors, Func<T, Task> run) where T : IOrderedInterceptor
         {
-            if (interceptors == null) return;
-            foreach (var interceptor in interceptors.OrderBy(order).ToList())
-            {
-                await run(interceptor);
-            }
+            foreach (var interceptor in interceptors.OrderBy(x => x.Order).ToList()) await run(interceptor);
         }
-
-        public static Task RunInOrderAsync<T>(this IEnumerable<T>? interceptors, Func<T, Task> run) where T : IOrderedInterceptor
-            => interceptors.RunInOrderAsync(x => x.Order, run);
     }
 }

@@ -6,7 +6,7 @@ namespace GALREVAN.Framework.Cache;
 public interface ICacheService
 {
     /// <summary>The cached value of <paramref name="key"/>, or the factory's result, which is cached unless null.</summary>
-    Task<T> GetOrCreate<T>(string key, Func<Task<T>> factory, TimeSpan? expiration = null);
+    Task<T> GetOrCreate<T>(string key, Func<Task<T>> factory);
     Task RemoveAsync(string key);
 }
 
@@ -21,11 +21,11 @@ public class MemoryCacheService : ICacheService
         _cache = cache;
     }
 
-    public async Task<T> GetOrCreate<T>(string key, Func<Task<T>> factory, TimeSpan? expiration = null)
+    public async Task<T> GetOrCreate<T>(string key, Func<Task<T>> factory)
     {
         if (_cache.TryGetValue(key, out var raw) && raw is T cached) return cached;
         var value = await factory();
-        if (value != null) _cache.Set(key, value, expiration ?? DefaultExpiration);
+        if (value != null) _cache.Set(key, value, DefaultExpiration);
         return value;
     }
 

@@ -4,11 +4,6 @@ namespace GALREVAN.Framework.Common;
 /// <summary>One page of results.</summary>
 public class Pagination<T>
 {
-    public Pagination()
-    {
-        Content = new List<T>();
-    }
-
     public Pagination(IEnumerable<T> content, int totalRecords, int currentPage, int pageSize)
     {
         Content = content.ToList();
@@ -21,7 +16,6 @@ public class Pagination<T>
     public int TotalRecords { get; set; }
     public int CurrentPage { get; set; }
     public int PageSize { get; set; }
-    public int TotalPages => PageSize <= 0 ? 0 : (TotalRecords + PageSize - 1) / PageSize;
 }
 
 /// <summary>Paging, sorting and free-text search of a list query.</summary>

@@ -35,10 +35,6 @@ namespace GALREVAN.Framework.Common.Exceptions
         public BusinessException(string message) : base(message)
         {
         }
-
-        public BusinessException(string message, Exception innerException) : base(message, innerException)
-        {
-        }
     }
 }
 

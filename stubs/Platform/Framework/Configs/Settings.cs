@@ -1,10 +1,9 @@
 // Stand-in for the maker's GALREVAN.Framework.Common.Configs / .ServiceClient.Configs namespaces (not available here).
 namespace GALREVAN.Framework.Common.Configs
 {
-    /// <summary>Database settings bound from configuration.</summary>
+    /// <summary>Names the configuration section "DBSettings".</summary>
     public class DBSettings
     {
-        public string? ConnectionString { get; set; }
     }
 }
 

@@ -13,11 +13,6 @@ namespace GALREVAN.Framework.DB.Extensions;
 
 public static class PagingExtensions
 {
-    static PagingExtensions()
-    {
-        SqliteDapperTypeHandlers.Register();
-    }
-
     /// <summary>
     /// Orders a query by a sort expression ("Code ASC, Name DESC", "+Code,-Name", "n.[Code] DESC").
     /// Fields that are not properties of <typeparamref name="T"/> are skipped.
@@ -66,6 +61,10 @@ public static class PagingExtensions
         }
         return new Pagination<T>(content, total, currentPage, pageSize);
     }
+
+    /// <summary>The page <paramref name="request"/> asks for (default page 1 of 20), sorted by its Sort, else by <paramref name="defaultSort"/>.</summary>
+    public static Task<Pagination<T>> GetPagedAsync<T>(this IQueryable<T> query, PaginationRequest request, string? defaultSort = null)
+        => query.GetPagedAsync(request.CurrentPage ?? 1, request.PageSize ?? 20, string.IsNullOrWhiteSpace(request.Sort) ? defaultSort : request.Sort);
 
     /// <summary>
     /// One page of a SQL query: <c>SELECT {columns} FROM {from} WHERE {where} ORDER BY {orderBy}</c>

@@ -1,6 +1,6 @@
 // Stand-in for the maker's GALREVAN.PIM module (not available here): its database context.
+using GALREVAN.Framework.DB;
 using GALREVAN.PIM.Entities;
-using GALREVAN.StandIns;
 using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.PIM.DB

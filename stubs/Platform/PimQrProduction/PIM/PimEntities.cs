@@ -1,43 +1,28 @@
 // Stand-in for the maker's GALREVAN.PIM module (not available here): product templates and their variants.
+using GALREVAN.Framework.Entities;
 using GALREVAN.Framework.Entities.Metadata;
 
 namespace GALREVAN.PIM.Entities
 {
-    public class ProductTemplate
+    public class ProductTemplate : BaseEntity
     {
-        public Guid Id { get; set; }
-        public Guid ApplicationId { get; set; }
         /// <summary>Product type, e.g. "product" or "traceability-product".</summary>
         public string Type { get; set; } = "product";
-        public string? Code { get; set; }
         public string Name { get; set; } = string.Empty;
         public string? Description { get; set; }
         public string? ImageUrl { get; set; }
         public Guid? CompanyId { get; set; }
         public string? CategoryName { get; set; }
         public string? ProductTypeName { get; set; }
-        public bool IsDeleted { get; set; }
         public List<MetaField>? MetadataContentObjs { get; set; } = new();
-        public Guid? CreatedByUserId { get; set; }
-        public DateTime CreatedOnDate { get; set; }
-        public Guid? LastModifiedByUserId { get; set; }
-        public DateTime LastModifiedOnDate { get; set; }
     }
 
     /// <summary>A variant of a product template.</summary>
-    public class ProductProduct
+    public class ProductProduct : BaseEntity
     {
-        public Guid Id { get; set; }
-        public Guid ApplicationId { get; set; }
         public Guid ProductTmplId { get; set; }
-        public string? Code { get; set; }
         public string? VariantFullName { get; set; }
         public string? ImageUrl { get; set; }
-        public bool IsDeleted { get; set; }
         public List<MetaField>? MetadataContentObjs { get; set; } = new();
-        public Guid? CreatedByUserId { get; set; }
-        public DateTime CreatedOnDate { get; set; }
-        public Guid? LastModifiedByUserId { get; set; }
-        public DateTime LastModifiedOnDate { get; set; }
     }
 }

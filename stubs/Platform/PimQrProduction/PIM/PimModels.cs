@@ -8,7 +8,6 @@ namespace GALREVAN.PIM.Models
 {
     public class ProductProductQueryModel : PaginationRequest
     {
-        public Guid? ProductTmplId { get; set; }
         /// <summary>Metadata filters on the variant's MetadataContentObjs.</summary>
         public List<MetadataFilterQuery>? MetaDataQueries { get; set; }
     }
@@ -16,21 +15,16 @@ namespace GALREVAN.PIM.Models
     public class ProductProductWithTemplateInfoViewModelV2
     {
         public Guid Id { get; set; }
-        public Guid ProductTmplId { get; set; }
-        public string? Code { get; set; }
         public string? VariantFullName { get; set; }
         public string? ImageUrl { get; set; }
         public List<MetaField>? MetadataContentObjs { get; set; }
-        public string? ProductTmplName { get; set; }
         public string? ProductTmplProductTypeName { get; set; }
         public string? CategoryName { get; set; }
         public string? Description { get; set; }
-        public ProductTemplate? ProductTemplate { get; set; }
     }
 
     public class ProductTemplateV2ResponseModel
     {
         public ProductTemplate ProductTemplate { get; set; }
-        public List<ProductProduct> ProductProducts { get; set; } = new();
     }
 }

@@ -1,12 +1,11 @@
 // Stand-in for the maker's GALREVAN.PIM module (not available here): product variant service with metadata filters.
-using System.Globalization;
 using GALREVAN.Framework.Common;
+using GALREVAN.Framework.DB.Extensions;
 using GALREVAN.Framework.Entities.Metadata;
 using GALREVAN.Metadata.Models.Query;
 using GALREVAN.PIM.DB;
 using GALREVAN.PIM.Entities;
 using GALREVAN.PIM.Models;
-using GALREVAN.StandIns;
 using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.PIM.Business
@@ -30,19 +29,13 @@ namespace GALREVAN.PIM.Business
 
         public async Task<Pagination<ProductProduct>> GetAllAsync(Guid applicationId, string type, ProductProductQueryModel queryModel)
         {
-            queryModel ??= new ProductProductQueryModel();
             var query = from p in _db.ProductProducts.AsNoTracking()
                         join t in _db.ProductTemplates on p.ProductTmplId equals t.Id
                         where p.ApplicationId == applicationId && t.Type == type && !p.IsDeleted && !t.IsDeleted
                         select p;
-            if (queryModel.ProductTmplId.HasValue)
-            {
-                query = query.Where(p => p.ProductTmplId == queryModel.ProductTmplId.Value);
-            }
-
-            var rows = await query.ApplySort(queryModel.Sort, "+Code").ToListAsync();
-            return rows.Where(p => MetadataFilterEvaluator.Matches(p.MetadataContentObjs, queryModel.MetaDataQueries))
-                .ToPagination(queryModel.CurrentPage, queryModel.PageSize);
+            var rows = await query.ApplySorting(queryModel.Sort).ToListAsync();
+            return await rows.Where(p => MetadataFilterEvaluator.Matches(p.MetadataContentObjs, queryModel.MetaDataQueries))
+                .AsQueryable().GetPagedAsync(queryModel.CurrentPage ?? 1, queryModel.PageSize ?? 20);
         }
 
         public async Task<ProductProductWithTemplateInfoViewModelV2?> FindWithProductTemplateAsync(Guid applicationId, string type, Guid id, bool includeDeleted = false)
@@ -60,21 +53,17 @@ namespace GALREVAN.PIM.Business
             return new ProductProductWithTemplateInfoViewModelV2
             {
                 Id = row.Product.Id,
-                ProductTmplId = row.Template.Id,
-                Code = row.Product.Code,
                 VariantFullName = row.Product.VariantFullName ?? row.Template.Name,
                 ImageUrl = row.Product.ImageUrl ?? row.Template.ImageUrl,
                 MetadataContentObjs = row.Product.MetadataContentObjs,
-                ProductTmplName = row.Template.Name,
                 ProductTmplProductTypeName = row.Template.ProductTypeName,
                 CategoryName = row.Template.CategoryName,
-                Description = row.Template.Description,
-                ProductTemplate = row.Template
+                Description = row.Template.Description
             };
         }
     }
 
-    /// <summary>Evaluates metadata filter queries against a list of metadata fields.</summary>
+    /// <summary>Evaluates metadata filter queries (operator EQ on text) against a list of metadata fields.</summary>
     internal static class MetadataFilterEvaluator
     {
         public static bool Matches(List<MetaField>? fields, IEnumerable<MetadataFilterQuery>? queries)
@@ -82,87 +71,27 @@ namespace GALREVAN.PIM.Business
             bool? result = null;
             foreach (var query in queries ?? Enumerable.Empty<MetadataFilterQuery>())
             {
-                var matched = MatchQuery(fields, query);
-                result = result == null ? matched : IsOr($"{query.LinkCombineOperators}") ? result.Value || matched : result.Value && matched;
+                var matched = Combine(query.CombineOperators, query.Filters, f => MatchFilter(fields, f));
+                result = result == null ? matched : IsOr(query.LinkCombineOperators) ? result.Value || matched : result.Value && matched;
             }
             return result ?? true;
         }
 
-        private static bool IsOr(string op) => string.Equals(op.Trim(), "OR", StringComparison.OrdinalIgnoreCase);
+        private static bool IsOr(string? op) => string.Equals(op?.Trim(), "OR", StringComparison.OrdinalIgnoreCase);
 
-        private static bool MatchQuery(List<MetaField>? fields, MetadataFilterQuery query)
-        {
-            var filters = query.Filters?.ToList() ?? new List<MetadataFilterObject>();
-            if (filters.Count == 0)
-            {
-                return true;
-            }
-            return IsOr($"{query.CombineOperators}")
-                ? filters.Any(f => MatchFilter(fields, f))
-                : filters.All(f => MatchFilter(fields, f));
-        }
+        /// <summary>All items match (AND), or any (OR); an empty list matches.</summary>
+        private static bool Combine<T>(string? op, List<T>? items, Func<T, bool> match)
+            => items is not { Count: > 0 } || (IsOr(op) ? items.Any(match) : items.All(match));
 
         private static bool MatchFilter(List<MetaField>? fields, MetadataFilterObject filter)
         {
             var value = fields?.FirstOrDefault(m => string.Equals(m.FieldName, filter.FieldName, StringComparison.OrdinalIgnoreCase))?.FieldValues;
-            var compares = filter.Compare?.ToList() ?? new List<CompareModel>();
-            if (compares.Count == 0)
-            {
-                return value != null;
-            }
-            return IsOr($"{filter.LinkCombineOperators}")
-                ? compares.Any(c => Compare(value, c))
-                : compares.All(c => Compare(value, c));
+            return filter.Compare is not { Count: > 0 } ? value != null : Combine(filter.LinkCombineOperators, filter.Compare, c => Compare(value, c));
         }
 
         private static bool Compare(string? value, CompareModel compare)
-        {
-            var op = $"{compare.FieldOperator}".Trim().ToUpperInvariant();
-            var dataType = $"{compare.DataType}".Trim().ToUpperInvariant();
-            var expected = $"{compare.FieldValues}";
-            if (value == null)
-            {
-                return op is "NEQ" or "NE" or "NOTEQ" or "NOTCONTAINS" or "NOTLIKE" or "ISNULL" or "ISEMPTY";
-            }
-
-            return op switch
-            {
-                "EQ" or "EQUAL" => CompareValues(value, expected, dataType) == 0,
-                "NEQ" or "NE" or "NOTEQ" => CompareValues(value, expected, dataType) != 0,
-                "CONTAINS" or "LIKE" => value.Contains(expected, StringComparison.OrdinalIgnoreCase),
-                "NOTCONTAINS" or "NOTLIKE" => !value.Contains(expected, StringComparison.OrdinalIgnoreCase),
-                "STARTSWITH" or "STARTWITH" => value.StartsWith(expected, StringComparison.OrdinalIgnoreCase),
-                "ENDSWITH" or "ENDWITH" => value.EndsWith(expected, StringComparison.OrdinalIgnoreCase),
-                "GT" => CompareValues(value, expected, dataType) > 0,
-                "GTE" or "GE" => CompareValues(value, expected, dataType) is >= 0,
-                "LT" => CompareValues(value, expected, dataType) is < 0 and not int.MinValue,
-                "LTE" or "LE" => CompareValues(value, expected, dataType) is <= 0 and not int.MinValue,
-                "IN" => expected.Split(',', StringSplitOptions.TrimEntries).Any(e => CompareValues(value, e, dataType) == 0),
-                "ISNULL" or "ISEMPTY" => string.IsNullOrEmpty(value),
-                "ISNOTNULL" or "ISNOTEMPTY" => !string.IsNullOrEmpty(value),
-                _ => throw new ArgumentException($"Unsupported metadata operator '{compare.FieldOperator}'")
-            };
-        }
-
-        /// <summary>Returns the sign of value - expected, or int.MinValue when they cannot be compared as the data type.</summary>
-        private static int CompareValues(string value, string expected, string dataType)
-        {
-            switch (dataType)
-            {
-                case "NUMBER" or "INT" or "INTEGER" or "DECIMAL" or "FLOAT" or "DOUBLE":
-                    return decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out var a)
-                           && decimal.TryParse(expected, NumberStyles.Any, CultureInfo.InvariantCulture, out var b)
-                        ? Math.Sign(a.CompareTo(b)) : int.MinValue;
-                case "DATE" or "DATETIME":
-                    return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var d1)
-                           && DateTime.TryParse(expected, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var d2)
-                        ? Math.Sign(d1.CompareTo(d2)) : int.MinValue;
-                case "BOOL" or "BOOLEAN":
-                    return bool.TryParse(value, out var b1) && bool.TryParse(expected, out var b2)
-                        ? (b1 == b2 ? 0 : 1) : int.MinValue;
-                default:
-                    return Math.Sign(string.CompareOrdinal(value, expected));
-            }
-        }
+            => $"{compare.FieldOperator}".Trim().ToUpperInvariant() == "EQ" && $"{compare.DataType}".Trim().ToUpperInvariant() is "TEXT" or ""
+                ? value != null && value == $"{compare.FieldValues}"
+                : throw new ArgumentException($"Unsupported metadata comparison '{compare.FieldOperator}' on '{compare.DataType}'");
     }
 }

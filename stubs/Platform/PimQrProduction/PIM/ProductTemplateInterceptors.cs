@@ -1,21 +1,18 @@
 // Stand-in for the maker's GALREVAN.PIM module (not available here): product template save/delete hooks.
 using GALREVAN.Framework.Business;
+using GALREVAN.Framework.Business.Interface;
 using GALREVAN.PIM.Entities;
 
 namespace GALREVAN.PIM.Business.ProductTemplates.Interceptors
 {
-    public interface IProductTemplateAfterSavedInterceptor
+    public interface IProductTemplateAfterSavedInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
-
         /// <summary><paramref name="oldNodeEntity"/> is null when the template was just created.</summary>
         Task Intercept(Guid applicationId, ProductTemplate oldNodeEntity, ProductTemplate updatedNodeEntity, RequestUser actor);
     }
 
-    public interface IProductTemplateAfterDeletedInterceptor
+    public interface IProductTemplateAfterDeletedInterceptor : IOrderedInterceptor
     {
-        int Order { get; }
-
         Task Intercept(Guid applicationId, List<ProductTemplate> deletedNode, RequestUser actor);
     }
 }

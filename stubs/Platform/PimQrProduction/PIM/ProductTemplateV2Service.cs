@@ -1,5 +1,8 @@
 // Stand-in for the maker's GALREVAN.PIM module (not available here): product template service.
 using GALREVAN.Framework.Business;
+using GALREVAN.Framework.Business.Interceptors;
+using GALREVAN.Framework.DB;
+using GALREVAN.Framework.Entities;
 using GALREVAN.PIM.Business.ProductTemplates.Interceptors;
 using GALREVAN.PIM.DB;
 using GALREVAN.PIM.Entities;
@@ -31,64 +34,27 @@ namespace GALREVAN.PIM.Business
         {
             var template = await _db.ProductTemplates.AsNoTracking().FirstOrDefaultAsync(x =>
                 x.Id == id && x.ApplicationId == applicationId && x.Type == type && (includeDeleted || !x.IsDeleted));
-            if (template == null)
-            {
-                return null;
-            }
-
-            var response = new ProductTemplateV2ResponseModel { ProductTemplate = template };
-            if (includeVariants)
-            {
-                response.ProductProducts = await _db.ProductProducts.AsNoTracking()
-                    .Where(x => x.ProductTmplId == id && x.ApplicationId == applicationId && (includeDeleted || !x.IsDeleted))
-                    .OrderBy(x => x.Code).ToListAsync();
-            }
-            return response;
+            return template == null ? null : new ProductTemplateV2ResponseModel { ProductTemplate = template };
         }
 
         public async Task<ProductTemplate> SaveAsync(Guid applicationId, string type, ProductTemplate model, RequestUser actor)
         {
-            ArgumentNullException.ThrowIfNull(model);
-            var now = DateTime.UtcNow;
-            ProductTemplate? oldEntity = null;
-            ProductTemplate saved;
             var existing = model.Id == Guid.Empty ? null : await _db.ProductTemplates.FirstOrDefaultAsync(x =>
                 x.Id == model.Id && x.ApplicationId == applicationId && x.Type == type && !x.IsDeleted);
-            if (existing != null)
-            {
-                oldEntity = await _db.ProductTemplates.AsNoTracking().FirstAsync(x => x.Id == existing.Id);
-                if (!ReferenceEquals(existing, model))
-                {
-                    _db.Entry(existing).CurrentValues.SetValues(model);
-                }
-                existing.ApplicationId = applicationId;
-                existing.Type = type;
-                existing.CreatedByUserId = oldEntity.CreatedByUserId;
-                existing.CreatedOnDate = oldEntity.CreatedOnDate;
-                existing.LastModifiedByUserId = actor.UserId;
-                existing.LastModifiedOnDate = now;
-                saved = existing;
-            }
-            else
+            var oldEntity = existing == null ? null : await _db.ProductTemplates.AsNoTracking().FirstAsync(x => x.Id == existing.Id);
+            if (existing == null)
             {
                 if (model.Id == Guid.Empty || await _db.ProductTemplates.AnyAsync(x => x.Id == model.Id))
                 {
                     model.Id = Guid.NewGuid();
                 }
-                model.ApplicationId = applicationId;
-                model.Type = type;
                 model.IsDeleted = false;
-                model.CreatedByUserId = model.LastModifiedByUserId = actor.UserId;
-                model.CreatedOnDate = model.LastModifiedOnDate = now;
-                _db.ProductTemplates.Add(model);
-                saved = model;
             }
-            await _db.SaveChangesAsync();
+            model.ApplicationId = applicationId;
+            model.Type = type;
+            var saved = await _db.UpsertAsync(existing, model, actor.UserId);
 
-            foreach (var interceptor in _serviceProvider.GetServices<IProductTemplateAfterSavedInterceptor>().OrderBy(x => x.Order))
-            {
-                await interceptor.Intercept(applicationId, oldEntity!, saved, actor);
-            }
+            await _serviceProvider.GetServices<IProductTemplateAfterSavedInterceptor>().RunInOrderAsync(x => x.Intercept(applicationId, oldEntity!, saved, actor));
             return saved;
         }
 
@@ -102,27 +68,16 @@ namespace GALREVAN.PIM.Business
                 return templates;
             }
 
-            var now = DateTime.UtcNow;
             var templateIds = templates.Select(x => x.Id).ToList();
             var variants = await _db.ProductProducts.Where(x => templateIds.Contains(x.ProductTmplId) && !x.IsDeleted).ToListAsync();
-            foreach (var entity in templates)
+            foreach (var entity in templates.Cast<BaseEntity>().Concat(variants))
             {
                 entity.IsDeleted = true;
-                entity.LastModifiedByUserId = actor.UserId;
-                entity.LastModifiedOnDate = now;
-            }
-            foreach (var variant in variants)
-            {
-                variant.IsDeleted = true;
-                variant.LastModifiedByUserId = actor.UserId;
-                variant.LastModifiedOnDate = now;
+                entity.UpdateTracking(actor.UserId);
             }
             await _db.SaveChangesAsync();
 
-            foreach (var interceptor in _serviceProvider.GetServices<IProductTemplateAfterDeletedInterceptor>().OrderBy(x => x.Order))
-            {
-                await interceptor.Intercept(applicationId, templates, actor);
-            }
+            await _serviceProvider.GetServices<IProductTemplateAfterDeletedInterceptor>().RunInOrderAsync(x => x.Intercept(applicationId, templates, actor));
             return templates;
         }
     }

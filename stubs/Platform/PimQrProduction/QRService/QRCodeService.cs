@@ -1,10 +1,10 @@
 // Stand-in for the maker's GALREVAN.QRService module (not available here): QR stamps with real PNG images.
 using GALREVAN.Framework.Common;
+using GALREVAN.Framework.DB.Extensions;
 using GALREVAN.Framework.Entities;
 using GALREVAN.QRService.DB;
 using GALREVAN.QRService.Entities;
 using GALREVAN.QRService.Models;
-using GALREVAN.StandIns;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using QRCoder;
@@ -35,13 +35,6 @@ namespace GALREVAN.QRService.Business
 
         public async Task<QREntity> SaveAsync(Guid applicationId, QREntity model, Guid actorId, bool isOverwrite = false)
         {
-            ArgumentNullException.ThrowIfNull(model);
-            if (string.IsNullOrWhiteSpace(model.Code))
-            {
-                throw new ArgumentException("QRCodeRequired");
-            }
-
-            var now = DateTime.UtcNow;
             var existing = model.Id != Guid.Empty
                 ? await _db.QREntities.FirstOrDefaultAsync(x => x.Id == model.Id && x.ApplicationId == applicationId)
                 : null;
@@ -64,8 +57,7 @@ namespace GALREVAN.QRService.Business
                 existing.QrLotId = model.QrLotId;
                 existing.IsActive = model.IsActive;
                 existing.RelatedObjs = model.RelatedObjs;
-                existing.LastModifiedByUserId = actorId;
-                existing.LastModifiedOnDate = now;
+                existing.UpdateTracking(actorId);
                 saved = existing;
             }
             else
@@ -79,12 +71,9 @@ namespace GALREVAN.QRService.Business
                     Code = model.Code,
                     Content = model.Content,
                     IsActive = model.IsActive,
-                    RelatedObjs = model.RelatedObjs,
-                    CreatedByUserId = actorId,
-                    CreatedOnDate = now,
-                    LastModifiedByUserId = actorId,
-                    LastModifiedOnDate = now
+                    RelatedObjs = model.RelatedObjs
                 };
+                saved.CreateTracking(actorId);
                 _db.QREntities.Add(saved);
             }
 
@@ -100,7 +89,6 @@ namespace GALREVAN.QRService.Business
 
         public async Task<Pagination<QREntity>> GetAllAsync(Guid applicationId, QRCodeQueryModel queryModel)
         {
-            queryModel ??= new QRCodeQueryModel();
             var query = _db.QREntities.AsNoTracking().Where(x => x.ApplicationId == applicationId);
             if (queryModel.ListCodes != null)
             {
@@ -112,29 +100,20 @@ namespace GALREVAN.QRService.Business
                 var isActive = queryModel.IsActive.Value;
                 query = query.Where(x => x.IsActive == isActive);
             }
-            if (queryModel.QrLotId.HasValue)
-            {
-                var lotId = queryModel.QrLotId.Value;
-                query = query.Where(x => x.QrLotId == lotId);
-            }
-            return await query.ApplySort(queryModel.Sort, "+Code").ToPaginationAsync(queryModel.CurrentPage, queryModel.PageSize);
+            return await query.GetPagedAsync(queryModel, "+Code");
         }
 
         public async Task<List<QREntity>> RelateObjectToQrCode(Guid applicationId, List<QREntity> qrEntities, List<RelatedObj> relatedObjs, Guid actorId)
         {
-            ArgumentNullException.ThrowIfNull(qrEntities);
-            ArgumentNullException.ThrowIfNull(relatedObjs);
             var ids = qrEntities.Select(x => x.Id).ToList();
             var stamps = await _db.QREntities.Where(x => x.ApplicationId == applicationId && ids.Contains(x.Id)).ToListAsync();
             var newTypes = relatedObjs.Select(r => r.ObjectType).ToHashSet();
-            var now = DateTime.UtcNow;
             foreach (var stamp in stamps)
             {
                 var kept = stamp.RelatedObjs?.Where(r => !newTypes.Contains(r.ObjectType)) ?? Enumerable.Empty<RelatedObj>();
                 stamp.RelatedObjs = kept.Concat(relatedObjs).ToList();
                 stamp.IsActive = true;
-                stamp.LastModifiedByUserId = actorId;
-                stamp.LastModifiedOnDate = now;
+                stamp.UpdateTracking(actorId);
             }
             await _db.SaveChangesAsync();
             return stamps;

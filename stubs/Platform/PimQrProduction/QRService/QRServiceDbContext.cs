@@ -1,6 +1,6 @@
 // Stand-in for the maker's GALREVAN.QRService module (not available here): its database context.
+using GALREVAN.Framework.DB;
 using GALREVAN.QRService.Entities;
-using GALREVAN.StandIns;
 using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.QRService.DB
@@ -19,7 +19,6 @@ namespace GALREVAN.QRService.DB
             modelBuilder.Entity<QREntity>(e =>
             {
                 e.HasKey(x => x.Id);
-                e.HasIndex(x => x.Code);
                 e.HasIndex(x => new { x.ApplicationId, x.Code }).IsUnique();
                 e.Property(x => x.RelatedObjs).HasJsonConversion();
             });

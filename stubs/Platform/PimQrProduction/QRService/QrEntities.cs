@@ -3,10 +3,8 @@ using GALREVAN.Framework.Entities;
 
 namespace GALREVAN.QRService.Entities
 {
-    public class QREntity
+    public class QREntity : BaseEntity
     {
-        public Guid Id { get; set; }
-        public Guid ApplicationId { get; set; }
         public Guid? QrLotId { get; set; }
         public string? Name { get; set; }
         public string Code { get; set; } = string.Empty;
@@ -16,16 +14,10 @@ namespace GALREVAN.QRService.Entities
         /// <summary>A stamp becomes active once an object is related to it.</summary>
         public bool IsActive { get; set; }
         public List<RelatedObj>? RelatedObjs { get; set; }
-        public Guid? CreatedByUserId { get; set; }
-        public DateTime CreatedOnDate { get; set; }
-        public Guid? LastModifiedByUserId { get; set; }
-        public DateTime LastModifiedOnDate { get; set; }
     }
 
-    public class QrLotEntity
+    public class QrLotEntity : BaseEntity
     {
-        public Guid Id { get; set; }
-        public Guid ApplicationId { get; set; }
         public string? Name { get; set; }
         public string? Description { get; set; }
         public int Quantity { get; set; }
@@ -33,9 +25,5 @@ namespace GALREVAN.QRService.Entities
         public string? SerialEnd { get; set; }
         public string? ContentType { get; set; }
         public string? BaseUrl { get; set; }
-        public Guid? CreatedByUserId { get; set; }
-        public DateTime CreatedOnDate { get; set; }
-        public Guid? LastModifiedByUserId { get; set; }
-        public DateTime LastModifiedOnDate { get; set; }
     }
 }

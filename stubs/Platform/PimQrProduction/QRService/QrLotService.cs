@@ -1,6 +1,7 @@
 // Stand-in for the maker's GALREVAN.QRService module (not available here): QR lots (stamp issuance).
 using GALREVAN.BaseService.Business.Sequence;
 using GALREVAN.Framework.Business;
+using GALREVAN.Framework.DB;
 using GALREVAN.QRService.DB;
 using GALREVAN.QRService.Entities;
 using GALREVAN.QRService.Models;
@@ -12,7 +13,6 @@ namespace GALREVAN.QRService.Business
     public interface IQrLotRepository
     {
         Task<QrLotEntity> SaveAsync(Guid applicationId, QrLotEntity entity, Guid actorId);
-        Task<QrLotEntity?> FindAsync(Guid applicationId, Guid id);
     }
 
     public class QrLotRepository : IQrLotRepository
@@ -26,37 +26,11 @@ namespace GALREVAN.QRService.Business
 
         public async Task<QrLotEntity> SaveAsync(Guid applicationId, QrLotEntity entity, Guid actorId)
         {
-            var now = DateTime.UtcNow;
             var existing = entity.Id == Guid.Empty ? null
                 : await _db.QrLots.FirstOrDefaultAsync(x => x.Id == entity.Id && x.ApplicationId == applicationId);
-            if (existing == null)
-            {
-                entity.Id = entity.Id == Guid.Empty ? Guid.NewGuid() : entity.Id;
-                entity.ApplicationId = applicationId;
-                entity.CreatedByUserId = entity.LastModifiedByUserId = actorId;
-                entity.CreatedOnDate = entity.LastModifiedOnDate = now;
-                _db.QrLots.Add(entity);
-                existing = entity;
-            }
-            else
-            {
-                if (!ReferenceEquals(existing, entity))
-                {
-                    var created = (existing.CreatedByUserId, existing.CreatedOnDate);
-                    _db.Entry(existing).CurrentValues.SetValues(entity);
-                    (existing.CreatedByUserId, existing.CreatedOnDate) = created;
-                    existing.ApplicationId = applicationId;
-                }
-                existing.LastModifiedByUserId = actorId;
-                existing.LastModifiedOnDate = now;
-            }
-            await _db.SaveChangesAsync();
-            return existing;
-        }
-
-        public async Task<QrLotEntity?> FindAsync(Guid applicationId, Guid id)
-        {
-            return await _db.QrLots.AsNoTracking().FirstOrDefaultAsync(x => x.Id == id && x.ApplicationId == applicationId);
+            if (entity.Id == Guid.Empty) entity.Id = Guid.NewGuid();
+            entity.ApplicationId = applicationId;
+            return await _db.UpsertAsync(existing, entity, actorId);
         }
     }
 
@@ -68,27 +42,18 @@ namespace GALREVAN.QRService.Business
         protected IQrLotRepository QrLotRepository { get; }
         protected ISequenceService SequenceService { get; }
         protected IQRCodeService QRCodeService { get; }
-        protected IWebHostEnvironment Environment { get; }
 
         public QrLotService(IQrLotRepository qrLotRepository, ISequenceService sequenceService, IQRCodeService qRCodeService, IWebHostEnvironment environment)
         {
             QrLotRepository = qrLotRepository;
             SequenceService = sequenceService;
             QRCodeService = qRCodeService;
-            Environment = environment;
         }
 
         /// <summary>Issues Quantity stamp codes from the "stamp-issuance" sequence, saves the lot row and one
         /// inactive QR record (with its PNG) per code, whose content follows GenerateQRConfigs.</summary>
         public virtual async Task<QrLotEntity> PublishQrLot(Guid applicationId, QrLotPublishModel qrLotPublishModel, RequestUser actor)
         {
-            ArgumentNullException.ThrowIfNull(qrLotPublishModel);
-            ArgumentNullException.ThrowIfNull(actor);
-            if (qrLotPublishModel.Quantity <= 0)
-            {
-                throw new ArgumentException("QuantityInvalid");
-            }
-
             var codes = new List<string>();
             for (var i = 0; i < qrLotPublishModel.Quantity; i++)
             {
@@ -121,7 +86,7 @@ namespace GALREVAN.QRService.Business
             return lot;
         }
 
-        protected virtual async Task<string> NextStampCodeAsync(Guid applicationId)
+        private async Task<string> NextStampCodeAsync(Guid applicationId)
         {
             var next = await SequenceService.GetNextSequenceByCode(applicationId, StampSequenceCode, true);
             if (next == null)

@@ -7,7 +7,6 @@ namespace GALREVAN.QRService.Models
     {
         public List<string>? ListCodes { get; set; }
         public bool? IsActive { get; set; }
-        public Guid? QrLotId { get; set; }
     }
 
     public class QrLotPublishModel
@@ -36,15 +35,9 @@ namespace GALREVAN.QRService.Models
         /// <summary>CreateTraceInfo gives "{BaseUrl}/{code}"; otherwise the code itself.</summary>
         public static string BuildContent(GenerateQRConfigs? configs, string code)
         {
-            if (configs?.ContentType == QRContentType.CreateTraceInfo)
-            {
-                if (string.IsNullOrWhiteSpace(configs.BaseUrl))
-                {
-                    throw new ArgumentException("QRBaseUrlNotFound");
-                }
-                return configs.BaseUrl.TrimEnd('/') + "/" + Uri.EscapeDataString(code);
-            }
-            return code;
+            return configs?.ContentType == QRContentType.CreateTraceInfo
+                ? $"{configs.BaseUrl}".TrimEnd('/') + "/" + Uri.EscapeDataString(code)
+                : code;
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the maker's GALREVAN.SProduction module (not available here): its database context.
+using GALREVAN.Framework.DB;
 using GALREVAN.SProduction.Entities;
-using GALREVAN.StandIns;
 using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.SProduction.DB

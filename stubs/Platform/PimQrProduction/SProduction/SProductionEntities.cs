@@ -1,34 +1,24 @@
 // Stand-in for the maker's GALREVAN.SProduction module (not available here): productions, routings and work orders.
+using GALREVAN.Framework.Entities;
 using GALREVAN.Framework.Entities.Metadata;
 
 namespace GALREVAN.SProduction.Entities
 {
-    public class Production
+    public class Production : BaseEntity
     {
-        public Guid Id { get; set; }
-        public Guid ApplicationId { get; set; }
         public string? Name { get; set; }
         public Guid? ProductId { get; set; }
         public Guid? RoutingId { get; set; }
         public double ProductQty { get; set; }
-        public string? State { get; set; }
-        public DateTime? DatePlannedStart { get; set; }
-        public DateTime? DatePlannedFinished { get; set; }
         /// <summary>Metadata; "InfoGraphisc" holds the JSON list of the routing's steps with their isActive flags.</summary>
         public List<MetaField> MetadataContentObjs { get; set; } = new();
-        public Guid? CreatedByUserId { get; set; }
-        public DateTime CreatedOnDate { get; set; }
-        public Guid? LastModifiedByUserId { get; set; }
-        public DateTime LastModifiedOnDate { get; set; }
     }
 
     public class Routing
     {
         public Guid Id { get; set; }
         public Guid ApplicationId { get; set; }
-        public string? Code { get; set; }
         public string? Name { get; set; }
-        public string? Note { get; set; }
     }
 
     /// <summary>One step (operation) of a routing, done at a work center.</summary>
@@ -39,9 +29,7 @@ namespace GALREVAN.SProduction.Entities
         public Guid RoutingId { get; set; }
         public string? Name { get; set; }
         public Guid WorkCenterId { get; set; }
-        public string? WorkCenterName { get; set; }
         public int Sequence { get; set; }
-        public string? Note { get; set; }
     }
 
     public class WorkOrder

@@ -1,5 +1,6 @@
 // Stand-in for the maker's GALREVAN.SProduction module (not available here): production, routing and work order logic.
 using GALREVAN.BaseService.Business.Sequence;
+using GALREVAN.Framework.DB;
 using GALREVAN.Framework.Entities.Metadata;
 using GALREVAN.SProduction.Business.Interfaces;
 using GALREVAN.SProduction.Business.Models;
@@ -34,27 +35,18 @@ namespace GALREVAN.SProduction.Business.Implementations
         /// creates its work orders from the routing.</summary>
         public virtual async Task<Production> CreateAsync(Guid applicationId, Production model, Guid actorId)
         {
-            ArgumentNullException.ThrowIfNull(model);
             if (string.IsNullOrWhiteSpace(model.Name))
             {
                 var next = await SequenceService.GetNextSequenceByCode(applicationId, ProductionSequenceCode, true);
                 model.Name = next?.Value ?? model.Name;
-            }
-            if (model.Id != Guid.Empty && await ProductionRepository.FindAsync(applicationId, model.Id) != null)
-            {
-                throw new ArgumentException("ProductionExisted");
             }
             var saved = await ProductionRepository.SaveAsync(applicationId, model, actorId);
             await WorkOrderRepository.CreateForProductionAsync(applicationId, saved, actorId);
             return saved;
         }
 
-        public virtual async Task<Production> EditAsync(Guid applicationId, Production model, Guid actorId)
-        {
-            ArgumentNullException.ThrowIfNull(model);
-            _ = await ProductionRepository.FindAsync(applicationId, model.Id) ?? throw new ArgumentException("ProductionNotFound");
-            return await ProductionRepository.SaveAsync(applicationId, model, actorId);
-        }
+        public virtual Task<Production> EditAsync(Guid applicationId, Production model, Guid actorId)
+            => ProductionRepository.SaveAsync(applicationId, model, actorId);
     }
 
     public class ProductionRepository : IProductionRepository
@@ -76,40 +68,22 @@ namespace GALREVAN.SProduction.Business.Implementations
         /// (camel-case JSON, isActive false) unless it already has one.</summary>
         public async Task<Production> SaveAsync(Guid applicationId, Production model, Guid actorId)
         {
-            ArgumentNullException.ThrowIfNull(model);
-            var now = DateTime.UtcNow;
             model.MetadataContentObjs ??= new List<MetaField>();
             var existing = model.Id == Guid.Empty ? null
                 : await _db.Productions.FirstOrDefaultAsync(x => x.Id == model.Id && x.ApplicationId == applicationId);
-            if (existing != null)
+            if (existing == null)
             {
-                if (!ReferenceEquals(existing, model))
+                if (model.Id == Guid.Empty || await _db.Productions.AnyAsync(x => x.Id == model.Id))
                 {
-                    var created = (existing.CreatedByUserId, existing.CreatedOnDate);
-                    _db.Entry(existing).CurrentValues.SetValues(model);
-                    (existing.CreatedByUserId, existing.CreatedOnDate) = created;
-                    existing.ApplicationId = applicationId;
+                    model.Id = Guid.NewGuid();
                 }
-                existing.LastModifiedByUserId = actorId;
-                existing.LastModifiedOnDate = now;
-                await _db.SaveChangesAsync();
-                return existing;
-            }
-
-            if (model.Id == Guid.Empty || await _db.Productions.AnyAsync(x => x.Id == model.Id))
-            {
-                model.Id = Guid.NewGuid();
+                if (model.RoutingId.HasValue && !model.MetadataContentObjs.Any(m => m.FieldName == InfoGraphiscField))
+                {
+                    model.MetadataContentObjs.Add(new MetaField(InfoGraphiscField, await BuildInfoGraphiscAsync(applicationId, model.RoutingId.Value)));
+                }
             }
             model.ApplicationId = applicationId;
-            model.CreatedByUserId = model.LastModifiedByUserId = actorId;
-            model.CreatedOnDate = model.LastModifiedOnDate = now;
-            if (model.RoutingId.HasValue && !model.MetadataContentObjs.Any(m => m.FieldName == InfoGraphiscField))
-            {
-                model.MetadataContentObjs.Add(new MetaField(InfoGraphiscField, await BuildInfoGraphiscAsync(applicationId, model.RoutingId.Value)));
-            }
-            _db.Productions.Add(model);
-            await _db.SaveChangesAsync();
-            return model;
+            return await _db.UpsertAsync(existing, model, actorId);
         }
 
         private async Task<string> BuildInfoGraphiscAsync(Guid applicationId, Guid routingId)
@@ -164,13 +138,6 @@ namespace GALREVAN.SProduction.Business.Implementations
             await _db.SaveChangesAsync();
             return orders;
         }
-
-        public async Task<List<WorkOrder>> ListByProductionIdAsync(Guid applicationId, Guid productionId)
-        {
-            return await _db.WorkOrders.AsNoTracking()
-                .Where(x => x.ProductionId == productionId && x.ApplicationId == applicationId)
-                .OrderBy(x => x.Sequence).ToListAsync();
-        }
     }
 
     public class RoutingService : IRoutingService
@@ -192,10 +159,7 @@ namespace GALREVAN.SProduction.Business.Implementations
             return new RoutingModel
             {
                 Id = routing.Id,
-                ApplicationId = routing.ApplicationId,
-                Code = routing.Code,
                 Name = routing.Name,
-                Note = routing.Note,
                 RoutingWorkcenters = await _db.RoutingWorkcenters.AsNoTracking()
                     .Where(x => x.RoutingId == id && x.ApplicationId == applicationId)
                     .OrderBy(x => x.Sequence).ToListAsync()

@@ -22,7 +22,6 @@ namespace GALREVAN.SProduction.Business.Interfaces
     {
         /// <summary>Creates one pending work order per step of the production's routing.</summary>
         Task<List<WorkOrder>> CreateForProductionAsync(Guid applicationId, Production production, Guid actorId);
-        Task<List<WorkOrder>> ListByProductionIdAsync(Guid applicationId, Guid productionId);
     }
 
     public interface IRoutingService

@@ -6,10 +6,7 @@ namespace GALREVAN.SProduction.Business.Models
     public class RoutingModel
     {
         public Guid Id { get; set; }
-        public Guid ApplicationId { get; set; }
-        public string? Code { get; set; }
         public string? Name { get; set; }
-        public string? Note { get; set; }
         public List<RoutingWorkcenter> RoutingWorkcenters { get; set; } = new();
     }
 }
