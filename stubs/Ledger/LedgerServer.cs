@@ -39,7 +39,6 @@ public static class LedgerServer
             app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(full), RequestPath = "/files" });
         }
 
-        app.MapGet("/", () => Results.Text("ledger stand-in"));
         app.MapPost("/query", (HttpContext ctx, LedgerStore store) => Handle(ctx, store, query: true));
         app.MapPost("/transactions", (HttpContext ctx, LedgerStore store) => Handle(ctx, store, query: false));
         return app;
@@ -48,9 +47,6 @@ public static class LedgerServer
     /// <summary>The first address the started server listens on (the real port when 0 was asked), without a trailing slash.</summary>
     public static string BaseAddress(WebApplication app) =>
         app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First().TrimEnd('/');
-
-    /// <summary>The store of a built server (for tests: Count, Clear).</summary>
-    public static LedgerStore Store(WebApplication app) => app.Services.GetRequiredService<LedgerStore>();
 
     static async Task<IResult> Handle(HttpContext ctx, LedgerStore store, bool query)
     {
@@ -177,10 +173,6 @@ public sealed class LedgerStore
     int _blockNumber;
 
     public static string Key(string id) => Guid.TryParse(id, out var g) ? g.ToString("D") : id;
-
-    public int Count { get { lock (_gate) return _records.Count; } }
-
-    public void Clear() { lock (_gate) _records.Clear(); }
 
     /// <summary>Full-replace upsert of every record (all or nothing); returns the new block number.</summary>
     public int Upsert(IReadOnlyList<JsonObject> records)

@@ -2,32 +2,10 @@
 namespace Syncfusion.Drawing;
 
 /// <summary>A point in PDF points (1/72 inch), measured from the top-left of the page's client area.</summary>
-public struct PointF
-{
-    public PointF(float x, float y)
-    {
-        X = x;
-        Y = y;
-    }
-
-    public float X { get; set; }
-
-    public float Y { get; set; }
-}
+public record struct PointF(float X, float Y);
 
 /// <summary>A width and height in PDF points.</summary>
-public struct SizeF
-{
-    public SizeF(float width, float height)
-    {
-        Width = width;
-        Height = height;
-    }
-
-    public float Width { get; set; }
-
-    public float Height { get; set; }
-}
+public record struct SizeF(float Width, float Height);
 
 /// <summary>An ARGB colour; only the named colours that the project uses are offered.</summary>
 public readonly struct Color

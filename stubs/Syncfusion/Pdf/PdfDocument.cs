@@ -29,7 +29,6 @@ public class PdfDocument
     /// </summary>
     public void Save(Stream stream)
     {
-        ArgumentNullException.ThrowIfNull(stream);
         Pages.FlushGraphics();
         _inner.Save(stream, false);
     }

@@ -12,13 +12,13 @@ public sealed class ExcelEngine : IDisposable
 
     public void Dispose()
     {
-        foreach (var workbook in _application.Opened) workbook.Close();
+        foreach (var workbook in _application.Opened) workbook.Inner.Dispose();
         _application.Opened.Clear();
     }
 
     private sealed class ApplicationImpl : IApplication, IWorkbooks
     {
-        internal List<IWorkbook> Opened { get; } = new();
+        internal List<WorkbookImpl> Opened { get; } = new();
 
         public IWorkbooks Workbooks => this;
 

@@ -10,9 +10,6 @@ public interface IWorkbook
 
     /// <summary>Writes the workbook as .xlsx into <paramref name="stream"/>, leaving the stream open.</summary>
     void SaveAs(Stream stream);
-
-    /// <summary>Releases the workbook.</summary>
-    void Close();
 }
 
 /// <summary>The <see cref="IWorkbook"/> handed out by the stand-in: a thin shell over an <see cref="XLWorkbook"/>.</summary>
@@ -20,7 +17,7 @@ internal sealed class WorkbookImpl : IWorkbook, IWorksheets
 {
     internal WorkbookImpl(XLWorkbook workbook)
     {
-        Inner = workbook ?? throw new ArgumentNullException(nameof(workbook));
+        Inner = workbook;
     }
 
     internal XLWorkbook Inner { get; }
@@ -30,6 +27,4 @@ internal sealed class WorkbookImpl : IWorkbook, IWorksheets
     public IWorksheet this[int index] => new WorksheetImpl(Inner.Worksheet(index + 1));
 
     public void SaveAs(Stream stream) => Inner.SaveAs(stream);
-
-    public void Close() => Inner.Dispose();
 }

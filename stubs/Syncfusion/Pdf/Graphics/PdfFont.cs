@@ -26,7 +26,6 @@ public abstract class PdfFont
     /// <summary>The width of <paramref name="text"/> on one line, and the font's line height, in points.</summary>
     public SizeF MeasureString(string text)
     {
-        ArgumentNullException.ThrowIfNull(text);
         using XGraphics measure = XGraphics.CreateMeasureContext(
             new XSize(1000, 1000), XGraphicsUnit.Point, XPageDirection.Downwards);
         XSize size = measure.MeasureString(text, Inner);
@@ -48,7 +47,6 @@ public class PdfTrueTypeFont : PdfFont
 
     private static byte[] ReadAll(Stream fontStream)
     {
-        ArgumentNullException.ThrowIfNull(fontStream);
         if (fontStream.CanSeek)
         {
             fontStream.Position = 0;
@@ -73,7 +71,7 @@ public enum PdfFontFamily
 public class PdfStandardFont : PdfFont
 {
     public PdfStandardFont(PdfFontFamily fontFamily, float size)
-        : base(StandInFontResolver.StandardFamilyName(fontFamily), size)
+        : base(StandInFontResolver.HelveticaFace, size)
     {
     }
 }
@@ -87,7 +85,7 @@ public class PdfStandardFont : PdfFont
 internal sealed class StandInFontResolver : IFontResolver
 {
     private const string StreamFacePrefix = "SyncfusionStandIn-";
-    private const string HelveticaFace = StreamFacePrefix + "Helvetica";
+    internal const string HelveticaFace = StreamFacePrefix + "Helvetica";
 
     private static readonly string[] HelveticaFiles =
     [
@@ -118,21 +116,10 @@ internal sealed class StandInFontResolver : IFontResolver
     /// <summary>Keeps the font bytes and returns the family name that resolves to them.</summary>
     internal static string Register(byte[] fontBytes)
     {
-        if (fontBytes.Length == 0)
-        {
-            throw new ArgumentException("The font stream is empty.", nameof(fontBytes));
-        }
-
         string face = StreamFacePrefix + Convert.ToHexString(SHA256.HashData(fontBytes));
         Faces.TryAdd(face, fontBytes);
         return face;
     }
-
-    internal static string StandardFamilyName(PdfFontFamily family) => family switch
-    {
-        PdfFontFamily.Helvetica => HelveticaFace,
-        _ => throw new ArgumentOutOfRangeException(nameof(family), family, "Not a standard font of the stand-in."),
-    };
 
     public FontResolverInfo? ResolveTypeface(string familyName, bool bold, bool italic)
     {

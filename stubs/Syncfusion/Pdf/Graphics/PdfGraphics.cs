@@ -46,13 +46,11 @@ public class PdfGraphics
 
     public void DrawImage(PdfBitmap image, float x, float y, float width, float height)
     {
-        ArgumentNullException.ThrowIfNull(image);
         Gfx.DrawImage(image.Inner, x, y, width, height);
     }
 
     public void DrawLine(PdfPen pen, float x1, float y1, float x2, float y2)
     {
-        ArgumentNullException.ThrowIfNull(pen);
         Gfx.DrawLine(pen.Inner, x1, y1, x2, y2);
     }
 
@@ -69,8 +67,6 @@ public class PdfGraphics
     /// </summary>
     public void DrawString(string s, PdfFont font, PdfBrush brush, PointF point, PdfStringFormat? format)
     {
-        ArgumentNullException.ThrowIfNull(font);
-        ArgumentNullException.ThrowIfNull(brush);
         if (string.IsNullOrEmpty(s))
         {
             return;
@@ -125,7 +121,6 @@ public class PdfBitmap
     /// </summary>
     public PdfBitmap(Stream stream)
     {
-        ArgumentNullException.ThrowIfNull(stream);
         var copy = new MemoryStream();
         stream.CopyTo(copy);
         copy.Position = 0;
@@ -157,21 +152,8 @@ public class PdfStringFormat
 }
 
 /// <summary>A piece of text drawn in black with the given font.</summary>
-public class PdfTextElement
+public class PdfTextElement(string text, PdfFont font)
 {
-    private readonly string _text;
-    private readonly PdfFont _font;
-
-    public PdfTextElement(string text, PdfFont font)
-    {
-        _text = text ?? throw new ArgumentNullException(nameof(text));
-        _font = font ?? throw new ArgumentNullException(nameof(font));
-    }
-
     /// <summary>Draws the text on one line with its top-left corner at <paramref name="location"/>.</summary>
-    public void Draw(PdfGraphics graphics, PointF location)
-    {
-        ArgumentNullException.ThrowIfNull(graphics);
-        graphics.DrawString(_text, _font, PdfBrushes.Black, location);
-    }
+    public void Draw(PdfGraphics graphics, PointF location) => graphics.DrawString(text, font, PdfBrushes.Black, location);
 }
