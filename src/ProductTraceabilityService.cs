@@ -358,12 +358,12 @@ namespace GALREVAN.ProductTraceability.Business
                 diaryTraceInfo.ShippingRouteDiaryTraceInfos = await TraceShippingRouteDiaryInfos(applicationId, deliveryOrderIds);
             }
 
-            var productId = packagingLotInfo.Info.ProductId;
+            var productionId = packagingLotInfo.Info.ProductionId;
             var productionDateStart = packagingLotInfo.Info.ProductionDateStart;
             var productionDateFinish = packagingLotInfo.Info.ProductionDateFinish;
 
             diaryTraceInfo.ExecutionWorkDiaryTraceInfos = await TraceExecutionWorkDiaryInfos(applicationId,
-                packagingLotInfo.Info.ProductionId, productionDateStart, productionDateFinish);
+                productionId, productionDateStart, productionDateFinish);
 
             diaryTraceInfos.Add(diaryTraceInfo);
 
