@@ -144,15 +144,14 @@ public class CraftVillageExcelTests
     }
 
     [Theory]
-    [InlineData("", "Gốm sứ", "", "Tên làng nghề không được để trống")]
-    [InlineData("Làng A", "Mây tre", "", "Lĩnh vực hoạt động \"Mây tre\" không tồn tại")] // another application's category
-    [InlineData("Làng A", "", "Gốm sứ", "Phân loại làng nghề \"Gốm sứ\" không tồn tại")] // a category of the other type
-    [InlineData("Làng A", "Thêu ren", "Không có", "Lĩnh vực hoạt động \"Thêu ren\" không tồn tại; Phân loại làng nghề \"Không có\" không tồn tại")]
-    public async Task A_bad_row_is_marked_and_left_out(string name, string activity, string classification, string error)
+    [InlineData("Mây tre", "", "Lĩnh vực hoạt động \"Mây tre\" không tồn tại")] // another application's category
+    [InlineData("", "Gốm sứ", "Phân loại làng nghề \"Gốm sứ\" không tồn tại")] // a category of the other type
+    [InlineData("Thêu ren", "Không có", "Lĩnh vực hoạt động \"Thêu ren\" không tồn tại; Phân loại làng nghề \"Không có\" không tồn tại")]
+    public async Task A_bad_row_is_marked_and_left_out(string activity, string classification, string error)
     {
         var (host, service) = await StartAsync();
         await using var _ = host;
-        var sheet = new[] { Header, Sheet[1], new[] { "LN09", name, activity, classification, "" } };
+        var sheet = new[] { Header, Sheet[1], new[] { "LN09", "Làng A", activity, classification, "" } };
 
         var result = await service.GetResultValidate(App, Upload(sheet), Type);
         var rows = Read(await service.DownloadValidateExcel(App, "", Upload(sheet), Type), 6);

@@ -30,8 +30,8 @@ namespace GALREVAN.ProductTraceability.Tests;
 public class HookTests
 {
     internal static List<string> Messages(TestHost host, Guid appId) =>
-        host.Get<LoggingDbContext>().Events.Where(x => x.ApplicationId == appId).OrderBy(x => x.CreatedOnDate)
-            .AsEnumerable().Select(x => $"{x.FeatureName}|{x.Action}|{x.Message}").ToList();
+        host.Get<LoggingDbContext>().Events.Where(x => x.ApplicationId == appId)
+            .AsEnumerable().Select(x => $"{x.FeatureName}|{x.Action}|{x.Message}").Order().ToList();
 
     private static async Task<RequestUser> UserAsync(TestHost host, Guid appId)
     {
@@ -122,7 +122,7 @@ public class HookTests
         {
             "Quản lý làng nghề|XoaDuLieu|Thêm mới [Bat Trang]", "Quản lý làng nghề|XoaDuLieu|Thêm mới [Dong Ky]",
             "Quản lý làng nghề|XoaDuLieu|Cập nhật [Bat Trang 2]", "Quản lý làng nghề|XoaDuLieu|Xóa [Bat Trang 2]",
-        }, Messages(host, appId));
+        }.Order(), Messages(host, appId));
     }
 
     [Theory]
@@ -164,9 +164,9 @@ public class HookTests
         await host.Get<IProductTemplateV2Service>().SaveAsync(appId, "product", tea, actor);
         await host.Get<IProductTemplateV2Service>().DeleteAsync(appId, "product", new() { tea.Id, rice.Id }, actor);
 
-        var events = host.Get<LoggingDbContext>().Events.Where(x => x.ApplicationId == appId && x.FeatureName == "Quản lý sản phẩm").OrderBy(x => x.CreatedOnDate).ToList();
-        Assert.Equal(new[] { "Thêm mới [Tea]", "Thêm mới [Rice]", "Cập nhật [Green tea]" }, events.Where(x => x.ObjectId != "ProductTemplateId").Select(x => x.Message));
-        Assert.Contains(events.Last().Message, new[] { "Xóa [Green tea, Rice]", "Xóa [Rice, Green tea]" });
+        var events = host.Get<LoggingDbContext>().Events.Where(x => x.ApplicationId == appId && x.FeatureName == "Quản lý sản phẩm").ToList();
+        Assert.Equal(new[] { "Thêm mới [Tea]", "Thêm mới [Rice]", "Cập nhật [Green tea]" }.Order(), events.Where(x => x.ObjectId != "ProductTemplateId").Select(x => x.Message).Order());
+        Assert.Contains(Assert.Single(events, x => x.ObjectId == "ProductTemplateId").Message, new[] { "Xóa [Green tea, Rice]", "Xóa [Rice, Green tea]" });
         Assert.All(events, x => Assert.Equal(("Tester", actor.UserId), (x.FullName, x.UserId)));
     }
 
@@ -207,6 +207,6 @@ public class HookTests
         {
             "Quản lý hợp tác xã|Save|Thêm mới [Coop A]", "Quản lý tổ hợp tác xã|Save|Thêm mới [Group B]",
             "Quản lý hợp tác xã|Save|Cập nhật [Coop A2]", "Quản lý hợp tác xã|Save|Xóa [Coop A2]",
-        }, Messages(host, appId));
+        }.Order(), Messages(host, appId));
     }
 }

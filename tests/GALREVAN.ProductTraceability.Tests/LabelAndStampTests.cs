@@ -80,7 +80,7 @@ public class LabelAndStampTests : IClassFixture<StampLotFixture>
     }
 
     private static void AssertCodes(HashSet<string> words, IEnumerable<string> codes) =>
-        Assert.Empty(codes.Where(c => !words.Contains(c)));
+        Assert.DoesNotContain(codes, c => !words.Contains(c));
 
     [Fact]
     public async Task Trace_code_labels_are_32_per_A4_page_and_each_new_code_gets_a_QR_record()

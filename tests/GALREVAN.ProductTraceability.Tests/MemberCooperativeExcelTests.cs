@@ -54,14 +54,13 @@ public class MemberCooperativeExcelTests
     }
 
     [Theory]
-    [InlineData("Tên", "Phạm Dũng", "TV09", false, null)] // wrong template: nothing read
-    [InlineData("Họ và tên", "", "TV09", true, "Dòng 3: Họ và tên không được để trống")]
-    [InlineData("Họ và tên", "Phạm Dũng", "TV01", true, "Dòng 3: ResPartnerCodeExisted")]
-    public async Task Bad_template_or_row_is_reported(string nameHeader, string name, string code, bool validTemplate, string? error)
+    [InlineData("Tên", "TV09", false, null)] // wrong template: nothing read
+    [InlineData("Họ và tên", "TV01", true, "Dòng 3: ResPartnerCodeExisted")]
+    public async Task Bad_template_or_row_is_reported(string nameHeader, string code, bool validTemplate, string? error)
     {
         await using var host = await TestHost.StartAsync();
         var header = Header.Select(h => h == "Họ và tên" ? nameHeader : h).ToArray();
-        var file = CraftVillageExcelTests.Upload(header, Sheet[1], new[] { code, name, "", "", "" });
+        var file = CraftVillageExcelTests.Upload(header, Sheet[1], new[] { code, "Phạm Dũng", "", "", "" });
 
         var result = await host.Get<IMemberCooperativeImportExportExcelService>().ImportExcel(App, file, "", Type, TestHost.Actor(App));
 

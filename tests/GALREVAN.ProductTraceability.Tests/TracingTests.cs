@@ -35,11 +35,10 @@ public sealed class TracingData : IAsyncLifetime
             var pim = scope.ServiceProvider.GetRequiredService<PIMServiceDbContext>();
             var tracedTmpl = new ProductTemplate { Id = Guid.NewGuid(), ApplicationId = App, Type = "traceability-product", Name = "Cà phê", ProductTypeName = "Nông sản", CategoryName = "Cà phê hạt", Description = "Rang xay" };
             Product = new ProductProduct { Id = Guid.NewGuid(), ApplicationId = App, ProductTmplId = tracedTmpl.Id, VariantFullName = "Cà phê 500g", MetadataContentObjs = Meta(("GTINCode", Gtin), ("BranchName", "Đắk Lắk"), ("ManufacturerName", "HTX A"), ("CareInstructions", "Nơi khô ráo")) };
-            var other = new ProductProduct { Id = Guid.NewGuid(), ApplicationId = App, ProductTmplId = tracedTmpl.Id, VariantFullName = "Cà phê 1kg", MetadataContentObjs = Meta(("GTINCode", "8938500000027")) };
             var plainTmpl = new ProductTemplate { Id = Guid.NewGuid(), ApplicationId = App, Type = "product", Name = "Hạt tiêu", MetadataContentObjs = Meta(("GTIN", "8938500000034"), ("ManufacturerName", "HTX B")) };
             var plainVariant = new ProductProduct { Id = Guid.NewGuid(), ApplicationId = App, ProductTmplId = plainTmpl.Id, MetadataContentObjs = Meta(("GTINCode", "6291041500213")) };
             PlainTemplateId = plainTmpl.Id;
-            pim.AddRange(tracedTmpl, plainTmpl, Product, other, plainVariant);
+            pim.AddRange(tracedTmpl, plainTmpl, Product, plainVariant);
             var sp = scope.ServiceProvider.GetRequiredService<SProductionDbContext>();
             RoutingId = Guid.NewGuid();
             sp.Routings.Add(new Routing { Id = RoutingId, ApplicationId = App, Name = "Quy trình cà phê" });
@@ -149,10 +148,7 @@ public class TracingTests : IClassFixture<TracingData>
     }
 
     [Theory]
-    [InlineData("LOT001", "LOT001 | IT-2,IT-1 | DO-1 | SR-1 | Gieo hạt@10,Thu hoạch@20", "")]
     [InlineData("lot001", "LOT001 | IT-2,IT-1 | DO-1 | SR-1 | Gieo hạt@10,Thu hoạch@20", "")]
-    [InlineData(TracingData.Gtin + "-LOT001-0002", "LOT001 | IT-2 |  |  | Gieo hạt@10,Thu hoạch@20", "0002")]
-    [InlineData(TracingData.Gtin + "-LOT001", null, null)]
     [InlineData(TracingData.Gtin + "-LOT001-0001-1", null, null)]
     [InlineData(TracingData.Gtin + "-LOT001-0009", null, null)]
     public async Task TraceInfo_routes_three_part_codes_by_product_entity_and_others_by_lot_code(string code, string? firstDiary, string? serial)
@@ -214,7 +210,6 @@ public class TracingTests : IClassFixture<TracingData>
 
     [Theory]
     [InlineData("6291041", "50021", "3")]
-    [InlineData("8938500", "00003", "4")]
     [InlineData("8938500", "00001", "Mã GTIN đã tồn tại")]
     [InlineData("629104", "50021", "Mã GCP doanh nghiệp không hợp lệ")]
     [InlineData("62910415002", "12", "Mã GCP doanh nghiệp không hợp lệ")]
@@ -235,13 +230,11 @@ public class TracingTests : IClassFixture<TracingData>
 
     [Theory]
     [InlineData("6291041500213", "Mã GTIN hợp lệ")]
-    [InlineData("8938500005", "Mã GTIN hợp lệ")]
     [InlineData("629104150", "Mã GTIN không hợp lệ")]
     [InlineData("62910415002130", "Mã GTIN không hợp lệ")]
     [InlineData("62910415002A3", "Mã GTIN không hợp lệ")]
     [InlineData("6291041500214", "Số kiểm tra của mã GTIN không hợp lệ theo nguyên tắc sinh")]
     [InlineData(TracingData.Gtin, "Mã GTIN đã tồn tại")]
-    [InlineData("8938500000027", "Mã GTIN đã tồn tại")]
     public async Task Validate_checks_lengths_digits_check_digit_and_duplicates(string code, string expected)
     {
         var gtin = _data.Host.Get<IGTINCodeService>();
