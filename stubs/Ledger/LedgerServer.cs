@@ -1,8 +1,6 @@
 // Stand-in for the ledger (blockchain) gateway, which cannot be had here.
 using System.Buffers.Text;
 using System.Collections.Concurrent;
-using System.Diagnostics;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Text.Encodings.Web;
@@ -50,8 +48,6 @@ public static class LedgerServer
 
     static async Task<IResult> Handle(HttpContext ctx, LedgerStore store, bool query)
     {
-        var received = DateTime.UtcNow;
-        var watch = Stopwatch.StartNew();
         try
         {
             var body = await JsonNode.ParseAsync(ctx.Request.Body) as JsonObject
@@ -60,9 +56,8 @@ public static class LedgerServer
             var args = (Prop(body, "args") as JsonArray ?? throw new LedgerException("\"args\" must be an array"))
                 .Select(a => a?.GetValueKind() == JsonValueKind.String ? a.GetValue<string>() : throw new LedgerException("every arg must be a string"))
                 .ToList();
-            var reqHeaders = Prop(body, "headers") as JsonObject;
 
-            var answer = new JsonObject { ["headers"] = null };
+            var answer = new JsonObject();
             switch (query, func)
             {
                 case (true, "findEventById"):
@@ -73,26 +68,14 @@ public static class LedgerServer
                     answer["result"] = QueryEvents(store, args);
                     break;
                 case (false, "createEvent" or "updateEvent"):
-                    var records = args.Select(ParseRecord).ToList();
-                    AddTransaction(answer, store.Upsert(records), reqHeaders);
+                    AddTransaction(answer, store.Upsert(args.Select(ParseRecord).ToList()));
                     break;
                 case (false, "deleteEvent"):
-                    AddTransaction(answer, store.Delete(args), reqHeaders);
+                    AddTransaction(answer, store.Delete(args));
                     break;
                 default:
                     throw new LedgerException($"unknown function \"{func}\" on {(query ? "/query" : "/transactions")}");
             }
-
-            answer["headers"] = new JsonObject
-            {
-                ["id"] = Guid.NewGuid().ToString(),
-                ["type"] = Text(reqHeaders is null ? null : Prop(reqHeaders, "type")),
-                ["channel"] = Text(reqHeaders is null ? null : Prop(reqHeaders, "channel")),
-                ["timeReceived"] = received.ToString("O"),
-                ["timeElapsed"] = watch.Elapsed.TotalMilliseconds,
-                ["requestOffset"] = "",
-                ["requestId"] = Guid.NewGuid().ToString("N"),
-            };
             return Results.Content(answer.ToJsonString(Output), "application/json");
         }
         catch (Exception e) when (e is LedgerException or JsonException or ArgumentException
@@ -102,13 +85,10 @@ public static class LedgerServer
         }
     }
 
-    static void AddTransaction(JsonObject answer, int blockNumber, JsonObject? reqHeaders)
+    static void AddTransaction(JsonObject answer, int blockNumber)
     {
+        answer["headers"] = new JsonObject { ["id"] = Guid.NewGuid().ToString() };
         answer["blockNumber"] = blockNumber;
-        answer["signerMSP"] = "StandInMSP";
-        answer["signer"] = Text(reqHeaders is null ? null : Prop(reqHeaders, "signer"));
-        answer["transactionHash"] = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(32));
-        answer["status"] = "VALID";
     }
 
     static JsonObject ParseRecord(string json)
@@ -158,8 +138,6 @@ public static class LedgerServer
     /// <summary>Reads a property by exact name, else case-insensitively (for the envelope and query args only).</summary>
     static JsonNode? Prop(JsonObject o, string name) =>
         o.TryGetPropertyValue(name, out var v) ? v : o.FirstOrDefault(p => string.Equals(p.Key, name, StringComparison.OrdinalIgnoreCase)).Value;
-
-    static string? Text(JsonNode? n) => n is null ? null : n.GetValueKind() == JsonValueKind.String ? n.GetValue<string>() : n.ToJsonString();
 }
 
 /// <summary>A client error: answered with 400 and {"error": message}.</summary>

@@ -1,7 +1,7 @@
-using System.Text;
 using GALREVAN.FileManagementService.Business;
 using GALREVAN.FileManagementService.DB;
 using GALREVAN.FileManagementService.Entities;
+using GALREVAN.FileManagementService.Entities.Enums;
 using GALREVAN.FileManagementService.Models;
 using GALREVAN.Framework.Common.Extension;
 using GALREVAN.Framework.Entities.Metadata;
@@ -30,9 +30,17 @@ public class OverrideTests
         await using var host = await TestHost.StartAsync();
         var appId = Guid.NewGuid();
         var actor = TestHost.Actor(appId);
-        var service = Assert.IsType<ProductTraceabilityNodeBaseService>(host.Get<INodeBaseService>());
-        var a = (await service.UploadFileAsync(appId, null, "a.txt", new MemoryStream(Encoding.UTF8.GetBytes("A")), actor))!;
-        var b = (await host.Get<INodeBaseService>().UploadFileAsync(appId, null, "b.txt", new MemoryStream(Encoding.UTF8.GetBytes("B")), actor))!;
+        Assert.IsType<ProductTraceabilityNodeBaseService>(host.Get<INodeBaseService>());
+        var root = Directory.CreateDirectory(host.Get<FileSettings>().RootFolder).FullName;
+        async Task<NodeEntity> Seed(string name)
+        {
+            var path = Path.Combine(root, Guid.NewGuid() + ".txt");
+            await File.WriteAllTextAsync(path, name);
+            var file = await host.Get<IFileRepository>().SaveAsync(appId, new FileEntity { FileName = name, PhysicalPath = path });
+            return await host.Get<INodeService>().SaveAsync(appId, new NodeEntity { Name = name, NodeTypeObj = NodeTypeEnum.F, RelatedFileId = file.Id }, actor);
+        }
+        var a = await Seed("a.txt");
+        var b = await Seed("b.txt");
         var pathA = (await host.Get<IFileRepository>().FindAsync(appId, a.RelatedFileId!.Value))!.PhysicalPath!;
 
         var deleted = await host.Get<INodeBaseService>().DeleteAsync(appId, a.Id, actor);

@@ -32,11 +32,6 @@ namespace GALREVAN.FileManagementService.Models
         public Guid? CreatedByUserId { get; set; }
         public DateTime CreatedOnDate { get; set; }
         public DateTime LastModifiedOnDate { get; set; }
-        /// <summary>Whether the requesting user may change or delete the node.</summary>
-        public bool CanWrite { get; set; }
-        public string? FileName { get; set; }
-        public string? ContentType { get; set; }
-        public long? FileSize { get; set; }
     }
 }
 

@@ -3,7 +3,6 @@ using GALREVAN.FileManagementService.Business.Nodes.Interceptors;
 using GALREVAN.FileManagementService.Business.Permissions;
 using GALREVAN.FileManagementService.Common;
 using GALREVAN.FileManagementService.Entities;
-using GALREVAN.FileManagementService.Entities.Enums;
 using GALREVAN.FileManagementService.Models;
 using GALREVAN.Framework.Business;
 using GALREVAN.Framework.Business.Interceptors;
@@ -26,29 +25,12 @@ namespace GALREVAN.FileManagementService.Business.Nodes.Interceptors
 
 namespace GALREVAN.FileManagementService.Business.Permissions
 {
-    /// <summary>Decides whether a user may change or delete a node.</summary>
     public interface IPermissionValidatorResolver
     {
-        Task<bool> CanWriteAsync(Guid applicationId, NodeEntity node, RequestUser actor);
     }
 
-    /// <summary>
-    /// A node without ACL items is open to everyone; otherwise its creator and users holding a role whose
-    /// code (or id) is in the ACL may write it.
-    /// </summary>
-    public class AclPermissionValidatorResolver : IPermissionValidatorResolver
+    public class PermissionValidatorResolver : IPermissionValidatorResolver
     {
-        public Task<bool> CanWriteAsync(Guid applicationId, NodeEntity node, RequestUser actor)
-        {
-            var items = node.ACLObject?.ACLItems ?? new List<ACLItem>();
-            if (items.Count == 0) return Task.FromResult(true);
-            if (actor == null) return Task.FromResult(false);
-            if (node.CreatedByUserId.HasValue && node.CreatedByUserId == actor.UserId) return Task.FromResult(true);
-            var roles = actor.ListRoles ?? new List<string>();
-            var userId = actor.UserId.ToString();
-            return Task.FromResult(items.Any(x => string.Equals(x.ObjectId, userId, StringComparison.OrdinalIgnoreCase)
-                || roles.Any(r => string.Equals(r, x.ObjectCode, StringComparison.OrdinalIgnoreCase) || string.Equals(r, x.ObjectId, StringComparison.OrdinalIgnoreCase))));
-        }
     }
 }
 
@@ -127,77 +109,26 @@ namespace GALREVAN.FileManagementService.Business
 
     public interface INodeBaseService
     {
-        /// <summary>Stores <paramref name="content"/> as a file under FileSettings:RootFolder and adds a file node (type F) for it.</summary>
-        Task<NodeFullResponseModel?> UploadFileAsync(Guid applicationId, Guid? parentId, string fileName, Stream content, RequestUser actor, string? contentType = null);
-        /// <summary>Deletes a node and, for a file node, its stored file; null when the node does not exist.</summary>
+        /// <summary>Deletes a node.</summary>
         Task<NodeFullResponseModel?> DeleteAsync(Guid applicationId, Guid nodeId, RequestUser actor);
     }
 
     public class NodeBaseService : INodeBaseService
     {
-        private readonly FileSettings _fileSettings;
         private readonly INodeService _nodeService;
-        private readonly IFileRepository _fileRepository;
-        private readonly IPermissionValidatorResolver _permissionValidatorResolver;
 
         public NodeBaseService(FileSettings fileSettings, INodeService nodeService, INodeRepository nodeRepository,
             IFileRepository fileRepository, IPermissionValidatorResolver permissionValidatorResolver)
         {
-            _fileSettings = fileSettings;
             _nodeService = nodeService;
-            _fileRepository = fileRepository;
-            _permissionValidatorResolver = permissionValidatorResolver;
-        }
-
-        public virtual async Task<NodeFullResponseModel?> UploadFileAsync(Guid applicationId, Guid? parentId, string fileName, Stream content, RequestUser actor, string? contentType = null)
-        {
-            var fileId = Guid.NewGuid();
-            var folder = Path.Combine(Path.GetFullPath(_fileSettings.RootFolder), applicationId.ToString());
-            Directory.CreateDirectory(folder);
-            var path = Path.Combine(folder, fileId + Path.GetExtension(fileName));
-            await using (var stream = File.Create(path))
-            {
-                await content.CopyToAsync(stream);
-            }
-
-            var file = new FileEntity
-            {
-                Id = fileId,
-                FileName = Path.GetFileName(fileName),
-                ContentType = contentType,
-                Size = new FileInfo(path).Length,
-                PhysicalPath = path
-            };
-            file.CreateTracking(actor?.UserId ?? Guid.Empty);
-            await _fileRepository.SaveAsync(applicationId, file);
-
-            var node = new NodeEntity
-            {
-                Id = fileId,
-                ParentId = parentId,
-                Name = file.FileName,
-                NodeTypeObj = NodeTypeEnum.F,
-                RelatedFileId = fileId
-            };
-            node = await _nodeService.SaveAsync(applicationId, node, actor!);
-            return await ConvertToNodeResponseModel(applicationId, node, actor!, true);
         }
 
         public virtual async Task<NodeFullResponseModel?> DeleteAsync(Guid applicationId, Guid nodeId, RequestUser actor)
-        {
-            var node = await _nodeService.FindAsync(nodeId);
-            if (node == null || node.ApplicationId != applicationId) return null;
-            var deleted = await _nodeService.DeleteAsync(applicationId, nodeId, actor);
-            if (deleted.NodeTypeObj == NodeTypeEnum.F)
-                await _fileRepository.DeleteAsync(applicationId, deleted.RelatedFileId ?? deleted.Id);
-            return await ConvertToNodeResponseModel(applicationId, deleted, actor, false);
-        }
+            => await ConvertToNodeResponseModel(applicationId, await _nodeService.DeleteAsync(applicationId, nodeId, actor), actor, false);
 
-        /// <summary>The response model of a node; with <paramref name="includeFile"/>, the stored file's name, type and size.</summary>
-        protected virtual async Task<NodeFullResponseModel?> ConvertToNodeResponseModel(Guid applicationId, NodeEntity node, RequestUser actor, bool includeFile)
+        protected virtual Task<NodeFullResponseModel?> ConvertToNodeResponseModel(Guid applicationId, NodeEntity node, RequestUser actor, bool includeFile)
         {
-            if (node == null) return null;
-            var model = new NodeFullResponseModel
+            return Task.FromResult(node == null ? null : new NodeFullResponseModel
             {
                 Id = node.Id,
                 ApplicationId = node.ApplicationId,
@@ -213,20 +144,8 @@ namespace GALREVAN.FileManagementService.Business
                 ACLObject = node.ACLObject,
                 CreatedByUserId = node.CreatedByUserId,
                 CreatedOnDate = node.CreatedOnDate,
-                LastModifiedOnDate = node.LastModifiedOnDate,
-                CanWrite = await _permissionValidatorResolver.CanWriteAsync(applicationId, node, actor)
-            };
-            if (includeFile && node.NodeTypeObj == NodeTypeEnum.F)
-            {
-                var file = await _fileRepository.FindAsync(applicationId, node.RelatedFileId ?? node.Id);
-                if (file != null)
-                {
-                    model.FileName = file.FileName;
-                    model.ContentType = file.ContentType;
-                    model.FileSize = file.Size;
-                }
-            }
-            return model;
+                LastModifiedOnDate = node.LastModifiedOnDate
+            });
         }
     }
 }

@@ -25,7 +25,7 @@ namespace GALREVAN.FileManagementService.Business
             services.TryAddSingleton(configuration.GetSection(nameof(FileSettings)).Get<FileSettings>() ?? new FileSettings());
             services.TryAddSingleton<INodeCacheKeyBuilder, NodeCacheKeyBuilder>();
             services.TryAddSingleton<IMetadataFactory, MetadataFactory>();
-            services.TryAddSingleton<IPermissionValidatorResolver, AclPermissionValidatorResolver>();
+            services.TryAddSingleton<IPermissionValidatorResolver, PermissionValidatorResolver>();
             services.TryAddScoped<IMetadataRepository, SqlMetadataRepository>();
             services.TryAddScoped<IACLItemRepository, SqlACLItemRepository>();
             services.TryAddScoped<INodeRepository, SqlNodeRepository>();

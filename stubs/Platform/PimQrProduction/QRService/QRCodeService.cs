@@ -13,8 +13,7 @@ namespace GALREVAN.QRService.Business
 {
     public interface IQRCodeService
     {
-        /// <summary>Inserts or updates a QR record and (re)writes its PNG image. A code already used in the
-        /// application is rejected unless <paramref name="isOverwrite"/> is set.</summary>
+        /// <summary>Inserts a QR record and writes its PNG image; a code already used in the application is rejected.</summary>
         Task<QREntity> SaveAsync(Guid applicationId, QREntity model, Guid actorId, bool isOverwrite = false);
         Task<QREntity?> FindByCodeAsync(Guid applicationId, string code);
         Task<Pagination<QREntity>> GetAllAsync(Guid applicationId, QRCodeQueryModel queryModel);
@@ -35,51 +34,17 @@ namespace GALREVAN.QRService.Business
 
         public async Task<QREntity> SaveAsync(Guid applicationId, QREntity model, Guid actorId, bool isOverwrite = false)
         {
-            var existing = model.Id != Guid.Empty
-                ? await _db.QREntities.FirstOrDefaultAsync(x => x.Id == model.Id && x.ApplicationId == applicationId)
-                : null;
-            var sameCode = await _db.QREntities.FirstOrDefaultAsync(x => x.ApplicationId == applicationId && x.Code == model.Code);
-            if (sameCode != null && sameCode.Id != existing?.Id)
+            if (await _db.QREntities.AnyAsync(x => x.ApplicationId == applicationId && x.Code == model.Code))
             {
-                if (!isOverwrite || existing != null)
-                {
-                    throw new ArgumentException("QRCodeExisted");
-                }
-                existing = sameCode;
+                throw new ArgumentException("QRCodeExisted");
             }
-
-            QREntity saved;
-            if (existing != null)
-            {
-                existing.Name = model.Name;
-                existing.Code = model.Code;
-                existing.Content = model.Content;
-                existing.QrLotId = model.QrLotId;
-                existing.IsActive = model.IsActive;
-                existing.RelatedObjs = model.RelatedObjs;
-                existing.UpdateTracking(actorId);
-                saved = existing;
-            }
-            else
-            {
-                saved = new QREntity
-                {
-                    Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id,
-                    ApplicationId = applicationId,
-                    QrLotId = model.QrLotId,
-                    Name = model.Name,
-                    Code = model.Code,
-                    Content = model.Content,
-                    IsActive = model.IsActive,
-                    RelatedObjs = model.RelatedObjs
-                };
-                saved.CreateTracking(actorId);
-                _db.QREntities.Add(saved);
-            }
-
-            saved.ImageUrl = await WriteImageAsync(saved);
+            model.Id = Guid.NewGuid();
+            model.ApplicationId = applicationId;
+            model.CreateTracking(actorId);
+            _db.QREntities.Add(model);
+            model.ImageUrl = await WriteImageAsync(model);
             await _db.SaveChangesAsync();
-            return saved;
+            return model;
         }
 
         public async Task<QREntity?> FindByCodeAsync(Guid applicationId, string code)

@@ -14,7 +14,6 @@ namespace GALREVAN.SProduction.DB
         public DbSet<Production> Productions => Set<Production>();
         public DbSet<Routing> Routings => Set<Routing>();
         public DbSet<RoutingWorkcenter> RoutingWorkcenters => Set<RoutingWorkcenter>();
-        public DbSet<WorkOrder> WorkOrders => Set<WorkOrder>();
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -28,11 +27,6 @@ namespace GALREVAN.SProduction.DB
             {
                 e.HasKey(x => x.Id);
                 e.HasIndex(x => x.RoutingId);
-            });
-            modelBuilder.Entity<WorkOrder>(e =>
-            {
-                e.HasKey(x => x.Id);
-                e.HasIndex(x => x.ProductionId);
             });
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the maker's GALREVAN.SProduction module (not available here): productions, routings and work orders.
+// Stand-in for the maker's GALREVAN.SProduction module (not available here): productions and routings.
 using GALREVAN.Framework.Entities;
 using GALREVAN.Framework.Entities.Metadata;
 
@@ -30,19 +30,5 @@ namespace GALREVAN.SProduction.Entities
         public string? Name { get; set; }
         public Guid WorkCenterId { get; set; }
         public int Sequence { get; set; }
-    }
-
-    public class WorkOrder
-    {
-        public Guid Id { get; set; }
-        public Guid ApplicationId { get; set; }
-        public Guid ProductionId { get; set; }
-        public Guid? RoutingWorkcenterId { get; set; }
-        public Guid? WorkCenterId { get; set; }
-        public string? Name { get; set; }
-        public int Sequence { get; set; }
-        public string State { get; set; } = "pending";
-        public Guid? CreatedByUserId { get; set; }
-        public DateTime CreatedOnDate { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the maker's GALREVAN.SProduction module (not available here): production, routing and work order logic.
+// Stand-in for the maker's GALREVAN.SProduction module (not available here): production and routing logic.
 using GALREVAN.BaseService.Business.Sequence;
 using GALREVAN.Framework.DB;
 using GALREVAN.Framework.Entities.Metadata;
@@ -15,35 +15,18 @@ namespace GALREVAN.SProduction.Business.Implementations
 {
     public class ProductionService : IProductionService
     {
-        public const string ProductionSequenceCode = "mrp.production";
-
         protected IProductionRepository ProductionRepository { get; }
-        protected ISequenceService SequenceService { get; }
-        protected IWorkOrderRepository WorkOrderRepository { get; }
 
         public ProductionService(IProductionRepository productionRepository, ISequenceService sequenceService, IWorkOrderRepository workOrderRepository)
         {
             ProductionRepository = productionRepository;
-            SequenceService = sequenceService;
-            WorkOrderRepository = workOrderRepository;
         }
 
         public virtual Task<Production?> FindAsync(Guid applicationId, Guid id)
             => ProductionRepository.FindAsync(applicationId, id);
 
-        /// <summary>Names the order from the "mrp.production" sequence when it has no name, saves it and
-        /// creates its work orders from the routing.</summary>
-        public virtual async Task<Production> CreateAsync(Guid applicationId, Production model, Guid actorId)
-        {
-            if (string.IsNullOrWhiteSpace(model.Name))
-            {
-                var next = await SequenceService.GetNextSequenceByCode(applicationId, ProductionSequenceCode, true);
-                model.Name = next?.Value ?? model.Name;
-            }
-            var saved = await ProductionRepository.SaveAsync(applicationId, model, actorId);
-            await WorkOrderRepository.CreateForProductionAsync(applicationId, saved, actorId);
-            return saved;
-        }
+        public virtual Task<Production> CreateAsync(Guid applicationId, Production model, Guid actorId)
+            => ProductionRepository.SaveAsync(applicationId, model, actorId);
 
         public virtual Task<Production> EditAsync(Guid applicationId, Production model, Guid actorId)
             => ProductionRepository.SaveAsync(applicationId, model, actorId);
@@ -105,39 +88,6 @@ namespace GALREVAN.SProduction.Business.Implementations
 
     public class WorkOrderRepository : IWorkOrderRepository
     {
-        private readonly SProductionDbContext _db;
-
-        public WorkOrderRepository(SProductionDbContext db)
-        {
-            _db = db;
-        }
-
-        public async Task<List<WorkOrder>> CreateForProductionAsync(Guid applicationId, Production production, Guid actorId)
-        {
-            if (!production.RoutingId.HasValue)
-            {
-                return new List<WorkOrder>();
-            }
-            var steps = await _db.RoutingWorkcenters.AsNoTracking()
-                .Where(x => x.RoutingId == production.RoutingId.Value && x.ApplicationId == applicationId)
-                .OrderBy(x => x.Sequence).ToListAsync();
-            var now = DateTime.UtcNow;
-            var orders = steps.Select(step => new WorkOrder
-            {
-                Id = Guid.NewGuid(),
-                ApplicationId = applicationId,
-                ProductionId = production.Id,
-                RoutingWorkcenterId = step.Id,
-                WorkCenterId = step.WorkCenterId,
-                Name = step.Name,
-                Sequence = step.Sequence,
-                CreatedByUserId = actorId,
-                CreatedOnDate = now
-            }).ToList();
-            _db.WorkOrders.AddRange(orders);
-            await _db.SaveChangesAsync();
-            return orders;
-        }
     }
 
     public class RoutingService : IRoutingService

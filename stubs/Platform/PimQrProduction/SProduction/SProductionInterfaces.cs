@@ -20,8 +20,6 @@ namespace GALREVAN.SProduction.Business.Interfaces
 
     public interface IWorkOrderRepository
     {
-        /// <summary>Creates one pending work order per step of the production's routing.</summary>
-        Task<List<WorkOrder>> CreateForProductionAsync(Guid applicationId, Production production, Guid actorId);
     }
 
     public interface IRoutingService
