@@ -1,5 +1,6 @@
 using GALREVAN.BaseContact.Business.ResPartners;
 using GALREVAN.BaseService.Entities;
+using GALREVAN.Dictionary.SystemParameters.Business;
 using GALREVAN.Framework.Entities;
 using GALREVAN.Framework.Entities.Metadata;
 using GALREVAN.PIM.DB;
@@ -8,6 +9,7 @@ using GALREVAN.ProductTraceability.Business;
 using GALREVAN.ProductTraceability.Business.Models;
 using GALREVAN.QRService.Business;
 using GALREVAN.QRService.Entities;
+using GALREVAN.QRService.Models;
 using GALREVAN.SProduction.Business.Interfaces;
 using GALREVAN.SProduction.DB;
 using GALREVAN.SProduction.Entities;
@@ -75,7 +77,12 @@ public sealed class TracingData : IAsyncLifetime
         await routes.SaveAsync(App, Route("SR-2", sourceOrder), user);
 
         var qr = Host.Get<IQRCodeService>();
-        var active = await qr.SaveAsync(App, new QREntity { Code = "QR-001" }, user);
+        foreach (var app in new[] { Guid.NewGuid(), App })
+        {
+            await Host.Get<ISysParamService>().SaveAsync(app, "qr-baseurl", "http://127.0.0.1/trace");
+            StampCode = (await Host.Get<QrLotService>().PublishQrLot(app, new QrLotPublishModel { Quantity = 1 }, TestHost.Actor(app))).SerialStart!;
+        }
+        var active = (await qr.FindByCodeAsync(App, StampCode))!;
         var other2 = await qr.SaveAsync(App, new QREntity { Code = "QR-OTHER" }, user);
         await qr.SaveAsync(App, new QREntity { Code = "QR-NEW" }, user);
         await qr.RelateObjectToQrCode(App, new() { active }, new() { new RelatedObj { ObjectType = "Production", ObjectId = Main.Id.ToString(), ObjectCode = "LOT100" } }, user);
@@ -83,6 +90,8 @@ public sealed class TracingData : IAsyncLifetime
     }
 
     public ProductProduct Product { get; private set; } = null!;
+    /// <summary>The traced application's stamp, published after another application's lot.</summary>
+    public string StampCode { get; private set; } = null!;
     public Guid PlainTemplateId { get; private set; }
     public Guid RoutingId { get; private set; }
     public Guid Enterprise { get; private set; }
@@ -163,7 +172,7 @@ public class TracingTests : IClassFixture<TracingData>
     [Fact]
     public async Task TraceInfoByCode_follows_the_stamp_to_lot_enterprise_template_production_and_routing()
     {
-        var result = await Tracer.TraceInfoByCodeAsync("QR-001");
+        var result = await Tracer.TraceInfoByCodeAsync(_data.StampCode);
 
         Assert.Equal((_data.PlainTemplateId, "Hạt tiêu", "8938500000034", "HTX B", "LOT100"), (result.ProductEntityTraceInfo.Id,
             result.ProductEntityTraceInfo.ProductEntityName, result.ProductEntityTraceInfo.GTINCode, result.ProductEntityTraceInfo.ManufacturerName, result.ProductEntityTraceInfo.PackagingLotCode));

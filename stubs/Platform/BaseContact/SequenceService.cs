@@ -31,6 +31,9 @@ namespace GALREVAN.BaseService.Business.Sequence
 
         /// <summary>Creates or updates the sequence (by Code); <paramref name="takeNextValue"/> also issues its next value.</summary>
         Task<SequenceCreatedResponseModel?> SaveAsync(Guid applicationId, SequenceEntity model, bool takeNextValue = false);
+
+        /// <summary>How many applications hold a sequence with this code.</summary>
+        Task<int> CountAsync(string code);
     }
 
     public class SequenceService : ISequenceService
@@ -74,6 +77,8 @@ namespace GALREVAN.BaseService.Business.Sequence
             var next = await TakeAsync(applicationId, existing.Code);
             return next == null ? null : new SequenceCreatedResponseModel { Code = next.Code, Number = next.Number, Value = next.Value };
         }
+
+        public Task<int> CountAsync(string code) => _db.Sequences.CountAsync(x => x.Code == code);
 
         /// <summary>Consumes the next value of an active sequence; null when there is none.</summary>
         private async Task<NextSequenceModel?> TakeAsync(Guid applicationId, string code)

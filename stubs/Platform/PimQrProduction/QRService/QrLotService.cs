@@ -97,7 +97,7 @@ namespace GALREVAN.QRService.Business
                     Name = "Stamp issuance",
                     Implementation = "standard",
                     IsActive = true,
-                    Prefix = "QR",
+                    Prefix = "QR" + Letters(await SequenceService.CountAsync(StampSequenceCode)),
                     NumberNext = 1,
                     NumberIncrement = 1,
                     Padding = 8
@@ -106,5 +106,9 @@ namespace GALREVAN.QRService.Business
             }
             return next.Value ?? throw new InvalidOperationException("StampSequenceNotFound");
         }
+
+        /// <summary>"" for the first application's stamp sequence, then A..Z, AA..: letters only, so the digits after
+        /// a prefix never run into another prefix and every stamp code is unique across applications.</summary>
+        private static string Letters(int n) => n == 0 ? "" : Letters((n - 1) / 26) + (char)('A' + (n - 1) % 26);
     }
 }
