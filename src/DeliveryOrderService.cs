@@ -261,9 +261,16 @@ public class DeliveryOrderService : IDeliveryOrderService
             model.DeliveryOrderId = Guid.NewGuid();
         }
 
-        // Both the create and update tracking are stamped with the same actor.
+        // Both the create and update tracking are stamped with the same actor; an edit of a
+        // stored order keeps its creation stamp.
         model.CreateTracking(actorId);
         model.UpdateTracking(actorId);
+        var exist = (await _blockchainAPIService.GetDataAsync<DeliveryOrderModel>(applicationId, model.DeliveryOrderId)).Result.Data?.Info;
+        if (exist != null)
+        {
+            model.CreatedByUserId = exist.CreatedByUserId;
+            model.CreatedOnDate = exist.CreatedOnDate;
+        }
         model.ApplicationId = applicationId;
 
         var transactionsArgsModel = new TransactionsArgsModel<DeliveryOrderModel>()

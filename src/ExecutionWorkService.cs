@@ -282,8 +282,8 @@ namespace GALREVAN.ProductTraceability.Business
                 model.ExecutionWorkId = Guid.NewGuid();
             }
 
-            // Both create and update tracking are stamped with the same actor on every save,
-            // including edits of an existing entry.
+            // Both tracking stamps are set from the actor here; an edit of an existing entry then
+            // gets back the stored creation stamp below.
             model.CreateTracking(actorId);
             model.UpdateTracking(actorId);
             model.ApplicationId = applicationId;
@@ -302,6 +302,11 @@ namespace GALREVAN.ProductTraceability.Business
             // The stored entry is read before any hook runs so the before and after hooks both
             // receive the prior state, or null when nothing is stored yet or the read failed.
             var exist = await GetAsync(applicationId, model.ExecutionWorkId);
+            if (exist?.Info != null)
+            {
+                model.CreatedByUserId = exist.Info.CreatedByUserId;
+                model.CreatedOnDate = exist.Info.CreatedOnDate;
+            }
             if (_executionWorkBeforeSavedInterceptor.Any())
             {
                 foreach (var executionWorkBeforeSavedEvent in _executionWorkBeforeSavedInterceptor)

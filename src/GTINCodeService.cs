@@ -34,7 +34,7 @@ namespace GALREVAN.ProductTraceability.Business
             #region Validate
             //Kiểm tra mã GCP
             string gcpCode = model.GCPCode;
-            var gcpIsNumeric = gcpCode.All(c => char.IsDigit(c));
+            var gcpIsNumeric = gcpCode != null && gcpCode.All(c => char.IsDigit(c));
             if (gcpCode.IsNullOrEmpty() || !gcpIsNumeric || gcpCode.Length < _minGCPCodeLength || gcpCode.Length > _maxGCPCodeLength)
             {
                 throw new ArgumentException("Mã GCP doanh nghiệp không hợp lệ");
@@ -42,7 +42,7 @@ namespace GALREVAN.ProductTraceability.Business
 
             //Kiểm tra mã tham chiếu vật phẩm
             string productReferenceCode = model.ProductReferenceCode;
-            var prIsNumeric = productReferenceCode.All(c => char.IsDigit(c));
+            var prIsNumeric = productReferenceCode != null && productReferenceCode.All(c => char.IsDigit(c));
             if (productReferenceCode.IsNullOrEmpty() || !prIsNumeric || productReferenceCode.Length < _minPRCodeLength || productReferenceCode.Length > _maxPRCodeLength)
             {
                 throw new ArgumentException("Mã tham chiếu vật phẩm không hợp lệ");
@@ -83,7 +83,7 @@ namespace GALREVAN.ProductTraceability.Business
             string gtinCode = model.GTINCode;
 
             #region Validate
-            var gtinIsNumeric = gtinCode.All(c => char.IsDigit(c));
+            var gtinIsNumeric = gtinCode != null && gtinCode.All(c => char.IsDigit(c));
             if (gtinCode.IsNullOrEmpty() || !gtinIsNumeric || gtinCode.Length < _minGTINCodeLength || gtinCode.Length > _maxGTINCodeLength)
             {
                 throw new ArgumentException("Mã GTIN không hợp lệ");

@@ -244,6 +244,13 @@ namespace GALREVAN.ProductTraceability.Business
 
             model.CreateTracking(actorId);
             model.UpdateTracking(actorId);
+            // An edit of a stored trade keeps its creation stamp.
+            var exist = (await _blockchainAPIService.GetDataAsync<InventoryTradeModel>(applicationId, model.InventoryTradeId)).Result.Data?.Info;
+            if (exist != null)
+            {
+                model.CreatedByUserId = exist.CreatedByUserId;
+                model.CreatedOnDate = exist.CreatedOnDate;
+            }
             ((BaseApplicationEntity)model).ApplicationId = applicationId;
 
             var requestData = new TransactionsArgsModel<InventoryTradeModel>()

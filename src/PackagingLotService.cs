@@ -466,7 +466,8 @@ public class PackagingLotService : IPackagingLotService
                 }
 
                 model.CreateTracking(actorId);
-                // Both tracking calls run on every save, whether the lot is new or already exists.
+                // Both tracking calls run on every save; an existing lot then gets back its stored
+                // creation stamp below.
                 model.UpdateTracking(actorId);
 
                 // The caller's applicationId always overrides any value on the incoming model.
@@ -488,6 +489,11 @@ public class PackagingLotService : IPackagingLotService
 
                 // ** Update case
                 var exist = await GetAsync(applicationId, model.PackagingLotId);
+                if (exist?.Info != null)
+                {
+                        model.CreatedByUserId = exist.Info.CreatedByUserId;
+                        model.CreatedOnDate = exist.Info.CreatedOnDate;
+                }
 
                 // ** Before saved interceptor block
                 if (_packagingLotBeforeSavedInterceptors.Any())

@@ -41,6 +41,7 @@ namespace GALREVAN.ProductTraceability.Business
         /// pass "product" instead.
         /// </summary>
         private string typeTraceabilityProduct = "traceability-product";
+        private static readonly HttpClient QrImageHttpClient = new HttpClient();
 
         public ProductTraceabilityService(
             IWebHostEnvironment environment,
@@ -635,11 +636,10 @@ namespace GALREVAN.ProductTraceability.Business
 
             Dictionary<string, string> traceCodesDict = new Dictionary<string, string>();
 
-            // Each requested code gets one entry. A code listed twice makes Dictionary.Add throw,
-            // so input codes must be unique.
+            // Each requested code gets one entry; a code listed twice gets one label.
             foreach (var traceCode in model.TraceCodes)
             {
-                traceCodesDict.Add(traceCode, string.Empty);
+                traceCodesDict.TryAdd(traceCode, string.Empty);
 
                 // An existing QR record is reused and keeps its stored image. A new record is
                 // saved only for codes not found in this application.
@@ -661,12 +661,12 @@ namespace GALREVAN.ProductTraceability.Business
                 traceCodesDict[traceCode] = savedQrInfo.ImageUrl;
             }
 
-            AddQRToPDF(res, traceCodesDict);
+            await AddQRToPDF(res, traceCodesDict);
 
             return res;
         }
 
-        private void AddQRToPDF(MemoryStream memoryStream,
+        private async Task AddQRToPDF(MemoryStream memoryStream,
             Dictionary<string, string> data)
         {
             //Create a new PDF document.
@@ -676,7 +676,7 @@ namespace GALREVAN.ProductTraceability.Business
             var fontFilePath = Path.Combine(webRootDct, "Font/arial.ttf");
             var logoDalreZaUrl = Path.Combine(webRootDct, "Image/logo-dalreza.png");
 
-            FileStream fontFileStream = new FileStream(fontFilePath, FileMode.Open, FileAccess.ReadWrite);
+            using FileStream fontFileStream = new FileStream(fontFilePath, FileMode.Open, FileAccess.Read);
 
             // Both fonts are built from the same open font stream. The label text uses the 4 point
             // font, and the 8 point font is created but never drawn.
@@ -725,13 +725,12 @@ namespace GALREVAN.ProductTraceability.Business
                                 var key = keyList[index];
                                 var imageUrl = data[key];
 
-                                var httpClient = new HttpClient();
-                                // The QR image bytes are fetched synchronously from the ImageUrl
-                                // stored for the code, once for each label. If any download fails,
-                                // the whole PDF build throws.
-                                var qrMemoryStream = new MemoryStream(httpClient.GetByteArrayAsync(imageUrl).Result);
+                                // The QR image bytes are fetched from the ImageUrl stored for the
+                                // code, once for each label, through one shared client. If any
+                                // download fails, the whole PDF build throws.
+                                var qrMemoryStream = new MemoryStream(await QrImageHttpClient.GetByteArrayAsync(imageUrl));
 
-                                FileStream logoStream = new FileStream(logoDalreZaUrl, FileMode.Open, FileAccess.Read);
+                                using FileStream logoStream = new FileStream(logoDalreZaUrl, FileMode.Open, FileAccess.Read);
 
                                 float qrImageWidth = 30;
                                 float qrImageHeight = 30;

@@ -39,15 +39,15 @@ namespace GALREVAN.ProductTraceability.Business
 
         private readonly IQRCodeService _qrCodeService;
 
-        private static IApplicationService _applicationService;
+        private readonly IApplicationService _applicationService;
 
         private readonly ISequenceService _sequenceService;
 
-        private static IWebHostEnvironment _environment;
+        private readonly IWebHostEnvironment _environment;
 
-        private static IConfiguration _configuration;
+        private readonly IConfiguration _configuration;
 
-        private static ISysParamRepository _sysParamRepository;
+        private readonly ISysParamRepository _sysParamRepository;
         
         private readonly ILogger<QRExtendService> _logger;
 
@@ -384,7 +384,7 @@ namespace GALREVAN.ProductTraceability.Business
                 }
 
                 // The logo parameter is read again for every stamp. If it is absent, First()
-                // throws, the general catch logs the error, and that cell stays blank.
+                // throws, and the general catch logs the error and stops the export.
                 var iterable = await _sysParamRepository.ListByKeysAsync(applicationId,
                     new List<string> { "logo-qr" });
                 try
@@ -464,10 +464,12 @@ namespace GALREVAN.ProductTraceability.Business
                 {
                     _logger.LogError("Lỗi khi tải QR từ URL: " + qrCode.ImageUrl + "\nChi tiết: " +
                                           exception.Message);
+                    throw;
                 }
                 catch (Exception exception)
                 {
                     _logger.LogError("Lỗi khi xử lý QR Code: " + exception.Message);
+                    throw;
                 }
 
                 // Tính toán vị trí mới cho QR code tiếp theo
@@ -574,10 +576,12 @@ namespace GALREVAN.ProductTraceability.Business
                 {
                     _logger.LogError("Lỗi khi tải QR từ URL: " + imageUrl + "\nChi tiết: " +
                                           exception.Message);
+                    throw;
                 }
                 catch (Exception exception)
                 {
                     _logger.LogError("Lỗi khi xử lý QR Code: " + exception.Message);
+                    throw;
                 }
 
                 // Tính toán vị trí mới cho QR code tiếp theo

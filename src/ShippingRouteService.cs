@@ -224,9 +224,16 @@ public class ShippingRouteService : IShippingRouteService
             model.ShippingRouteId = Guid.NewGuid();
         }
 
-        // Both create and update tracking are set from the actor on every save.
+        // Both create and update tracking are set from the actor on every save; an edit of a
+        // stored route keeps its creation stamp.
         model.CreateTracking(actorId);
         model.UpdateTracking(actorId);
+        var exist = (await _blockchainAPIService.GetDataAsync<ShippingRouteModel>(applicationId, model.ShippingRouteId)).Result.Data?.Info;
+        if (exist != null)
+        {
+            model.CreatedByUserId = exist.CreatedByUserId;
+            model.CreatedOnDate = exist.CreatedOnDate;
+        }
         // The application id always comes from the caller and overrides any value in the model.
         model.ApplicationId = applicationId;
 

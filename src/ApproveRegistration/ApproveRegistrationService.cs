@@ -78,10 +78,10 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
                     IsActive = true,
                 };
                 var resUser = await this._userService.CreateAsync(resApp.Id, payloadUser, user);
-                res.UserName = resUser.UserName;
-                res.Password = payloadUser.Password;
                 if (resUser != null)
                 {
+                    res.UserName = resUser.UserName;
+                    res.Password = payloadUser.Password;
                     //Gán quyền cho user
                     var roles = (await this._roleRepository.ListAllAsync(resApp.Id)).Select(x => x.Id).ToList();
                     await this._userMapRoleRepository.UpdateRolesOfAUserAsync(resApp.Id, resUser.Id, roles, user);
@@ -179,7 +179,7 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
 
         public static string GenerateRandomString(int length, char[] charSet)
         {
-            var rng = RandomNumberGenerator.Create();
+            using var rng = RandomNumberGenerator.Create();
             var result = new StringBuilder(length);
             var chars = charSet; // Your set of allowed characters
 

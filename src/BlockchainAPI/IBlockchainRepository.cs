@@ -87,7 +87,7 @@ namespace GALREVAN.ProductTraceability.Business.BlockchainAPI
             foreach (var entity in blockchainEntities)
             {
                 var existingEntity = await _dbContext.BlockchainEntities
-                                                    .FirstOrDefaultAsync(e => e.Id == entity.Id);
+                                                    .FirstOrDefaultAsync(e => e.Id == entity.Id && e.ApplicationId == applicationId);
 
                 if (existingEntity != null)
                 {

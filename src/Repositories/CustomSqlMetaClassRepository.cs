@@ -80,9 +80,9 @@ public class CustomSqlMetaClassRepository : SqlMetaClassRepository
             // 4. Nếu chưa tồn tại thì thêm mới
             else
             {
-                // The Id is derived from Code plus the incoming ApplicationId before that field is
-                // overwritten on the next line, so the same pair always yields the same Id.
-                metaClass.Id = GuidUtils.GenerateGuidFromString(metaClass.Code + metaClass.ApplicationId.ToString());
+                // The Id is derived from Code plus the target application, so the same pair always
+                // yields the same Id and each application gets its own.
+                metaClass.Id = GuidUtils.GenerateGuidFromString(metaClass.Code + applicationId.ToString());
                 metaClass.ApplicationId = applicationId;
                 metaClass.CreatedOnDate = DateTime.UtcNow;
                 metaClass.LastModifiedOnDate = DateTime.UtcNow;

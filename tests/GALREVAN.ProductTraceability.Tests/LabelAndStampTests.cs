@@ -79,6 +79,12 @@ public class LabelAndStampTests : IClassFixture<StampLotFixture>
         return (document.NumberOfPages, words.ToHashSet());
     }
 
+    /// <summary>This process's open handles on files whose path ends with <paramref name="file"/>.</summary>
+    private static int OpenHandles(string file) => Directory.GetFiles("/proc/self/fd").Count(fd =>
+    {
+        try { return new FileInfo(fd).LinkTarget?.EndsWith(file) == true; } catch (IOException) { return false; }
+    });
+
     private static void AssertCodes(HashSet<string> words, IEnumerable<string> codes) =>
         Assert.DoesNotContain(codes, c => !words.Contains(c));
 
@@ -89,6 +95,7 @@ public class LabelAndStampTests : IClassFixture<StampLotFixture>
         await _f.Host.Get<IQRCodeService>().SaveAsync(_f.AppId, new QREntity { Code = codes[0], Content = codes[0] }, Guid.NewGuid());
 
         var pdf = await _f.Host.Get<IProductTraceabilityService>().GenerateTraceCodeAsync(_f.AppId, new TraceCodeQRGenerationRequestModel { TraceCodes = codes }, Guid.NewGuid());
+        Assert.Equal(0, OpenHandles("arial.ttf") + OpenHandles("logo-dalreza.png"));
 
         var (pages, words) = Read(pdf);
         Assert.Equal(2, pages);
@@ -109,7 +116,9 @@ public class LabelAndStampTests : IClassFixture<StampLotFixture>
     [Fact]
     public async Task Export_gives_the_background_layout_90_stamps_per_page()
     {
-        var (pages, words) = Read(await _f.Host.Get<IQRExtendService>().ExportFileQRCodes(_f.AppId, Range(1, 95)));
+        var service = _f.Host.Get<IQRExtendService>();
+        using (var otherRequest = _f.Host.Provider.CreateScope()) otherRequest.ServiceProvider.GetRequiredService<IQRExtendService>();
+        var (pages, words) = Read(await service.ExportFileQRCodes(_f.AppId, Range(1, 95)));
         Assert.Equal(2, pages);
         AssertCodes(words, Enumerable.Range(1, 95).Select(Code));
     }

@@ -83,6 +83,15 @@ public class LedgerRecordTests(LedgerFixture fixture) : IClassFixture<LedgerFixt
         _ => (await Get<IShippingRouteService>().GetAsync(app, id)).Info.ShippingRouteCode,
     };
 
+    async Task<DateTime> Created(string kind, Guid app, Guid id) => kind switch
+    {
+        "work" => (await Get<IExecutionWorkService>().GetAsync(app, id)).Info.CreatedOnDate,
+        "lot" => (await Get<IPackagingLotService>().GetAsync(app, id))!.Info.CreatedOnDate,
+        "trade" => (await Get<IInventoryTradeService>().GetAsync(app, id)).Info.CreatedOnDate,
+        "order" => (await Get<IDeliveryOrderService>().GetAsync(app, id)).Info.CreatedOnDate,
+        _ => (await Get<IShippingRouteService>().GetAsync(app, id)).Info.CreatedOnDate,
+    };
+
     /// <summary>Watering (P1, R1, 1 March), Fertilizing (P1, R2, 5 March), Harvest (P2, R1, 10 March).</summary>
     async Task SeedWorks(Guid app)
     {
@@ -102,8 +111,10 @@ public class LedgerRecordTests(LedgerFixture fixture) : IClassFixture<LedgerFixt
     {
         var app = Guid.NewGuid();
         var ids = new[] { await Save(kind, app, "first"), await Save(kind, app, "second") };
+        var created = await Created(kind, app, ids[0]);
         Assert.Equal(ids[0], await Save(kind, app, "first edited", ids[0]));
         Assert.Equal(new[] { "first edited", "second" }, new[] { await Code(kind, app, ids[0]), await Code(kind, app, ids[1]) });
+        Assert.Equal(created, await Created(kind, app, ids[0]));
     }
 
     [Theory]

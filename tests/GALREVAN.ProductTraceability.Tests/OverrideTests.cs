@@ -124,6 +124,17 @@ public class OverrideTests
         Assert.Contains(page.Content, x => x.Id == expectedId && x.FriendlyName == "updated");
     }
 
+    [Fact]
+    public async Task Meta_class_without_an_application_id_gets_an_id_of_its_own_in_each_application()
+    {
+        await using var host = await TestHost.StartAsync();
+        foreach (var appId in new[] { Guid.NewGuid(), Guid.NewGuid() })
+        {
+            var saved = await host.Get<IMetaClassService>().SaveAsync(appId, new[] { new MetaClass { Code = "farm", FriendlyName = "Farm" } });
+            Assert.Equal(GuidUtils.GenerateGuidFromString("farm" + appId), Assert.Single(saved).Id);
+        }
+    }
+
     private class Work
     {
         public string? Name { get; set; }
@@ -153,10 +164,12 @@ public class OverrideTests
             await host.Get<BlockchainDbService>().SaveDataAsync(appId, ids.Select((id, i) => Record(id, "work " + i)), actorId);
             await host.Get<BlockchainDbService>().EditAsync(appId, new[] { Record(ids[1], "edited") }, actorId);
             await host.Get<BlockchainDbService>().DeleteAsync(appId, new[] { ids[2] });
+            await Assert.ThrowsAsync<DbUpdateException>(() => host.Get<BlockchainDbService>().EditAsync(Guid.NewGuid(), new[] { Record(ids[0], "other app") }, actorId));
 
             var store = host.Get<BlockchainDbService>();
             var found = (await store.GetDataAsync<Work>(appId, ids[1])).Result.Data!;
             Assert.Equal((ids[1], 7, "edited"), (found.Id, found.Type, found.Info!.Name));
+            Assert.Equal("work 0", (await store.GetDataAsync<Work>(appId, ids[0])).Result.Data!.Info!.Name);
             Assert.Null((await store.GetDataAsync<Work>(appId, ids[2])).Result.Data!.Info);
             Assert.Null((await store.GetDataAsync<Work>(Guid.NewGuid(), ids[0])).Result.Data!.Info);
             var page = await host.Get<IBlockchainRepository>().GetAllAsync(appId, new BlockchainQueryModel { PageSize = 1 });
