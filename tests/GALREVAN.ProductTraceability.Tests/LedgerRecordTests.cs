@@ -258,13 +258,15 @@ public class LedgerRecordTests(LedgerFixture fixture) : IClassFixture<LedgerFixt
     }
 
     [Fact]
-    public async Task ExecutionWork_after_save_marks_the_step_of_its_name_active_in_the_production()
+    public async Task ExecutionWork_after_save_marks_the_step_of_its_name_active_in_the_production_or_none_when_no_step_matches()
     {
         var app = Guid.NewGuid();
         var production = await CreateProduction(app, ("Sowing", Guid.NewGuid()), ("Watering", Guid.NewGuid()), ("Harvest", Guid.NewGuid()));
         Assert.Equal("", await ActiveSteps(app, production));
         await Get<IExecutionWorkService>().SaveAsync(app, Work("Watering", P1, production, 1), Actor);
         await Get<IExecutionWorkService>().SaveAsync(app, Work("Harvest", P1, production, 9), Actor);
+        Assert.Equal("Harvest,Watering", await ActiveSteps(app, production));
+        await Get<IExecutionWorkService>().SaveAsync(app, Work("Weeding", P1, production, 5), Actor); // no step of that name
         Assert.Equal("Harvest,Watering", await ActiveSteps(app, production));
     }
 

@@ -40,9 +40,9 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
 
                 if (listInfoGraphisc != null && !isNull)
                 {
-                    // Matching is by name and exact case; if no step matches, FirstOrDefault
-                    // returns null and setting IsActive throws.
-                    listInfoGraphisc.FirstOrDefault(x => x.Name == updatedNodeEntity.ExecutionWorkName).IsActive = true;
+                    // Matching is by name and exact case; null entries are skipped, and if no step
+                    // matches, no step is marked.
+                    listInfoGraphisc.FirstOrDefault(x => x?.Name == updatedNodeEntity.ExecutionWorkName)?.IsActive = true;
                     var jsonField = (production
                                          ?.MetadataContentObjs
                                          ?.FirstOrDefault(m => m.FieldName == "InfoGraphisc"));
