@@ -271,13 +271,16 @@ public class LedgerRecordTests(LedgerFixture fixture) : IClassFixture<LedgerFixt
     }
 
     [Fact]
-    public async Task PackagingLot_after_save_marks_the_step_of_its_work_center_active_in_the_production()
+    public async Task PackagingLot_after_save_marks_the_step_of_its_work_center_active_in_the_production_or_none_when_no_step_matches()
     {
         var (app, packing, storing) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
         var production = await CreateProduction(app, ("Harvest", Guid.NewGuid()), ("Packing", packing), ("Storing", storing));
         var lot = Lot("LOT1");
         lot.ProductionId = production;
         lot.MetadataObj = new() { new MetadataValue { FieldName = "WorkCenterId", FieldValues = packing.ToString() } };
+        await Get<IPackagingLotService>().SaveAsync(app, lot, Actor);
+        Assert.Equal("Packing", await ActiveSteps(app, production));
+        lot.MetadataObj = new() { new MetadataValue { FieldName = "WorkCenterId", FieldValues = Guid.NewGuid().ToString() } }; // no step of that work center
         await Get<IPackagingLotService>().SaveAsync(app, lot, Actor);
         Assert.Equal("Packing", await ActiveSteps(app, production));
     }

@@ -45,9 +45,9 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
                 var workCenter = updatedNodeEntity.MetadataObj.FirstOrDefault(m => m.FieldName == "WorkCenterId")?.FieldValues;
                 if (listInfoGraphisc != null && !isNull && workCenter != null)
                 {
-                    // This assumes some entry matches the work center; if none does,
-                    // FirstOrDefault returns null and setting IsActive throws.
-                    listInfoGraphisc.FirstOrDefault(x => x.WorkCenterId == Guid.Parse(workCenter)).IsActive = true;
+                    // Null entries are skipped; if no entry matches the work center, no step is
+                    // marked.
+                    listInfoGraphisc.FirstOrDefault(x => x?.WorkCenterId == Guid.Parse(workCenter))?.IsActive = true;
                     var jsonField = (production
                                          ?.MetadataContentObjs
                                          ?.FirstOrDefault(m => m.FieldName == "InfoGraphisc"));
@@ -56,8 +56,8 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
                         jsonField.FieldValues = JsonConvert.SerializeObject(listInfoGraphisc, settings);
                     }
 
-                    // The production is saved only when the list was updated, so a lot without a
-                    // work center leaves it untouched.
+                    // The production is saved only when a work center is given, so a lot without
+                    // one leaves it untouched.
                     await _productionService.EditAsync(applicationId, production, actor.UserId);
                 }
             }
