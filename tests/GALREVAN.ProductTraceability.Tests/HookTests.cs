@@ -120,8 +120,8 @@ public class HookTests
 
         Assert.Equal(new[]
         {
-            "Quản lý làng nghề|XoaDuLieu|Thêm mới [Bat Trang]", "Quản lý làng nghề|XoaDuLieu|Thêm mới [Dong Ky]",
-            "Quản lý làng nghề|XoaDuLieu|Cập nhật [Bat Trang 2]", "Quản lý làng nghề|XoaDuLieu|Xóa [Bat Trang 2]",
+            "Quản lý làng nghề|Save|Thêm mới [Bat Trang]", "Quản lý làng nghề|Save|Thêm mới [Dong Ky]",
+            "Quản lý làng nghề|Save|Cập nhật [Bat Trang 2]", "Quản lý làng nghề|XoaDuLieu|Xóa [Bat Trang 2]",
         }.Order(), Messages(host, appId));
     }
 

@@ -32,8 +32,8 @@ public class LoggingAfterNodeSavedInterceptor : INodeAfterSavedInterceptor
         var loggingMsg = BuildLoggingMsg(oldNodeEntity, updatedNodeEntity);
         var funcName = $"Quản lý {nodeType}";
 
-        // The event is recorded as ActionEvent.XoaDuLieu for both adds and updates.
-        await _loggingService.TrackEventAsync(applicationId, actor, funcName, ActionEvent.XoaDuLieu, nameof(NodeEntity)
+        // The event is recorded as ActionEvent.Save for both adds and updates.
+        await _loggingService.TrackEventAsync(applicationId, actor, funcName, ActionEvent.Save, nameof(NodeEntity)
            , updatedNodeEntity.Id.ToString(), loggingMsg.ToString());
     }
 
