@@ -166,7 +166,9 @@ public class HookTests
 
         var events = host.Get<LoggingDbContext>().Events.Where(x => x.ApplicationId == appId && x.FeatureName == "Quản lý sản phẩm").ToList();
         Assert.Equal(new[] { "Thêm mới [Tea]", "Thêm mới [Rice]", "Cập nhật [Green tea]" }.Order(), events.Where(x => x.ObjectId != "ProductTemplateId").Select(x => x.Message).Order());
-        Assert.Contains(Assert.Single(events, x => x.ObjectId == "ProductTemplateId").Message, new[] { "Xóa [Green tea, Rice]", "Xóa [Rice, Green tea]" });
+        var deleted = Assert.Single(events, x => x.ObjectId == "ProductTemplateId");
+        Assert.Contains(deleted.Message, new[] { "Xóa [Green tea, Rice]", "Xóa [Rice, Green tea]" });
+        Assert.Equal(ActionEvent.XoaDuLieu, deleted.Action);
         Assert.All(events, x => Assert.Equal(("Tester", actor.UserId), (x.FullName, x.UserId)));
     }
 

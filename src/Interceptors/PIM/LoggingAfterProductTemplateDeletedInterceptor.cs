@@ -47,7 +47,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
 
             var featureName = $"Quản lý sản phẩm";
             // Logging
-            await _loggingService.TrackEventAsync(applicationId, loggingRequestUser, featureName, ActionEvent.Save,
+            await _loggingService.TrackEventAsync(applicationId, loggingRequestUser, featureName, ActionEvent.XoaDuLieu,
                 nameof(ProductTemplate), "ProductTemplateId", loggingMsg!.ToString());
 
         }
