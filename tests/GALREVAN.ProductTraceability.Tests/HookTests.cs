@@ -208,7 +208,7 @@ public class HookTests
         Assert.Equal(new[]
         {
             "Quản lý hợp tác xã|Save|Thêm mới [Coop A]", "Quản lý tổ hợp tác xã|Save|Thêm mới [Group B]",
-            "Quản lý hợp tác xã|Save|Cập nhật [Coop A2]", "Quản lý hợp tác xã|Save|Xóa [Coop A2]",
+            "Quản lý hợp tác xã|Save|Cập nhật [Coop A2]", "Quản lý hợp tác xã|XoaDuLieu|Xóa [Coop A2]",
         }.Order(), Messages(host, appId));
     }
 }

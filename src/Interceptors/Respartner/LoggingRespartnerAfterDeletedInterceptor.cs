@@ -40,7 +40,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.Respartner
 
             var featureName = $"Quản lý {dataType}";
             // Logging
-            await _loggingService.TrackEventAsync(applicationId, actor, featureName, ActionEvent.Save,
+            await _loggingService.TrackEventAsync(applicationId, actor, featureName, ActionEvent.XoaDuLieu,
                 nameof(ResPartnerEntity), res.Id.ToString(), loggingMsg!.ToString());
         }
 
