@@ -1,3 +1,4 @@
+using Microsoft.Extensions.Logging;
 using GALREVAN.ApplicationMng.Business.Interceptors;
 using GALREVAN.ApplicationMng.Entities;
 using GALREVAN.Framework.Business;
@@ -14,6 +15,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors
     {
         private readonly IMetaClassService _metaClassService;
         private readonly ApplicationRoot _applicationRoot;
+        private readonly ILogger<ImportMetadataClassesForNewApplicationInterceptor> _logger;
 
         /// <summary>
         /// Order 95 runs after the rights and role interceptors, so an import failure here cannot
@@ -21,10 +23,11 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors
         /// </summary>
         public int Order { get; } = 95;
 
-        public ImportMetadataClassesForNewApplicationInterceptor(IMetaClassService metaClassService, ApplicationRoot applicationRoot)
+        public ImportMetadataClassesForNewApplicationInterceptor(IMetaClassService metaClassService, ApplicationRoot applicationRoot, ILogger<ImportMetadataClassesForNewApplicationInterceptor> logger)
         {
             _metaClassService = metaClassService;
             _applicationRoot = applicationRoot;
+            _logger = logger;
         }
 
         public virtual async Task Intercept(SystemApplication oldApplication, SystemApplication updatedApplication, RequestUser actor)
@@ -76,16 +79,16 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors
             // Save all classes to new application
             if (classesToCreate.Any())
             {
-                // Any exception from saving is swallowed so application creation continues; a
-                // failed import leaves the new application with no metadata classes and no log of
-                // the failure.
+                // Any exception from saving is logged and swallowed so application creation
+                // continues; a failed import leaves the new application with no metadata classes.
                 try
                 {
                     await _metaClassService.SaveAsync(newAppId, classesToCreate);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // Ignore errors to avoid blocking application creation
+                    _logger.LogError(ex, $"{nameof(ImportMetadataClassesForNewApplicationInterceptor)}");
+                    // Errors are not rethrown, to avoid blocking application creation
                     // If metadata import fails, the application should still be created
                 }
             }
