@@ -120,8 +120,8 @@ public class HookTests
 
         Assert.Equal(new[]
         {
-            "Quản lý làng nghề|XoaDuLieu|Thêm mới [Bat Trang]", "Quản lý làng nghề|XoaDuLieu|Thêm mới [Dong Ky]",
-            "Quản lý làng nghề|XoaDuLieu|Cập nhật [Bat Trang 2]", "Quản lý làng nghề|XoaDuLieu|Xóa [Bat Trang 2]",
+            "Quản lý làng nghề|Save|Thêm mới [Bat Trang]", "Quản lý làng nghề|Save|Thêm mới [Dong Ky]",
+            "Quản lý làng nghề|Save|Cập nhật [Bat Trang 2]", "Quản lý làng nghề|XoaDuLieu|Xóa [Bat Trang 2]",
         }.Order(), Messages(host, appId));
     }
 
@@ -166,7 +166,9 @@ public class HookTests
 
         var events = host.Get<LoggingDbContext>().Events.Where(x => x.ApplicationId == appId && x.FeatureName == "Quản lý sản phẩm").ToList();
         Assert.Equal(new[] { "Thêm mới [Tea]", "Thêm mới [Rice]", "Cập nhật [Green tea]" }.Order(), events.Where(x => x.ObjectId != "ProductTemplateId").Select(x => x.Message).Order());
-        Assert.Contains(Assert.Single(events, x => x.ObjectId == "ProductTemplateId").Message, new[] { "Xóa [Green tea, Rice]", "Xóa [Rice, Green tea]" });
+        var deleted = Assert.Single(events, x => x.ObjectId == "ProductTemplateId");
+        Assert.Contains(deleted.Message, new[] { "Xóa [Green tea, Rice]", "Xóa [Rice, Green tea]" });
+        Assert.Equal(ActionEvent.XoaDuLieu, deleted.Action);
         Assert.All(events, x => Assert.Equal(("Tester", actor.UserId), (x.FullName, x.UserId)));
     }
 
@@ -206,7 +208,7 @@ public class HookTests
         Assert.Equal(new[]
         {
             "Quản lý hợp tác xã|Save|Thêm mới [Coop A]", "Quản lý tổ hợp tác xã|Save|Thêm mới [Group B]",
-            "Quản lý hợp tác xã|Save|Cập nhật [Coop A2]", "Quản lý hợp tác xã|Save|Xóa [Coop A2]",
+            "Quản lý hợp tác xã|Save|Cập nhật [Coop A2]", "Quản lý hợp tác xã|XoaDuLieu|Xóa [Coop A2]",
         }.Order(), Messages(host, appId));
     }
 }

@@ -269,7 +269,7 @@ public class LedgerRecordTests(LedgerFixture fixture) : IClassFixture<LedgerFixt
     }
 
     [Fact]
-    public async Task ExecutionWork_after_save_marks_the_step_of_its_name_active_in_the_production()
+    public async Task ExecutionWork_after_save_marks_the_step_of_its_name_active_in_the_production_or_none_when_no_step_matches()
     {
         var app = Guid.NewGuid();
         var production = await CreateProduction(app, ("Sowing", Guid.NewGuid()), ("Watering", Guid.NewGuid()), ("Harvest", Guid.NewGuid()));
@@ -277,16 +277,21 @@ public class LedgerRecordTests(LedgerFixture fixture) : IClassFixture<LedgerFixt
         await Get<IExecutionWorkService>().SaveAsync(app, Work("Watering", P1, production, 1), Actor);
         await Get<IExecutionWorkService>().SaveAsync(app, Work("Harvest", P1, production, 9), Actor);
         Assert.Equal("Harvest,Watering", await ActiveSteps(app, production));
+        await Get<IExecutionWorkService>().SaveAsync(app, Work("Weeding", P1, production, 5), Actor); // no step of that name
+        Assert.Equal("Harvest,Watering", await ActiveSteps(app, production));
     }
 
     [Fact]
-    public async Task PackagingLot_after_save_marks_the_step_of_its_work_center_active_in_the_production()
+    public async Task PackagingLot_after_save_marks_the_step_of_its_work_center_active_in_the_production_or_none_when_no_step_matches()
     {
         var (app, packing, storing) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
         var production = await CreateProduction(app, ("Harvest", Guid.NewGuid()), ("Packing", packing), ("Storing", storing));
         var lot = Lot("LOT1");
         lot.ProductionId = production;
         lot.MetadataObj = new() { new MetadataValue { FieldName = "WorkCenterId", FieldValues = packing.ToString() } };
+        await Get<IPackagingLotService>().SaveAsync(app, lot, Actor);
+        Assert.Equal("Packing", await ActiveSteps(app, production));
+        lot.MetadataObj = new() { new MetadataValue { FieldName = "WorkCenterId", FieldValues = Guid.NewGuid().ToString() } }; // no step of that work center
         await Get<IPackagingLotService>().SaveAsync(app, lot, Actor);
         Assert.Equal("Packing", await ActiveSteps(app, production));
     }
