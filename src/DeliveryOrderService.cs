@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using GALREVAN.ProductTraceability.Business.Enums;
 using GALREVAN.ProductTraceability.Business.Models;
 
 namespace GALREVAN.ProductTraceability.Business;
@@ -87,7 +88,7 @@ public class DeliveryOrderService : IDeliveryOrderService
 
         var queryArgsModel = new QueryArgsModel<QueryCustomAndCondition<object>>
         {
-            Type = 4,
+            Type = (int)DiaryTypeEnum.QuanLyDonGiaoHang,
             PageSize = numberOfRecord,
             Fields = fecthFields,
             Bookmark = queryModel.BookMark,
@@ -141,7 +142,7 @@ public class DeliveryOrderService : IDeliveryOrderService
         //Args
         var queryArgsModel = new QueryArgsModel<QueryCustomAndCondition<object>>
         {
-            Type = 4,
+            Type = (int)DiaryTypeEnum.QuanLyDonGiaoHang,
             PageSize = 999,
             Fields = new List<string>(),
             Bookmark = "",
@@ -200,7 +201,7 @@ public class DeliveryOrderService : IDeliveryOrderService
         //Args
         var queryArgsModel = new QueryArgsModel<QueryCustomAndCondition<object>>
         {
-            Type = 4,
+            Type = (int)DiaryTypeEnum.QuanLyDonGiaoHang,
             PageSize = 999,
             Fields = new List<string>(),
             Bookmark = "",
@@ -276,7 +277,7 @@ public class DeliveryOrderService : IDeliveryOrderService
         var transactionsArgsModel = new TransactionsArgsModel<DeliveryOrderModel>()
         {
             Id = model.DeliveryOrderId,
-            Type = 4,
+            Type = (int)DiaryTypeEnum.QuanLyDonGiaoHang,
             ProductIds = model.Shipments.SelectMany(d => d.DeliveryProducts).Select(p => p.ProductId).ToList(),
             ProductEntityIds = model.Shipments.SelectMany(d => d.DeliveryProducts).SelectMany(dt => dt.Details).Select(pe => pe.ProductEntityId).ToList(),
             PackagingLotIds = model.Shipments.SelectMany(d => d.DeliveryProducts).Select(p => p.PackagingLotId).ToList(),
@@ -321,7 +322,7 @@ public class DeliveryOrderService : IDeliveryOrderService
         //Args
         var queryArgsModel = new QueryArgsModel<QueryCustomAndCondition<object>>
         {
-            Type = 4,
+            Type = (int)DiaryTypeEnum.QuanLyDonGiaoHang,
             PageSize = 1,
             Fields = new List<string>(),
             Bookmark = "",

@@ -5,6 +5,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using GALREVAN.ProductTraceability.Business.Constants.ApplicationRoot;
 using GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork;
+using GALREVAN.ProductTraceability.Business.Enums;
 using GALREVAN.ProductTraceability.Business.Models;
 
 namespace GALREVAN.ProductTraceability.Business
@@ -92,7 +93,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 JsonSerializer.Serialize(new QueryArgsModel<QueryCustomAndCondition<object>>
                 {
-                    Type = 1,
+                    Type = (int)DiaryTypeEnum.NhatKyThucHienCongViec,
                     PageSize = queryModel.PageSize.GetValueOrDefault(20),
                     Fields = fields,
                     Bookmark = queryModel.BookMark,
@@ -179,7 +180,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 JsonSerializer.Serialize(new QueryArgsModel<QueryCustomAndCondition<object>>
                 {
-                    Type = 1,
+                    Type = (int)DiaryTypeEnum.NhatKyThucHienCongViec,
                     Fields = fields,
                     PageSize = queryModel.PageSize.GetValueOrDefault(20),
                     Bookmark = queryModel.BookMark,
@@ -230,7 +231,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 JsonSerializer.Serialize(new QueryArgsModel<QueryCustomAndCondition<object>>
                 {
-                    Type = 1,
+                    Type = (int)DiaryTypeEnum.NhatKyThucHienCongViec,
                     PageSize = 999,
                     Fields = new(),
                     Bookmark = "",
@@ -291,7 +292,7 @@ namespace GALREVAN.ProductTraceability.Business
             TransactionsArgsModel<ExecutionWorkModel> args = new()
             {
                 Id = model.ExecutionWorkId,
-                Type = 1,
+                Type = (int)DiaryTypeEnum.NhatKyThucHienCongViec,
                 ProductIds = new() { model.ProductId },
                 ProductEntityIds = new(),
                 PackagingLotIds = new(),
@@ -370,7 +371,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 JsonSerializer.Serialize(new QueryArgsModel<QueryCustomAndCondition<object>>
                 {
-                    Type = 1,
+                    Type = (int)DiaryTypeEnum.NhatKyThucHienCongViec,
                     PageSize = 999,
                     Fields = new(),
                     Bookmark = "",

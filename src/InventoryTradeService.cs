@@ -5,6 +5,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using GALREVAN.Framework.Entities;
+using GALREVAN.ProductTraceability.Business.Enums;
 using GALREVAN.ProductTraceability.Business.Models;
 
 namespace GALREVAN.ProductTraceability.Business
@@ -118,7 +119,7 @@ namespace GALREVAN.ProductTraceability.Business
             // names match the ledger's JSON keys, such as "pageSize" and "queryCustom".
             var query_data = new List<string>(){
                 JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
-                    Type = 3,
+                    Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                     PageSize = queryModel.PageSize.GetValueOrDefault(20),
                     Fields = fields,
                     Bookmark = queryModel.BookMark,
@@ -156,7 +157,7 @@ namespace GALREVAN.ProductTraceability.Business
             // further pages are fetched, so at most 999 trades are returned.
             var query_data = new List<string>(){
                 JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
-                    Type = 3,
+                    Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                     PageSize = 999,
                     Fields = new List<string>(),
                     Bookmark = "",
@@ -198,7 +199,7 @@ namespace GALREVAN.ProductTraceability.Business
             queryAnds.AndConditions = queryCustoms;
             var query_data = new List<string>(){
                 JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
-                    Type = 3,
+                    Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                     PageSize = 999,
                     Fields = new List<string>(),
                     Bookmark = "",
@@ -256,7 +257,7 @@ namespace GALREVAN.ProductTraceability.Business
             var requestData = new TransactionsArgsModel<InventoryTradeModel>()
             {
                 Id = model.InventoryTradeId,
-                Type = 3, // Create, Update and Delete
+                Type = (int)DiaryTypeEnum.NhatKyNhapXuat, // Create, Update and Delete
                 ProductIds = model.TradeProducts.Select(p => p.ProductId).ToList(),
                 ProductEntityIds = model.TradeProducts.SelectMany(s => s.Details).Select(x => x.ProductEntityId).ToList(),
                 PackagingLotIds = model.TradeProducts.Select(p => p.PackagingLotId).ToList(),
@@ -300,7 +301,7 @@ namespace GALREVAN.ProductTraceability.Business
             queryAnds.AndConditions = queryCustoms;
             var query_data = new List<string>(){
                         JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
-                            Type = 3,
+                            Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                             PageSize = 1,
                             Fields = new List<string>(),
                             Bookmark = "",

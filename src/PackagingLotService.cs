@@ -2,6 +2,7 @@
 
 using GALREVAN.ProductTraceability.Business.Constants.ApplicationRoot;
 using GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot;
+using GALREVAN.ProductTraceability.Business.Enums;
 using GALREVAN.ProductTraceability.Business.Models;
 using System.Text.Json;
 using System.Text.RegularExpressions;
@@ -128,7 +129,7 @@ public class PackagingLotService : IPackagingLotService
                         JsonSerializer.Serialize(
                                 new QueryArgsModel<QueryCustomAndCondition<dynamic>>
                                 {
-                                        Type = 2,
+                                        Type = (int)DiaryTypeEnum.NhatKyDongLoDongGoi,
                                         PageSize = queryModel.PageSize ?? 20,
                                         Fields = fields,
                                         Bookmark = queryModel.BookMark,
@@ -249,7 +250,7 @@ public class PackagingLotService : IPackagingLotService
                         JsonSerializer.Serialize(
                                 new QueryArgsModel<QueryCustomAndCondition<dynamic>>
                                 {
-                                        Type = 2,
+                                        Type = (int)DiaryTypeEnum.NhatKyDongLoDongGoi,
                                         Fields = fields,
                                         PageSize = queryModel.PageSize ?? 20,
                                         Bookmark = queryModel.BookMark,
@@ -331,7 +332,7 @@ public class PackagingLotService : IPackagingLotService
                         JsonSerializer.Serialize(
                                 new QueryArgsModel<QueryCustomAndCondition<dynamic>>
                                 {
-                                        Type = 2,
+                                        Type = (int)DiaryTypeEnum.NhatKyDongLoDongGoi,
                                         PageSize = 1,
                                         Fields = new List<string>(),
                                         Bookmark = "",
@@ -401,7 +402,7 @@ public class PackagingLotService : IPackagingLotService
                         JsonSerializer.Serialize(
                                 new QueryArgsModel<QueryCustomAndCondition<dynamic>>
                                 {
-                                        Type = 2,
+                                        Type = (int)DiaryTypeEnum.NhatKyDongLoDongGoi,
                                         PageSize = 1,
                                         Fields = new List<string>(),
                                         Bookmark = "",
@@ -479,7 +480,7 @@ public class PackagingLotService : IPackagingLotService
                 var args = new TransactionsArgsModel<PackagingLotModel>
                 {
                         Id = model.PackagingLotId,
-                        Type = 2,
+                        Type = (int)DiaryTypeEnum.NhatKyDongLoDongGoi,
                         ProductIds = new List<Guid> { model.ProductId },
                         ProductEntityIds = model.ProductEntities.Select(pe => pe.ProductEntityId).ToList(),
                         PackagingLotIds = new List<Guid> { model.PackagingLotId },
@@ -602,7 +603,7 @@ public class PackagingLotService : IPackagingLotService
                         JsonSerializer.Serialize(
                                 new QueryArgsModel<QueryCustomAndCondition<dynamic>>
                                 {
-                                        Type = 2,
+                                        Type = (int)DiaryTypeEnum.NhatKyDongLoDongGoi,
                                         PageSize = 1,
                                         Fields = new List<string>(),
                                         Bookmark = "",

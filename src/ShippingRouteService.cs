@@ -1,5 +1,6 @@
 using System.Text.Json;
 using System.Text.RegularExpressions;
+using GALREVAN.ProductTraceability.Business.Enums;
 using GALREVAN.ProductTraceability.Business.Models;
 
 namespace GALREVAN.ProductTraceability.Business;
@@ -76,7 +77,7 @@ public class ShippingRouteService : IShippingRouteService
         {
             JsonSerializer.Serialize(new QueryArgsModel<QueryCustomAndCondition<object>>
             {
-                Type = 5,
+                Type = (int)DiaryTypeEnum.QuanLyPhanTuyen,
                 PageSize = queryModel.PageSize.GetValueOrDefault(20),
                 Fields = fields,
                 Bookmark = queryModel.BookMark,
@@ -163,7 +164,7 @@ public class ShippingRouteService : IShippingRouteService
         {
             JsonSerializer.Serialize(new QueryArgsModel<QueryCustomAndCondition<object>>
             {
-                Type = 5,
+                Type = (int)DiaryTypeEnum.QuanLyPhanTuyen,
                 PageSize = 999,
                 Fields = new List<string>(),
                 Bookmark = "",
@@ -240,7 +241,7 @@ public class ShippingRouteService : IShippingRouteService
         var transactionsArgs = new TransactionsArgsModel<ShippingRouteModel>()
         {
             Id = model.ShippingRouteId,
-            Type = 5,
+            Type = (int)DiaryTypeEnum.QuanLyPhanTuyen,
             ProductIds = new List<Guid>(),
             ProductEntityIds = new List<Guid>(),
             PackagingLotIds = new List<Guid>(),
@@ -298,7 +299,7 @@ public class ShippingRouteService : IShippingRouteService
       {
       JsonSerializer.Serialize(new QueryArgsModel<QueryCustomAndCondition<object>>
       {
-        Type = 5,
+        Type = (int)DiaryTypeEnum.QuanLyPhanTuyen,
         PageSize = 1,
         Fields = new List<string>(),
         Bookmark = "",
