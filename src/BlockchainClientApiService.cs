@@ -65,7 +65,7 @@ namespace GALREVAN.ProductTraceability.Business
                 {
                     // Any non-success status becomes an ArgumentException with a fixed message;
                     // the status code and body are not kept.
-                    throw new ArgumentException("BlockChainGetListFail");
+                    throw new ArgumentException(IBlockchainService.MESSAGE_BLOCKCHAIN_GET_LIST_FAIL);
                 }
             }
         }
@@ -99,7 +99,7 @@ namespace GALREVAN.ProductTraceability.Business
                 }
                 else
                 {
-                    throw new ArgumentException("BlockChainGetFail");
+                    throw new ArgumentException(IBlockchainService.MESSAGE_BLOCKCHAIN_GET_FAIL);
                 }
             }
         }
@@ -151,7 +151,7 @@ namespace GALREVAN.ProductTraceability.Business
                 }
                 else
                 {
-                    throw new ArgumentException("BlockChainCreateFail");
+                    throw new ArgumentException(IBlockchainService.MESSAGE_BLOCKCHAIN_TRANSACTION_CREATE_FAIL);
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace GALREVAN.ProductTraceability.Business
             var gcpIsNumeric = gcpCode != null && gcpCode.All(c => char.IsDigit(c));
             if (gcpCode.IsNullOrEmpty() || !gcpIsNumeric || gcpCode.Length < _minGCPCodeLength || gcpCode.Length > _maxGCPCodeLength)
             {
-                throw new ArgumentException("Mã GCP doanh nghiệp không hợp lệ");
+                throw new ArgumentException(IGTINCodeService.GCP_CODE_INVALID);
             }
 
             //Kiểm tra mã tham chiếu vật phẩm
@@ -45,7 +45,7 @@ namespace GALREVAN.ProductTraceability.Business
             var prIsNumeric = productReferenceCode != null && productReferenceCode.All(c => char.IsDigit(c));
             if (productReferenceCode.IsNullOrEmpty() || !prIsNumeric || productReferenceCode.Length < _minPRCodeLength || productReferenceCode.Length > _maxPRCodeLength)
             {
-                throw new ArgumentException("Mã tham chiếu vật phẩm không hợp lệ");
+                throw new ArgumentException(IGTINCodeService.PR_CODE_INVALID);
             }
 
             //Tổng ký tự mã GCP + mã tham chiếu vật phẩm
@@ -54,7 +54,7 @@ namespace GALREVAN.ProductTraceability.Business
                 // With at most 12 digits plus the check digit, the code never exceeds 13 digits.
                 // The minimum of 7 + 2 + 1 = 10 matches the GTIN length range that ValidateAsync
                 // accepts.
-                throw new ArgumentException("Tổng ký tự của mã GCP doanh nghiệp và mã tham chiếu vật phẩm vượt quá 12 ký tự");
+                throw new ArgumentException(IGTINCodeService.GCP_CODE_PR_CODE_INVALID);
             }
             #endregion
 
@@ -68,7 +68,7 @@ namespace GALREVAN.ProductTraceability.Business
 
             if (isDuplicate)
             {
-                throw new ArgumentException("Mã GTIN đã tồn tại");
+                throw new ArgumentException(IGTINCodeService.GTIN_CODE_EXISTED);
             }
 
             // Only the digit is returned, not the full code.
@@ -86,7 +86,7 @@ namespace GALREVAN.ProductTraceability.Business
             var gtinIsNumeric = gtinCode != null && gtinCode.All(c => char.IsDigit(c));
             if (gtinCode.IsNullOrEmpty() || !gtinIsNumeric || gtinCode.Length < _minGTINCodeLength || gtinCode.Length > _maxGTINCodeLength)
             {
-                throw new ArgumentException("Mã GTIN không hợp lệ");
+                throw new ArgumentException(IGTINCodeService.GTIN_CODE_INVALID);
             }
 
             //Check mã đã sinh có tồn tại hay chưa?
@@ -95,7 +95,7 @@ namespace GALREVAN.ProductTraceability.Business
             // even when its last digit is wrong.
             if (isDuplicate)
             {
-                throw new ArgumentException("Mã GTIN đã tồn tại");
+                throw new ArgumentException(IGTINCodeService.GTIN_CODE_EXISTED);
             }
             #endregion
 
@@ -108,12 +108,12 @@ namespace GALREVAN.ProductTraceability.Business
             string newCheckDigit = GenerateCheckDigit(gtinCodeWithoutCheckDigit);            
             if(checkDigitInModel != newCheckDigit)
             {
-                throw new ArgumentException("Số kiểm tra của mã GTIN không hợp lệ theo nguyên tắc sinh");
+                throw new ArgumentException(IGTINCodeService.CHECK_DIGIT_INVALID);
             }
 
             return new GTINCodeValidationResponseModel()
             {
-                ValidationMessage = "Mã GTIN hợp lệ"
+                ValidationMessage = IGTINCodeService.GTIN_CODE_VALID
             };
         }
 

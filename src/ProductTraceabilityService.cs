@@ -132,7 +132,7 @@ namespace GALREVAN.ProductTraceability.Business
               ?? throw new ArgumentException("QRNotFound");
 
             if (!qrInfo.IsActive)
-                throw new InvalidOperationException("QRCodeNotActivated");
+                throw new InvalidOperationException(IProductTraceabilityService.Message_QRCodeNotActivated);
 
             var applicationId = qrInfo.ApplicationId;
             // Only the first related object with type "Production" is used. Its ObjectId must be a

@@ -624,18 +624,18 @@ namespace GALREVAN.ProductTraceability.Business
             }
 
             // A missing sequence is not checked here, so a null sequence throws on Prefix.
-            Sequence sequence = await _sequenceService.FindAsync(applicationId, "stamp-issuance");
+            Sequence sequence = await _sequenceService.FindAsync(applicationId, QRCodeSequenceForQRLot);
             string prefix = sequence.Prefix;
             // Both ends are parsed as long and compared with NumberNext, so a serial above the
             // last issued number fails with QrStampNotFound before any list is built.
             if (sequence.NumberNext < long.Parse(model.SerialBegin.Substring(sequence.Prefix.Length)))
             {
-                throw new Exception("QrStampNotFound");
+                throw new Exception(IQRExtendService.Message_QRCodeNotFound);
             }
 
             if (sequence.NumberNext < long.Parse(model.SerialEnd.Substring(sequence.Prefix.Length)))
             {
-                throw new Exception("QrStampNotFound");
+                throw new Exception(IQRExtendService.Message_QRCodeNotFound);
             }
 
             // The full serial length is the prefix length plus the padding. Serials of any other
@@ -644,7 +644,7 @@ namespace GALREVAN.ProductTraceability.Business
             List<string> listCode = GetListCode(model.SerialBegin, model.SerialEnd, prefix, lengthCode);
             if (listCode == null || listCode.Count == 0)
             {
-                throw new Exception("InvalidCode");
+                throw new Exception(IQRExtendService.Message_InvalidCode);
             }
 
             // IsActive false selects only stamps not yet linked, so the total counts the unused
@@ -658,14 +658,14 @@ namespace GALREVAN.ProductTraceability.Business
             var listQrCode = qrCodes;
             if (listQrCode.Content == null || listQrCode.TotalRecords == 0)
             {
-                throw new Exception("QrStampAllUsed");
+                throw new Exception(IQRExtendService.Message_QRCodeAllUsed);
             }
 
             // Any shortfall means at least one stamp in the range is already in use, and the whole
             // range is refused rather than partly linked.
             if (listQrCode.TotalRecords < listCode.Count)
             {
-                throw new Exception("QrStampSomeUsed");
+                throw new Exception(IQRExtendService.Messaage_QRCodeSomeUsed);
             }
             
             // Thực hiện công việc xử lý QR trong nền.
