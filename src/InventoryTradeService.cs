@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using GALREVAN.Framework.Entities;
 using GALREVAN.ProductTraceability.Business.Enums;
 using GALREVAN.ProductTraceability.Business.Models;
 
@@ -252,7 +251,7 @@ namespace GALREVAN.ProductTraceability.Business
                 model.CreatedByUserId = exist.CreatedByUserId;
                 model.CreatedOnDate = exist.CreatedOnDate;
             }
-            ((BaseApplicationEntity)model).ApplicationId = applicationId;
+            model.ApplicationId = applicationId;
 
             var requestData = new TransactionsArgsModel<InventoryTradeModel>()
             {

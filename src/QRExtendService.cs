@@ -655,15 +655,14 @@ namespace GALREVAN.ProductTraceability.Business
                 IsActive = false,
                 PageSize = listCode.Count
             });
-            var listQrCode = qrCodes;
-            if (listQrCode.Content == null || listQrCode.TotalRecords == 0)
+            if (qrCodes.Content == null || qrCodes.TotalRecords == 0)
             {
                 throw new Exception(IQRExtendService.Message_QRCodeAllUsed);
             }
 
             // Any shortfall means at least one stamp in the range is already in use, and the whole
             // range is refused rather than partly linked.
-            if (listQrCode.TotalRecords < listCode.Count)
+            if (qrCodes.TotalRecords < listCode.Count)
             {
                 throw new Exception(IQRExtendService.Messaage_QRCodeSomeUsed);
             }
@@ -671,7 +670,7 @@ namespace GALREVAN.ProductTraceability.Business
             // Thực hiện công việc xử lý QR trong nền.
             BackgroundJob.Enqueue(() => ProcessQrStampJob(
                 applicationId,
-                listQrCode.Content.ToList(),
+                qrCodes.Content.ToList(),
                 model.RelatedObj,
                 actor.UserId));
             

@@ -181,15 +181,14 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
         {
             using var rng = RandomNumberGenerator.Create();
             var result = new StringBuilder(length);
-            var chars = charSet; // Your set of allowed characters
 
             for (int i = 0; i < length; i++)
             {
                 byte[] randomByte = new byte[1];
                 rng.GetBytes(randomByte);
 
-                int index = randomByte[0] % chars.Length;
-                result.Append(chars[index]);
+                int index = randomByte[0] % charSet.Length;
+                result.Append(charSet[index]);
             }
 
             return result.ToString();
@@ -216,10 +215,9 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
 
         private async Task<string> HandleSendEmail(Guid applicationId, string emailBody, string email, string title)
         {
-            string ret = title;
             try
             {
-                var ok = await this._emailService.SendEmail(applicationId, email, ret, emailBody);
+                var ok = await this._emailService.SendEmail(applicationId, email, title, emailBody);
 
                 if (ok) return ok.ToString();
             }

@@ -32,7 +32,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.Nodes
             var funcName = $"Quản lý {nodeType}";
 
             await _loggingService.TrackEventAsync(applicationId, actor, funcName, ActionEvent.XoaDuLieu, nameof(NodeEntity)
-               , deletedNode.Id.ToString(), loggingMsg.ToString());
+               , deletedNode.Id.ToString(), loggingMsg);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ public class LoggingAfterNodeSavedInterceptor : INodeAfterSavedInterceptor
 
         // The event is recorded as ActionEvent.Save for both adds and updates.
         await _loggingService.TrackEventAsync(applicationId, actor, funcName, ActionEvent.Save, nameof(NodeEntity)
-           , updatedNodeEntity.Id.ToString(), loggingMsg.ToString());
+           , updatedNodeEntity.Id.ToString(), loggingMsg);
     }
 
     #region Hàm phụ trợ loggingMng

@@ -71,7 +71,7 @@ public class WeltefenAddACLBeforeSavedNodes : INodeBeforeSavedInterceptor {
                 {
                     var hasWeltefenMetadata = updatedNodeEntity.MetadataObj.FirstOrDefault(x => x.FieldName == "DistrictId");
                     if (hasWeltefenMetadata != null && hasWeltefenMetadata.FieldValues != null)
-                        roleCode = hasWeltefenMetadata?.FieldValues.ToString();
+                        roleCode = hasWeltefenMetadata.FieldValues;
                 }
                 if (!string.IsNullOrEmpty(roleCode))
                 {

@@ -48,7 +48,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             var featureName = $"Quản lý sản phẩm";
             // Logging
             await _loggingService.TrackEventAsync(applicationId, loggingRequestUser, featureName, ActionEvent.XoaDuLieu,
-                nameof(ProductTemplate), "ProductTemplateId", loggingMsg!.ToString());
+                nameof(ProductTemplate), "ProductTemplateId", loggingMsg);
 
         }
     }

@@ -48,7 +48,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             var featureName = $"Quản lý sản phẩm";
             // Logging
             await _loggingService.TrackEventAsync(applicationId, loggingRequestUser, featureName, ActionEvent.Save,
-                nameof(ProductTemplate), updatedNodeEntity.Id.ToString(), loggingMsg!.ToString());
+                nameof(ProductTemplate), updatedNodeEntity.Id.ToString(), loggingMsg);
         }
         /// <summary>
         /// A null old entity means the template was just created and is logged as "Thêm mới";

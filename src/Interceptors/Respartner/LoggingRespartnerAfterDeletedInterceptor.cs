@@ -41,7 +41,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.Respartner
             var featureName = $"Quản lý {dataType}";
             // Logging
             await _loggingService.TrackEventAsync(applicationId, actor, featureName, ActionEvent.XoaDuLieu,
-                nameof(ResPartnerEntity), res.Id.ToString(), loggingMsg!.ToString());
+                nameof(ResPartnerEntity), res.Id.ToString(), loggingMsg);
         }
 
 

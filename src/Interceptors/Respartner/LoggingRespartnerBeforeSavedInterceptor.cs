@@ -42,7 +42,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.Respartner
             var featureName = $"Quản lý {dataType}";
             // Logging
             await _loggingService.TrackEventAsync(applicationId, actor, featureName, ActionEvent.Save,
-                nameof(ResPartnerEntity), res.Id.ToString(), loggingMsg!.ToString());
+                nameof(ResPartnerEntity), res.Id.ToString(), loggingMsg);
         }
 
 
