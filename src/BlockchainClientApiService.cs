@@ -38,7 +38,7 @@ namespace GALREVAN.ProductTraceability.Business
         /// </summary>
         public virtual async Task<BlockchainQueryApiListResponseModel<T>> GetListDataAsync<T>(Guid applicationId, List<string> args)
         {
-            var subcribeUrl = _setting.BlockchainBaseUrl + SubQueryUrl;
+            var requestUrl = _setting.BlockchainBaseUrl + SubQueryUrl;
 
             var request = new BlockchainQueryApiRequestModel()
             {
@@ -52,7 +52,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 var content = new StringContent(JsonSerializer.Serialize(request, SerializeOptions), Encoding.UTF8, JsonMediaType);
 
-                var response = await client.PostAsync(subcribeUrl, content);
+                var response = await client.PostAsync(requestUrl, content);
                 if (response.IsSuccessStatusCode)
                 {
                     var stringResult = await response.Content.ReadAsStringAsync();
@@ -75,7 +75,7 @@ namespace GALREVAN.ProductTraceability.Business
         /// </summary>
         public virtual async Task<BlockchainQueryApiResponseModel<T>> GetDataAsync<T>(Guid applicationId, Guid id)
         {
-            var subcribeUrl = _setting.BlockchainBaseUrl + SubQueryUrl;
+            var requestUrl = _setting.BlockchainBaseUrl + SubQueryUrl;
 
             var request = new BlockchainQueryApiRequestModel()
             {
@@ -90,7 +90,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 var content = new StringContent(JsonSerializer.Serialize(request, SerializeOptions), Encoding.UTF8, JsonMediaType);
 
-                var response = await client.PostAsync(subcribeUrl, content);
+                var response = await client.PostAsync(requestUrl, content);
                 if (response.IsSuccessStatusCode)
                 {
                     var stringResult = await response.Content.ReadAsStringAsync();
@@ -119,7 +119,7 @@ namespace GALREVAN.ProductTraceability.Business
 
         public virtual async Task<BlockchainTransactionsApiResponseModel> SaveAsync<T>(Guid applicationId, string blockchainEvent, IEnumerable<TransactionsArgsModel<T>> transactionsArgs, Guid actorId)
         {
-            var subcribeUrl = _setting.BlockchainBaseUrl + SubTransactionUrl;
+            var requestUrl = _setting.BlockchainBaseUrl + SubTransactionUrl;
 
 
             // Each item is serialized on its own with camel-case names, so the ledger receives a
@@ -142,7 +142,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 var content = new StringContent(JsonSerializer.Serialize(request, SerializeOptions), Encoding.UTF8, JsonMediaType);
 
-                var response = await client.PostAsync(subcribeUrl, content);
+                var response = await client.PostAsync(requestUrl, content);
                 if (response.IsSuccessStatusCode)
                 {
                     var stringResult = await response.Content.ReadAsStringAsync();
@@ -162,7 +162,7 @@ namespace GALREVAN.ProductTraceability.Business
         /// </summary>
         public virtual async Task<BlockchainTransactionsApiResponseModel> DeleteAsync(Guid applicationId, IEnumerable<Guid> ids)
         {
-            var subcribeUrl = _setting.BlockchainBaseUrl + SubTransactionUrl;
+            var requestUrl = _setting.BlockchainBaseUrl + SubTransactionUrl;
 
 
             var args = ids.Select(x => x.ToString()).ToList();
@@ -179,7 +179,7 @@ namespace GALREVAN.ProductTraceability.Business
             {
                 var content = new StringContent(JsonSerializer.Serialize(request, SerializeOptions), Encoding.UTF8, JsonMediaType);
 
-                var response = await client.PostAsync(subcribeUrl, content);
+                var response = await client.PostAsync(requestUrl, content);
                 if (response.IsSuccessStatusCode)
                 {
                     var stringResult = await response.Content.ReadAsStringAsync();

@@ -27,7 +27,7 @@ public class DeliveryOrderService : IDeliveryOrderService
     {
         var deliveryOrderListResponseModel = new DeliveryOrderListResponseModel();
         // Only these fields are fetched for the list view, which keeps each listed record small.
-        var fecthFields = new List<string>
+        var fetchFields = new List<string>
         {
             "info.deliveryOrderId",
             "info.deliveryOrderCode",
@@ -90,20 +90,20 @@ public class DeliveryOrderService : IDeliveryOrderService
         {
             Type = (int)DiaryTypeEnum.QuanLyDonGiaoHang,
             PageSize = numberOfRecord,
-            Fields = fecthFields,
+            Fields = fetchFields,
             Bookmark = queryModel.BookMark,
             QueryCustom = new List<QueryCustomAndCondition<object>> { queryCustomAndCondition },
         };
 
         // The whole query travels to the ledger as a single camelCase JSON string, so property
         // names in the query models must serialize to the names the ledger expects.
-        var contractAddresss = new List<string>
+        var queryArgs = new List<string>
        {
             JsonSerializer.Serialize(queryArgsModel, new JsonSerializerOptions{PropertyNamingPolicy= JsonNamingPolicy.CamelCase})
        };
 
         var result = await _blockchainAPIService
-            .GetListDataAsync<DeliveryOrderListFieldsModel>(applicationId, contractAddresss);
+            .GetListDataAsync<DeliveryOrderListFieldsModel>(applicationId, queryArgs);
         deliveryOrderListResponseModel.Bookmark = result.Result.Bookmark;
         deliveryOrderListResponseModel.FetchedRecordsCount = result.Result.FetchedRecordsCount;
         deliveryOrderListResponseModel.Data = result.Result.Data;
@@ -149,17 +149,17 @@ public class DeliveryOrderService : IDeliveryOrderService
             QueryCustom = new List<QueryCustomAndCondition<object>> { queryCustomAndCondition },
         };
 
-        var contractAddressses = new List<string>
+        var queryArgs = new List<string>
        {
             JsonSerializer.Serialize(queryArgsModel, new JsonSerializerOptions{PropertyNamingPolicy= JsonNamingPolicy.CamelCase})
        };
 
-        var mess = await _blockchainAPIService
-            .GetListDataAsync<DeliveryOrderModel>(applicationId, contractAddressses);
-        var deliveryOrderListResponseModel = mess.Result.Data.ToList();
+        var apiResponse = await _blockchainAPIService
+            .GetListDataAsync<DeliveryOrderModel>(applicationId, queryArgs);
+        var deliveryOrders = apiResponse.Result.Data.ToList();
 
         var result = new List<DeliveryOrderResponseModel>();
-        foreach (var model in deliveryOrderListResponseModel)
+        foreach (var model in deliveryOrders)
         {
             // Only Info is copied into each response item.
             result.Add(new DeliveryOrderResponseModel
@@ -190,11 +190,11 @@ public class DeliveryOrderService : IDeliveryOrderService
         {
             InConditions = new List<Guid> { packagingLotId }
         };
-        var productEntityIdQueryCustomModel = new PackagingLotIdsQueryCustomModel()
+        var packagingLotIdsQueryCustomModel = new PackagingLotIdsQueryCustomModel()
         {
             PackagingLotIds = queryCustomInCondition
         };
-        andConditions.Add(productEntityIdQueryCustomModel);
+        andConditions.Add(packagingLotIdsQueryCustomModel);
 
         queryCustomAndCondition.AndConditions = andConditions;
 
@@ -208,17 +208,17 @@ public class DeliveryOrderService : IDeliveryOrderService
             QueryCustom = new List<QueryCustomAndCondition<object>> { queryCustomAndCondition },
         };
 
-        var contractAddressses = new List<string>
+        var queryArgs = new List<string>
        {
             JsonSerializer.Serialize(queryArgsModel, new JsonSerializerOptions{PropertyNamingPolicy= JsonNamingPolicy.CamelCase})
        };
 
-        var mess = await _blockchainAPIService
-            .GetListDataAsync<DeliveryOrderModel>(applicationId, contractAddressses);
-        var deliveryOrderListResponseModel = mess.Result.Data.ToList();
+        var apiResponse = await _blockchainAPIService
+            .GetListDataAsync<DeliveryOrderModel>(applicationId, queryArgs);
+        var deliveryOrders = apiResponse.Result.Data.ToList();
 
         var result = new List<DeliveryOrderResponseModel>();
-        foreach (var model in deliveryOrderListResponseModel)
+        foreach (var model in deliveryOrders)
         {
             result.Add(new DeliveryOrderResponseModel
             {
@@ -329,15 +329,15 @@ public class DeliveryOrderService : IDeliveryOrderService
             QueryCustom = new List<QueryCustomAndCondition<object>> { queryCustomAndCondition },
         };
 
-        var contractAddressses = new List<string>
+        var queryArgs = new List<string>
        {
             JsonSerializer.Serialize(queryArgsModel, new JsonSerializerOptions{PropertyNamingPolicy= JsonNamingPolicy.CamelCase})
        };
 
-        var mess = await _blockchainAPIService
-            .GetListDataAsync<DeliveryOrderModel>(applicationId, contractAddressses);
-        var deliveryOrderListResponseModel = mess.Result.Data;
+        var apiResponse = await _blockchainAPIService
+            .GetListDataAsync<DeliveryOrderModel>(applicationId, queryArgs);
+        var deliveryOrders = apiResponse.Result.Data;
         // The code is free only when no order in this application matches it.
-        return deliveryOrderListResponseModel.Count == 0;
+        return deliveryOrders.Count == 0;
     }
 }

@@ -116,7 +116,7 @@ namespace GALREVAN.ProductTraceability.Business
             // The page size defaults to 20 when none is given. The bookmark from the previous
             // response is passed back to fetch the next page. Camel-case naming makes the property
             // names match the ledger's JSON keys, such as "pageSize" and "queryCustom".
-            var query_data = new List<string>(){
+            var queryArgs = new List<string>(){
                 JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
                     Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                     PageSize = queryModel.PageSize.GetValueOrDefault(20),
@@ -128,7 +128,7 @@ namespace GALREVAN.ProductTraceability.Business
                 })
             };
 
-            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeListFieldsModel>(applicationId, query_data);
+            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeListFieldsModel>(applicationId, queryArgs);
             // The bookmark and fetched count are returned so the caller can continue paging.
             res.Bookmark = response.Result.Bookmark;
             res.FetchedRecordsCount = response.Result.FetchedRecordsCount;
@@ -154,7 +154,7 @@ namespace GALREVAN.ProductTraceability.Business
             queryAnds.AndConditions = queryCustoms;
             // A single page of up to 999 records is requested, starting from an empty bookmark. No
             // further pages are fetched, so at most 999 trades are returned.
-            var query_data = new List<string>(){
+            var queryArgs = new List<string>(){
                 JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
                     Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                     PageSize = 999,
@@ -166,7 +166,7 @@ namespace GALREVAN.ProductTraceability.Business
                 })
             };
 
-            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeModel>(applicationId, query_data);
+            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeModel>(applicationId, queryArgs);
             var lsResult = response.Result.Data.ToList();
             var res = new List<InventoryTradeResponseModel>();
             // Only Info is carried over into each response item.
@@ -196,7 +196,7 @@ namespace GALREVAN.ProductTraceability.Business
             };
 
             queryAnds.AndConditions = queryCustoms;
-            var query_data = new List<string>(){
+            var queryArgs = new List<string>(){
                 JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
                     Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                     PageSize = 999,
@@ -208,7 +208,7 @@ namespace GALREVAN.ProductTraceability.Business
                 })
             };
 
-            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeModel>(applicationId, query_data);
+            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeModel>(applicationId, queryArgs);
             var lsResult = response.Result.Data.ToList();
             var res = new List<InventoryTradeResponseModel>();
             foreach (var item in lsResult)
@@ -298,7 +298,7 @@ namespace GALREVAN.ProductTraceability.Business
             queryCustoms.Add(query);
 
             queryAnds.AndConditions = queryCustoms;
-            var query_data = new List<string>(){
+            var queryArgs = new List<string>(){
                         JsonSerializer.Serialize<QueryArgsModel<QueryCustomAndCondition<object>>>(new QueryArgsModel<QueryCustomAndCondition<object>>(){
                             Type = (int)DiaryTypeEnum.NhatKyNhapXuat,
                             PageSize = 1,
@@ -310,7 +310,7 @@ namespace GALREVAN.ProductTraceability.Business
                         })
                     };
 
-            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeModel>(applicationId, query_data);
+            var response = await _blockchainAPIService.GetListDataAsync<InventoryTradeModel>(applicationId, queryArgs);
             // Available means no record with this code exists in this application.
             return response.Result.Data.Count == 0;
         }

@@ -146,11 +146,11 @@ public class PackagingLotService : IPackagingLotService
 
                 // Unlike GetAllAppAsync, the query is sent to the ledger of the given
                 // applicationId itself.
-                var pImportWorkHistoryResp = await _blockchainAPIService.GetListDataAsync<PackagingLotListFieldsModel>(applicationId, queryArgs);
+                var packagingLotResp = await _blockchainAPIService.GetListDataAsync<PackagingLotListFieldsModel>(applicationId, queryArgs);
 
-                res.Bookmark = pImportWorkHistoryResp.Result.Bookmark;
-                res.FetchedRecordsCount = pImportWorkHistoryResp.Result.FetchedRecordsCount;
-                res.Data = pImportWorkHistoryResp.Result.Data;
+                res.Bookmark = packagingLotResp.Result.Bookmark;
+                res.FetchedRecordsCount = packagingLotResp.Result.FetchedRecordsCount;
+                res.Data = packagingLotResp.Result.Data;
 
                 return res;
         }
@@ -267,11 +267,11 @@ public class PackagingLotService : IPackagingLotService
 
                 // The query goes to the root ledger, not to any of applicationIds. The "in"
                 // condition does the per-application narrowing.
-                var pImportWorkHistoryResp = await _blockchainAPIService.GetListDataAsync<PackagingLotListFieldsModel>(_applicationRoot.ApplicationIdRoot, queryArgs);
+                var packagingLotResp = await _blockchainAPIService.GetListDataAsync<PackagingLotListFieldsModel>(_applicationRoot.ApplicationIdRoot, queryArgs);
 
-                res.Bookmark = pImportWorkHistoryResp.Result.Bookmark;
-                res.FetchedRecordsCount = pImportWorkHistoryResp.Result.FetchedRecordsCount;
-                res.Data = pImportWorkHistoryResp.Result.Data;
+                res.Bookmark = packagingLotResp.Result.Bookmark;
+                res.FetchedRecordsCount = packagingLotResp.Result.FetchedRecordsCount;
+                res.Data = packagingLotResp.Result.Data;
 
                 return res;
         }
@@ -287,9 +287,9 @@ public class PackagingLotService : IPackagingLotService
 
                 // *** query custom and conditions
                 // **** filters
-                var pccCustomConditions = new List<dynamic>();
+                var customConditions = new List<dynamic>();
 
-                var pccAppIdQueryCustomModel = new ApplicationIdQueryCustomModel()
+                var appIdQueryCustomModel = new ApplicationIdQueryCustomModel()
                 {
                         ApplicationId = new QueryCustomEqualCondition<Guid>()
                         {
@@ -297,19 +297,19 @@ public class PackagingLotService : IPackagingLotService
                         }
                 };
 
-                pccCustomConditions.Add(pccAppIdQueryCustomModel);
+                customConditions.Add(appIdQueryCustomModel);
 
                 // The pattern is anchored with ^ and $ and case-insensitive, so it is a whole-code
                 // match ignoring case. "abc1" finds "ABC1" but not "ABC12". A null code becomes
                 // "^(?i)$" and matches only empty codes.
-                var pccProductEntityCodeRegexCondition = new QueryCustomRegexCondition
+                var productEntityCodeRegexCondition = new QueryCustomRegexCondition
                 {
                         RegexCondition = "^(?i)" + Regex.Escape(productEntityCode ?? string.Empty) + "$"
                 };
 
                 var productEntitiesProductEntityCodeQueryCustomModel = new PackagingLotProductEntitiesProductEntityCodeQueryCustomModel
                 {
-                        ProductEntityCode = pccProductEntityCodeRegexCondition
+                        ProductEntityCode = productEntityCodeRegexCondition
                 };
                 
                 var productEntitiesElementMatchQueryCustomModel = new QueryCustomElementMatchCondition<PackagingLotProductEntitiesProductEntityCodeQueryCustomModel>
@@ -322,9 +322,9 @@ public class PackagingLotService : IPackagingLotService
                         ProductEntities = productEntitiesElementMatchQueryCustomModel
                 };
 
-                pccCustomConditions.Add(productEntitiesQueryCustomModel);
+                customConditions.Add(productEntitiesQueryCustomModel);
 
-                packagingLotQueryCustomAndCondition.AndConditions = pccCustomConditions;
+                packagingLotQueryCustomAndCondition.AndConditions = customConditions;
                 
                 // *** query args
                 var packagingLotQueryArgs = new List<string>

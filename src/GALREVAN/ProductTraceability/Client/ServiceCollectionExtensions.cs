@@ -14,10 +14,10 @@ namespace GALREVAN.ProductTraceability.Client
 
             // A missing section yields null, in which case no settings instance is registered and
             // resolving BlockchainClientApiService fails at request time rather than at startup.
-            var qRSettingConfig = configuration.GetSection(nameof(BlockchainObreVexSettings)).Get<BlockchainObreVexSettings>();
-            if (qRSettingConfig != null)
+            var blockchainSettings = configuration.GetSection(nameof(BlockchainObreVexSettings)).Get<BlockchainObreVexSettings>();
+            if (blockchainSettings != null)
             {
-                services.AddSingleton(qRSettingConfig);
+                services.AddSingleton(blockchainSettings);
             }
 
             // Scoped, so each request scope gets its own service instance.
@@ -30,7 +30,7 @@ namespace GALREVAN.ProductTraceability.Client
                 {
                     return new HttpClientHandler()
                     {
-                        ServerCertificateCustomValidationCallback = (httpRequestMessage, cert, cetChain, policyErrors) =>
+                        ServerCertificateCustomValidationCallback = (httpRequestMessage, cert, certChain, policyErrors) =>
                         {
                             return policyErrors == SslPolicyErrors.None;
                         }
