@@ -672,9 +672,9 @@ namespace GALREVAN.ProductTraceability.Business
             //Create a new PDF document.
             PdfDocument pdfDocument = new PdfDocument();
             pdfDocument.PageSettings.Size = PdfPageSize.A4;
-            var webRootDct = _environment.WebRootPath;
-            var fontFilePath = Path.Combine(webRootDct, "Font/arial.ttf");
-            var logoDalreZaUrl = Path.Combine(webRootDct, "Image/logo-dalreza.png");
+            var webRootPath = _environment.WebRootPath;
+            var fontFilePath = Path.Combine(webRootPath, "Font/arial.ttf");
+            var logoFilePath = Path.Combine(webRootPath, "Image/logo-dalreza.png");
 
             using FileStream fontFileStream = new FileStream(fontFilePath, FileMode.Open, FileAccess.Read);
 
@@ -730,7 +730,7 @@ namespace GALREVAN.ProductTraceability.Business
                                 // download fails, the whole PDF build throws.
                                 var qrMemoryStream = new MemoryStream(await QrImageHttpClient.GetByteArrayAsync(imageUrl));
 
-                                using FileStream logoStream = new FileStream(logoDalreZaUrl, FileMode.Open, FileAccess.Read);
+                                using FileStream logoStream = new FileStream(logoFilePath, FileMode.Open, FileAccess.Read);
 
                                 float qrImageWidth = 30;
                                 float qrImageHeight = 30;

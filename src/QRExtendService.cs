@@ -79,14 +79,14 @@ namespace GALREVAN.ProductTraceability.Business
             }
 
             List<QREntity> qrEntities = await GetQrEntities(applicationId, model);
-            MemoryStream toArray = new MemoryStream();
+            MemoryStream pdfStream = new MemoryStream();
             
             if (qrEntities != null)
             {
-                toArray = await GeneratePDFWithQrData(applicationId, qrEntities);
+                pdfStream = await GeneratePDFWithQrData(applicationId, qrEntities);
             }
 
-            return toArray;
+            return pdfStream;
         }
         
         /// <summary>
@@ -144,13 +144,13 @@ namespace GALREVAN.ProductTraceability.Business
                 }
 
                 List<string> listCode = [];
-                for (int num = seqStart; num <= seqEnd; num++)
+                for (int number = seqStart; number <= seqEnd; number++)
                 {
                     // Codes are rebuilt with the sequence's own padding. With Padding 6, the
                     // number 42 becomes "000042" after the prefix.
-                    string text =
-                        prefix + num.ToString($"D{sequence.Padding}");
-                    listCode.Add(text);
+                    string code =
+                        prefix + number.ToString($"D{sequence.Padding}");
+                    listCode.Add(code);
                 }
 
                 Pagination<QREntity> pagination = await _qrCodeService.GetAllAsync(
@@ -184,10 +184,10 @@ namespace GALREVAN.ProductTraceability.Business
                 throw new ArgumentNullException(nameof(qrCodes));
             }
 
-            int num = qrCodes.Count;
+            int qrCount = qrCodes.Count;
             // With fewer than six codes the row is only as wide as the list. An empty list never
             // reaches the modulo below because the loop body does not run.
-            int imagesPerRow = Math.Min(num, 6);
+            int imagesPerRow = Math.Min(qrCount, 6);
             int imagesPerColumn = 15;
             int padding = 5;
             float imageWidth = 85.5f;
@@ -288,10 +288,10 @@ namespace GALREVAN.ProductTraceability.Business
                 }
             }
 
-            MemoryStream toArray = new MemoryStream();
-            document.Save(toArray);
+            MemoryStream pdfStream = new MemoryStream();
+            document.Save(pdfStream);
             document.Close(true);
-            return toArray;
+            return pdfStream;
         }
 
         public virtual async Task<MemoryStream> ExportFileQRCodesExtend(
@@ -304,11 +304,11 @@ namespace GALREVAN.ProductTraceability.Business
             }
 
             List<QREntity> qrEntities = await GetQrEntities(applicationId, model);
-            MemoryStream toArray = new MemoryStream();
+            MemoryStream pdfStream = new MemoryStream();
             // An empty or null lookup yields an empty stream rather than an empty PDF.
             if (qrEntities == null || qrEntities.Count == 0)
             {
-                return toArray;
+                return pdfStream;
             }
 
             // A null IsHasBackground is treated like true and produces the logo layout. Only an
@@ -331,9 +331,9 @@ namespace GALREVAN.ProductTraceability.Business
                 throw new ArgumentNullException(nameof(model));
             }
 
-            List<QREntity> list = await GetQrEntities(applicationId, model);
+            List<QREntity> qrEntities = await GetQrEntities(applicationId, model);
             // A null result (reversed range) is counted as zero.
-            return list?.Count ?? 0;
+            return qrEntities?.Count ?? 0;
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace GALREVAN.ProductTraceability.Business
 
                 // The logo parameter is read again for every stamp. If it is absent, First()
                 // throws, and the general catch logs the error and stops the export.
-                var iterable = await _sysParamRepository.ListByKeysAsync(applicationId,
+                var logoParams = await _sysParamRepository.ListByKeysAsync(applicationId,
                     new List<string> { "logo-qr" });
                 try
                 {
@@ -394,7 +394,7 @@ namespace GALREVAN.ProductTraceability.Business
                         // This layout downloads from the stored URL without the configured domain
                         // replacement.
                         byte[] qrImageBytes = webClient.DownloadData(qrCode.ImageUrl);
-                        byte[] stampImageBytes = webClient.DownloadData(iterable.First().Value);
+                        byte[] stampImageBytes = webClient.DownloadData(logoParams.First().Value);
 
                         // Load QR
                         using (MemoryStream qrImageStream = new MemoryStream(qrImageBytes))
@@ -416,15 +416,15 @@ namespace GALREVAN.ProductTraceability.Business
                             using (var resizeStamp = stampImage.Resize(
                                        new SKImageInfo(newSize, newSize), SKFilterQuality.High))
                             using (var stampIMG = SKImage.FromBitmap(resizeStamp))
-                            using (var stampQralityImage = stampIMG.Encode(SKEncodedImageFormat.Png, 100))
-                            using (MemoryStream pdfQrStameStream = new MemoryStream(pngImage.ToArray()))
-                            using (MemoryStream pdfStampStream = new MemoryStream(stampQralityImage.ToArray()))
+                            using (var stampPngImage = stampIMG.Encode(SKEncodedImageFormat.Png, 100))
+                            using (MemoryStream pdfQrStream = new MemoryStream(pngImage.ToArray()))
+                            using (MemoryStream pdfStampStream = new MemoryStream(stampPngImage.ToArray()))
                             {
-                                pdfQrStameStream.Position = 0;
+                                pdfQrStream.Position = 0;
                                 pdfStampStream.Position = 0;
 
                                 // Vẽ hình ảnh từ MemoryStream lên canvas PDF
-                                PdfBitmap qrPdfImage = new PdfBitmap(pdfQrStameStream);
+                                PdfBitmap qrPdfImage = new PdfBitmap(pdfQrStream);
                                 PdfBitmap stampPdfImage = new PdfBitmap(pdfStampStream);
                                 graphics.DrawImage(qrPdfImage, x, y, qrSize, qrSize);
                                 graphics.DrawImage(stampPdfImage, x + qrSize, y, qrSize, qrSize);
@@ -484,11 +484,11 @@ namespace GALREVAN.ProductTraceability.Business
                 }
             }
 
-            MemoryStream toArray = new MemoryStream();
-            document.Save(toArray);
+            MemoryStream pdfStream = new MemoryStream();
+            document.Save(pdfStream);
             fontStream.Close();
             document.Close(true);
-            return toArray;
+            return pdfStream;
         }
 
         /// <summary>
@@ -597,10 +597,10 @@ namespace GALREVAN.ProductTraceability.Business
                 }
             }
 
-            MemoryStream toArray = new MemoryStream();
-            document.Save(toArray);
+            MemoryStream pdfStream = new MemoryStream();
+            document.Save(pdfStream);
             document.Close(true);
-            return toArray;
+            return pdfStream;
         }
         
         /// <summary>
@@ -688,29 +688,29 @@ namespace GALREVAN.ProductTraceability.Business
                 return null;
             }
 
-            string value = serialBegin.Substring(0, prefix.Length);
-            string value2 = serialEnd.Substring(0, prefix.Length);
-            if (value != value2 || value != prefix)
+            string beginPrefix = serialBegin.Substring(0, prefix.Length);
+            string endPrefix = serialEnd.Substring(0, prefix.Length);
+            if (beginPrefix != endPrefix || beginPrefix != prefix)
             {
                 return null;
             }
 
             // The numeric part must fit in an int, or Parse throws instead of returning null.
-            int num = int.Parse(serialBegin.Substring(prefix.Length));
-            int num2 = int.Parse(serialEnd.Substring(prefix.Length));
-            if (num > num2)
+            int beginNumber = int.Parse(serialBegin.Substring(prefix.Length));
+            int endNumber = int.Parse(serialEnd.Substring(prefix.Length));
+            if (beginNumber > endNumber)
             {
                 return null;
             }
 
-            List<string> list = [];
+            List<string> codes = [];
             int totalWidth = length - prefix.Length;
-            for (int i = num; i <= num2; i++)
+            for (int i = beginNumber; i <= endNumber; i++)
             {
-                list.Add(prefix + i.ToString().PadLeft(totalWidth, '0'));
+                codes.Add(prefix + i.ToString().PadLeft(totalWidth, '0'));
             }
 
-            return list;
+            return codes;
         }
 
         /// <summary>
@@ -733,11 +733,11 @@ namespace GALREVAN.ProductTraceability.Business
                 throw new ArgumentNullException(nameof(relatedObjModel));
             }
 
-            List<RelatedObj> list =
+            List<RelatedObj> relatedObjs =
             [
                 relatedObjModel
             ];
-            await _qrCodeService.RelateObjectToQrCode(applicationId, qrEntities, list, actorId);
+            await _qrCodeService.RelateObjectToQrCode(applicationId, qrEntities, relatedObjs, actorId);
         }
 
         /// <summary>

@@ -61,16 +61,16 @@ public class ProductionTraceabilityService : ProductionService, IProductionServi
     }
     /// <summary>
     /// Returns a window of `length` digits taken from a random number between 1,000 and 999,999,999.
-    /// The start index runs from 0 to text.Length - length - 2, so the last digit is never used.
+    /// The start index runs from 0 to digits.Length - length - 2, so the last digit is never used.
     /// For example, 123456789 gives a start from 0 to 4, and start 2 gives "345".
     /// </summary>
     public static string GenerateRandomNumberUnique(int length = 3)
     {
         Random random = new Random();
-        int num = random.Next(1000, 1000000000);
-        string text = num.ToString();
-        int length2 = random.Next(0, text.Length - length - 1);
-        return text.Substring(length2, length);
+        int number = random.Next(1000, 1000000000);
+        string digits = number.ToString();
+        int startIndex = random.Next(0, digits.Length - length - 1);
+        return digits.Substring(startIndex, length);
     }
 
 
