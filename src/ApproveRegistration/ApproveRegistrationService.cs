@@ -24,14 +24,14 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
         private readonly IEmailService _emailService;
         private readonly IWebHostEnvironment _webHostEnvironment;
         private readonly IConfiguration _configuration;
-        private readonly IUserMapRoleService _userMapRoleRepository;
+        private readonly IUserMapRoleService _userMapRoleService;
         private readonly IRoleRepository _roleRepository;
         private readonly string Host;
         private readonly BaseServiceDbContext _dbContext;
         private readonly PIMServiceDbContext _dataContextPIM;
 
 
-        public ApproveRegistrationService(IResPartnerService resPartnerService, IApplicationService applicationService, IUserService userService, IEmailService emailService, IWebHostEnvironment webHostEnvironment, IConfiguration configuration, IUserMapRoleService userMapRoleRepository, IRoleRepository userRepository, BaseServiceDbContext dataContext, PIMServiceDbContext dataContextPIM)
+        public ApproveRegistrationService(IResPartnerService resPartnerService, IApplicationService applicationService, IUserService userService, IEmailService emailService, IWebHostEnvironment webHostEnvironment, IConfiguration configuration, IUserMapRoleService userMapRoleService, IRoleRepository roleRepository, BaseServiceDbContext dataContext, PIMServiceDbContext dataContextPIM)
         {
             _resPartnerService = resPartnerService;
             _applicationService = applicationService;
@@ -39,8 +39,8 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
             _emailService = emailService;
             _webHostEnvironment = webHostEnvironment;
             _configuration = configuration;
-            _userMapRoleRepository = userMapRoleRepository;
-            _roleRepository = userRepository;
+            _userMapRoleService = userMapRoleService;
+            _roleRepository = roleRepository;
             Host = _configuration["AdminFESettings:AdminUrl"];
             _dbContext = dataContext;
             _dataContextPIM = dataContextPIM;
@@ -84,11 +84,11 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
                     res.Password = payloadUser.Password;
                     //Gán quyền cho user
                     var roles = (await this._roleRepository.ListAllAsync(resApp.Id)).Select(x => x.Id).ToList();
-                    await this._userMapRoleRepository.UpdateRolesOfAUserAsync(resApp.Id, resUser.Id, roles, user);
+                    await this._userMapRoleService.UpdateRolesOfAUserAsync(resApp.Id, resUser.Id, roles, user);
                     //Tạo thông tin đơn vị
-                    var exitRespartner = await _resPartnerService.FindByCodeAsync(user.ApplicationId, model.Code);
+                    var existingRespartner = await _resPartnerService.FindByCodeAsync(user.ApplicationId, model.Code);
                     var resRespartner = new GALREVAN.BaseService.Entities.ResPartnerEntity();
-                    if (exitRespartner == null)
+                    if (existingRespartner == null)
                     {
                         var entity = new GALREVAN.BaseService.Entities.ResPartnerEntity
                         {
@@ -119,12 +119,12 @@ namespace GALREVAN.ProductTraceability.Business.ApproveRegistration
                     }
                     else
                     {
-                        var respartner = await this._resPartnerService.DeleteAsync(user.ApplicationId, exitRespartner.Id, user);
+                        var respartner = await this._resPartnerService.DeleteAsync(user.ApplicationId, existingRespartner.Id, user);
                         if (respartner != null)
                         {
-                            exitRespartner.Id = default;
-                            exitRespartner.ApplicationId = resApp.Id;
-                            resRespartner = await this._resPartnerService.SaveAsync(resApp.Id, exitRespartner, user);
+                            existingRespartner.Id = default;
+                            existingRespartner.ApplicationId = resApp.Id;
+                            resRespartner = await this._resPartnerService.SaveAsync(resApp.Id, existingRespartner, user);
                         }
                     }
 

@@ -19,9 +19,9 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
         {
             _productionService = productionService;
         }
-        public async Task Intercept(Guid applicationId, ExecutionWorkModel oldNodeEntity, ExecutionWorkModel updatedNodeEntity, RequestUser actor)
+        public async Task Intercept(Guid applicationId, ExecutionWorkModel oldExecutionWork, ExecutionWorkModel updatedExecutionWork, RequestUser actor)
         {
-            var production = await _productionService.FindAsync(applicationId, updatedNodeEntity.ProductionId);
+            var production = await _productionService.FindAsync(applicationId, updatedExecutionWork.ProductionId);
             var settings = new JsonSerializerSettings
             {
                 ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver(),
@@ -42,7 +42,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
                 {
                     // Matching is by name and exact case; null entries are skipped, and if no step
                     // matches, no step is marked.
-                    listInfoGraphisc.FirstOrDefault(x => x?.Name == updatedNodeEntity.ExecutionWorkName)?.IsActive = true;
+                    listInfoGraphisc.FirstOrDefault(x => x?.Name == updatedExecutionWork.ExecutionWorkName)?.IsActive = true;
                     var jsonField = (production
                                          ?.MetadataContentObjs
                                          ?.FirstOrDefault(m => m.FieldName == "InfoGraphisc"));

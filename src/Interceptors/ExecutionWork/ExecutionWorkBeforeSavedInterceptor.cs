@@ -11,7 +11,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
     {
         public int Order { get; set; }
 
-        public Task Intercept(Guid applicationId, ExecutionWorkModel oldNodeEntity, ExecutionWorkModel updatedNodeEntity, RequestUser actor)
+        public Task Intercept(Guid applicationId, ExecutionWorkModel oldExecutionWork, ExecutionWorkModel updatedExecutionWork, RequestUser actor)
         {
             return Task.CompletedTask;
         }

@@ -10,7 +10,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
     {
         int Order { get; }
 
-        Task Intercept(Guid applicationId, ExecutionWorkModel oldNodeEntity, ExecutionWorkModel updatedNodeEntity, RequestUser actor);
+        Task Intercept(Guid applicationId, ExecutionWorkModel oldExecutionWork, ExecutionWorkModel updatedExecutionWork, RequestUser actor);
     }
 
     /// <summary>
@@ -20,6 +20,6 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.ExecutionWork
     {
         int Order { get; }
 
-        Task Intercept(Guid applicationId, ExecutionWorkModel oldNodeEntity, ExecutionWorkModel updatedNodeEntity, RequestUser actor);
+        Task Intercept(Guid applicationId, ExecutionWorkModel oldExecutionWork, ExecutionWorkModel updatedExecutionWork, RequestUser actor);
     }
 }

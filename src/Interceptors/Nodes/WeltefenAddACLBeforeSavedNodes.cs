@@ -37,10 +37,10 @@ public class WeltefenAddACLBeforeSavedNodes : INodeBeforeSavedInterceptor {
         // each becomes an ACL item if a role with that code exists.
         if (actor?.ListRoles != null && actor.ListRoles.Any())
         {
-            var roleNames = await CheckRoleCodeDistrictAsync(actor.ListRoles);
+            var roleCodes = await CheckRoleCodeDistrictAsync(actor.ListRoles);
             var aclItems = new List<ACLItem>();
 
-            foreach (var code in roleNames)
+            foreach (var code in roleCodes)
             {
                 var role = await _roleRepository.FindByCodeAsync(applicationId, code);
                 if (role != null)
@@ -69,23 +69,23 @@ public class WeltefenAddACLBeforeSavedNodes : INodeBeforeSavedInterceptor {
                 var roleCode = string.Empty;
                 if (updatedNodeEntity?.MetadataObj != null)
                 {
-                    var hasWeltefenMetadata = updatedNodeEntity.MetadataObj.FirstOrDefault(x => x.FieldName == "DistrictId");
-                    if (hasWeltefenMetadata != null && hasWeltefenMetadata.FieldValues != null)
-                        roleCode = hasWeltefenMetadata.FieldValues;
+                    var districtMetadata = updatedNodeEntity.MetadataObj.FirstOrDefault(x => x.FieldName == "DistrictId");
+                    if (districtMetadata != null && districtMetadata.FieldValues != null)
+                        roleCode = districtMetadata.FieldValues;
                 }
                 if (!string.IsNullOrEmpty(roleCode))
                 {
                     // The call is not awaited, so reading .Result below blocks until the lookup
                     // finishes.
-                    var roleName = _roleRepository.FindByCodeAsync(applicationId, roleCode);
+                    var roleLookup = _roleRepository.FindByCodeAsync(applicationId, roleCode);
                     var aclItems = new List<ACLItem>();
-                    if (roleName?.Result != null)
+                    if (roleLookup?.Result != null)
                     {
                         var aclItem = new ACLItemEntity
                         {
                             ObjectCode = roleCode,
-                            ObjectId = roleName.Result.Id.ToString(),
-                            ObjectName = roleName.Result.Name
+                            ObjectId = roleLookup.Result.Id.ToString(),
+                            ObjectName = roleLookup.Result.Name
                         };
                         aclItems.Add(aclItem);
                     }

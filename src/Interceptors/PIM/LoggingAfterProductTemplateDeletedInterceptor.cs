@@ -20,16 +20,16 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             _userService = userService;
         }
 
-        public Task Intercept(Guid applicationId, List<ProductTemplate> deletedNode, RequestUser actor)
+        public Task Intercept(Guid applicationId, List<ProductTemplate> deletedProductTemplates, RequestUser actor)
         {
-            return Interceptor(applicationId, deletedNode, actor);
+            return Interceptor(applicationId, deletedProductTemplates, actor);
         }
 
         /// <summary>
         /// The actor is looked up again so the log shows the stored name; a user not found leaves
         /// loggingUser null and the next lines throw.
         /// </summary>
-        public async Task Interceptor(Guid applicationId, List<ProductTemplate> deletedNode, RequestUser actor)
+        public async Task Interceptor(Guid applicationId, List<ProductTemplate> deletedProductTemplates, RequestUser actor)
         {
 
             // Create RequestUser for logging
@@ -43,7 +43,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
 
             // All deleted names are joined in one message, for example "Xóa [A, B]"; the entity id
             // is the fixed text "ProductTemplateId" rather than a real id.
-            var loggingMsg = "Xóa [" + string.Join(", ", deletedNode.Select(node => node.Name)) + "]";
+            var loggingMsg = "Xóa [" + string.Join(", ", deletedProductTemplates.Select(template => template.Name)) + "]";
 
             var featureName = $"Quản lý sản phẩm";
             // Logging

@@ -20,16 +20,16 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             _userService = userService;
         }
 
-        public Task Intercept(Guid applicationId, ProductTemplate oldNodeEntity, ProductTemplate updatedNodeEntity, RequestUser actor)
+        public Task Intercept(Guid applicationId, ProductTemplate oldProductTemplate, ProductTemplate updatedProductTemplate, RequestUser actor)
         {
-            return Interceptor(applicationId, oldNodeEntity, updatedNodeEntity, actor);
+            return Interceptor(applicationId, oldProductTemplate, updatedProductTemplate, actor);
         }
 
         /// <summary>
         /// Receives the template states before and after the save; a null old state marks a newly
         /// created template.
         /// </summary>
-        public async Task Interceptor(Guid applicationId, ProductTemplate oldNodeEntity, ProductTemplate updatedNodeEntity, RequestUser actor)
+        public async Task Interceptor(Guid applicationId, ProductTemplate oldProductTemplate, ProductTemplate updatedProductTemplate, RequestUser actor)
         {
 
             // Create RequestUser for logging
@@ -42,13 +42,13 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             };
 
 
-            var loggingMsg = BuildLoggingMsg(oldNodeEntity, updatedNodeEntity);
+            var loggingMsg = BuildLoggingMsg(oldProductTemplate, updatedProductTemplate);
 
 
             var featureName = $"Quản lý sản phẩm";
             // Logging
             await _loggingService.TrackEventAsync(applicationId, loggingRequestUser, featureName, ActionEvent.Save,
-                nameof(ProductTemplate), updatedNodeEntity.Id.ToString(), loggingMsg);
+                nameof(ProductTemplate), updatedProductTemplate.Id.ToString(), loggingMsg);
         }
         /// <summary>
         /// A null old entity means the template was just created and is logged as "Thêm mới";

@@ -24,18 +24,18 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             _dbPIMContext = dbPIMContext;
             _resPartnerService = resPartnerService;
         }
-        public virtual async Task Intercept(Guid applicationId, ProductTemplate oldNodeEntity, ProductTemplate updatedNodeEntity, RequestUser actor)
+        public virtual async Task Intercept(Guid applicationId, ProductTemplate oldProductTemplate, ProductTemplate updatedProductTemplate, RequestUser actor)
         {
             // The flag is recomputed from every template of the company, so the result does not
             // depend on which template was just saved.
-            var listProductTmpl = await ListAllProductTemplateByCompanyIdAsync((Guid)updatedNodeEntity.CompanyId);
+            var listProductTmpl = await ListAllProductTemplateByCompanyIdAsync((Guid)updatedProductTemplate.CompanyId);
             // The query never returns null, so this check does not stop an empty list; an empty
             // list ends with "false" instead.
             if (listProductTmpl == null)
             {
                 return;
             }
-            var company = await _resPartnerService.FindAsync((Guid)updatedNodeEntity.CompanyId);
+            var company = await _resPartnerService.FindAsync((Guid)updatedProductTemplate.CompanyId);
             if (company == null)
             {
                 return;
@@ -43,16 +43,16 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             var metadataObj = company.MetadataObj;
             // The flag is stored as the string "true" or "false", and only the first matching
             // field is updated.
-            var hasWeltefenMetadata = metadataObj.FirstOrDefault(m => m.FieldName == "IsWeltefenEnterprise");
+            var weltefenMetadata = metadataObj.FirstOrDefault(m => m.FieldName == "IsWeltefenEnterprise");
             // A template counts as WELTEFEN only when its "IsWeltefen" value is exactly the string "true";
             // a missing field or any other value counts as not WELTEFEN.
-            var findWeltefenProducts = listProductTmpl.Where(x => x?.MetadataContentObjs?.FirstOrDefault(m => m.FieldName == "IsWeltefen")?.FieldValues == "true");
-            if (findWeltefenProducts != null && findWeltefenProducts.Any())
+            var weltefenProducts = listProductTmpl.Where(x => x?.MetadataContentObjs?.FirstOrDefault(m => m.FieldName == "IsWeltefen")?.FieldValues == "true");
+            if (weltefenProducts != null && weltefenProducts.Any())
             {
-                if (hasWeltefenMetadata != null)
+                if (weltefenMetadata != null)
                 {
                     // Cập nhật giá trị là "true" nếu có sản phẩm WELTEFEN
-                    hasWeltefenMetadata.FieldValues = "true";
+                    weltefenMetadata.FieldValues = "true";
                 }
                 else
                 {
@@ -63,9 +63,9 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PIM
             else
             {
                 // Nếu có metadata thì cập nhật giá trị là "false"
-                if (hasWeltefenMetadata != null)
+                if (weltefenMetadata != null)
                 {
-                    hasWeltefenMetadata.FieldValues = "false";
+                    weltefenMetadata.FieldValues = "false";
                 }
                 else
                 {

@@ -10,7 +10,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
     {
         int Order { get; }
 
-        Task Intercept(Guid applicationId, PackagingLotModel oldNodeEntity, PackagingLotModel updatedNodeEntity, RequestUser actor);
+        Task Intercept(Guid applicationId, PackagingLotModel oldPackagingLot, PackagingLotModel updatedPackagingLot, RequestUser actor);
     }
 
     /// <summary>
@@ -20,6 +20,6 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
     {
         int Order { get; }
 
-        Task Intercept(Guid applicationId, PackagingLotModel oldNodeEntity, PackagingLotModel updatedNodeEntity, RequestUser actor);
+        Task Intercept(Guid applicationId, PackagingLotModel oldPackagingLot, PackagingLotModel updatedPackagingLot, RequestUser actor);
     }
 }

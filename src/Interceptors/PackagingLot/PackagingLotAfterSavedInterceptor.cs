@@ -21,9 +21,9 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
         {
             _productionService = productionService;
         }
-        public async Task Intercept(Guid applicationId, PackagingLotModel oldNodeEntity, PackagingLotModel updatedNodeEntity, RequestUser actor)
+        public async Task Intercept(Guid applicationId, PackagingLotModel oldPackagingLot, PackagingLotModel updatedPackagingLot, RequestUser actor)
         {
-            var production = await _productionService.FindAsync(applicationId, updatedNodeEntity.ProductionId);
+            var production = await _productionService.FindAsync(applicationId, updatedPackagingLot.ProductionId);
             // Camel-case names keep the rewritten JSON in the same property style as the stored
             // field, for example "isActive".
             var settings = new JsonSerializerSettings
@@ -42,7 +42,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
                 var isNull = listInfoGraphisc?.TrueForAll(item => item == null) ?? true;
                 // The value must parse as a Guid, because Guid.Parse below throws on any other
                 // text.
-                var workCenter = updatedNodeEntity.MetadataObj.FirstOrDefault(m => m.FieldName == "WorkCenterId")?.FieldValues;
+                var workCenter = updatedPackagingLot.MetadataObj.FirstOrDefault(m => m.FieldName == "WorkCenterId")?.FieldValues;
                 if (listInfoGraphisc != null && !isNull && workCenter != null)
                 {
                     // Null entries are skipped; if no entry matches the work center, no step is

@@ -11,7 +11,7 @@ namespace GALREVAN.ProductTraceability.Business.Interceptors.PackagingLot
     {
         public int Order { get; set; }
 
-        public Task Intercept(Guid applicationId, PackagingLotModel oldNodeEntity, PackagingLotModel updatedNodeEntity, RequestUser actor)
+        public Task Intercept(Guid applicationId, PackagingLotModel oldPackagingLot, PackagingLotModel updatedPackagingLot, RequestUser actor)
         {
             return Task.CompletedTask;
         }

@@ -7,12 +7,12 @@ namespace GALREVAN.PIM.Business.ProductTemplates.Interceptors
 {
     public interface IProductTemplateAfterSavedInterceptor : IOrderedInterceptor
     {
-        /// <summary><paramref name="oldNodeEntity"/> is null when the template was just created.</summary>
-        Task Intercept(Guid applicationId, ProductTemplate oldNodeEntity, ProductTemplate updatedNodeEntity, RequestUser actor);
+        /// <summary><paramref name="oldProductTemplate"/> is null when the template was just created.</summary>
+        Task Intercept(Guid applicationId, ProductTemplate oldProductTemplate, ProductTemplate updatedProductTemplate, RequestUser actor);
     }
 
     public interface IProductTemplateAfterDeletedInterceptor : IOrderedInterceptor
     {
-        Task Intercept(Guid applicationId, List<ProductTemplate> deletedNode, RequestUser actor);
+        Task Intercept(Guid applicationId, List<ProductTemplate> deletedProductTemplates, RequestUser actor);
     }
 }

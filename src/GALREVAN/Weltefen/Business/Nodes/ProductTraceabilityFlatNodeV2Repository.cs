@@ -125,7 +125,7 @@ WHERE
             // throwing.
             using (var conn = GetConnection(applicationIds.FirstOrDefault()))
             {
-                var multiObj = await conn
+                var gridReader = await conn
                     .QueryMultipleAsync(sql, param: new
                     {
                         nodeIds,
@@ -135,7 +135,7 @@ WHERE
 
                 // Null is passed so every application id found on the loaded nodes is processed,
                 // not only the requested ones.
-                var nodes = await BuildNodeEntities(null, multiObj);
+                var nodes = await BuildNodeEntities(null, gridReader);
 
                 return nodes;
             }
@@ -147,18 +147,18 @@ WHERE
         /// object attached.
         /// </summary>
         protected async Task<IEnumerable<NodeEntity>> BuildNodeEntities(IEnumerable<Guid>? applicationIds,
-            SqlMapper.GridReader res)
+            SqlMapper.GridReader gridReader)
         {
-            var nodeEntities = await res.ReadAsync<NodeEntity>();
-            var metaDataEntities = await res.ReadAsync<MetadataEntity>();
-            var aclItemEntities = await res.ReadAsync<ACLItemEntity>();
+            var nodeEntities = await gridReader.ReadAsync<NodeEntity>();
+            var metaDataEntities = await gridReader.ReadAsync<MetadataEntity>();
+            var aclItemEntities = await gridReader.ReadAsync<ACLItemEntity>();
 
             var appIds = nodeEntities.Select(x => x.ApplicationId).Distinct();
             var ids = applicationIds ?? appIds;
             foreach (var applicationId in ids)
             {
-                var oneNodes = nodeEntities.Where(x => x.ApplicationId == applicationId);
-                foreach (var node in oneNodes)
+                var applicationNodes = nodeEntities.Where(x => x.ApplicationId == applicationId);
+                foreach (var node in applicationNodes)
                 {
                     // Metadata rows are split by IsMetadataContent: flagged rows build the typed
                     // content object, the rest become plain meta fields.
@@ -180,11 +180,11 @@ WHERE
             return nodeEntities;
         }
 
-        private ACLObject ConvertToACLObject(IIdEntity id, IEnumerable<ACLItemEntity> aclItemEntities)
+        private ACLObject ConvertToACLObject(IIdEntity entity, IEnumerable<ACLItemEntity> aclItemEntities)
         {
             var ret = new ACLObject()
             {
-                ObjectId = id.Id.ToString(),
+                ObjectId = entity.Id.ToString(),
                 ACLItems = aclItemEntities.Select(acl => new ACLItem()
                 {
                     AccessType = acl.AccessType,

@@ -35,18 +35,18 @@ namespace GALREVAN.Weltefen.Business.Nodes
             {
                 throw new NotFoundException("NodeNotFound");
             }
-            var folder = await _nodeService.DeleteAsync(currentNode.ApplicationId, nodeId, actor);
+            var deletedNode = await _nodeService.DeleteAsync(currentNode.ApplicationId, nodeId, actor);
             if (currentNode.NodeTypeObj == NodeTypeEnum.F)
             {
                 // A related file id, when present, names the stored file; otherwise the file is
                 // assumed to share the node's id.
-                if (folder.RelatedFileId != null)
+                if (deletedNode.RelatedFileId != null)
                 {
-                    await _fileRepository.DeleteAsync(applicationId, folder.RelatedFileId.Value);
+                    await _fileRepository.DeleteAsync(applicationId, deletedNode.RelatedFileId.Value);
                 }
-                else await _fileRepository.DeleteAsync(applicationId, folder.Id);
+                else await _fileRepository.DeleteAsync(applicationId, deletedNode.Id);
             }
-            return await ConvertToNodeResponseModel(applicationId, folder, actor, false);
+            return await ConvertToNodeResponseModel(applicationId, deletedNode, actor, false);
         }
     }
 }
