@@ -1,4 +1,4 @@
-// Stand-in for the maker's GALREVAN.FileManagementService registration, plus the MetadataFiles stand-in registration.
+// Stand-in for the maker's GALREVAN.FileManagementService registration, plus the registration of the metadata, file and node stand-ins.
 using GALREVAN.FileManagementService.Business;
 using GALREVAN.FileManagementService.Business.ModelFactories.Metadata;
 using GALREVAN.FileManagementService.Business.Permissions;
